@@ -81,28 +81,6 @@ namespace PRIRETIA.ACE.DEM.Graphics
     }
 
     /// <summary>
-    /// The settings applied when the power mode is the Everything value (7); each item carries its
-    /// own Adjustable flag.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential), Serializable]
-    public struct EventPowerModeEverythingStruct
-    {
-        public SingleItemGenStruct FlickerFilter;
-        public SingleItemGenStruct TemporalNoiseReduction;
-        public SingleItemEnumStruct UpScalingMode;
-        public SingleItemEnumStruct TVColourScheme;
-        public SingleItemBoolStruct BusMasteringEngine;
-        public SingleItemGenStruct IdleTimeBeforeCoreClockDrop;
-        public SingleItemBoolStruct CatalystAutoBackLight;
-        public SingleItemEnumStruct StartupMode;
-        public SingleItemGenStruct MMTransDetect;
-        public SingleItemGenStruct MMProtocolChangeEventDetect;
-        public SingleItemGenStruct MMFilmModeDetectDefault;
-        public SingleItemGenStruct MMFilmModeDetectCadence;
-        public SingleItemGenStruct MMVelocity;
-    };
-
-    /// <summary>
     /// The GetEventPowerModeEverything overload with overlockFlag also passes a flag value by
     /// reference.
     /// </summary>
