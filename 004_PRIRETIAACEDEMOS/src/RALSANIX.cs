@@ -69,10 +69,10 @@ namespace PRIRETIA.ACE.DEM.OS
 
             if (demSupportedFeaturesString_ != null && demSupportedFeaturesString_.Length > 0)
             {
-                // Strips "IDEM" from the name. For example, "IDEMOSAdapterInfo_0602" becomes
-                // "OSAdapterInfo_0602", which only matches a hashtable key written in the same
-                // form.
-                result = this.GetDEMI(demSupportedFeaturesString_.Replace("IDEM", ""));
+                // Strips any namespace and "IDEM" from the name and looks it up under the full
+                // type name. For example, "IDEMOSAdapterInfo_0602" becomes
+                // "PRIRETIA.ACE.DEM.OS.OSAdapterInfo_0602", the key the constructor registered.
+                result = this.GetDEMI(GetType().Namespace + "." + demSupportedFeaturesString_.Substring(demSupportedFeaturesString_.LastIndexOf('.') + 1).Replace("IDEM", ""));
             }
 
             return result;
