@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 
 using PRIRETIA.ACE.DEM.Foundation;
+using PRIRETIA.ACE.DEM.Foundation.ErrorHandle;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {

@@ -1,6 +1,7 @@
 using System;
 
 using PRIRETIA.ACE.DEM.Foundation;
+using PRIRETIA.ACE.DEM.Foundation.ErrorHandle;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {

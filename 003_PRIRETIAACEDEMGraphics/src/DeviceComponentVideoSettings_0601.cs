@@ -2,7 +2,7 @@ using System;
 using System.Management;
 using System.Runtime.InteropServices;
 
-using ACE.Graphics.DisplaysManager.Shared;
+using PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {

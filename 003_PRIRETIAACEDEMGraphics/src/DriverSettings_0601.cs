@@ -1,6 +1,6 @@
 using System;
 using PRIRETIA.ACE.DEM.Foundation;
-using PRIRETIA.ACE.DEM.Graphics.Gdi32API;
+using static PRIRETIA.ACE.DEM.Graphics.Gdi32API;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Security;
 
-using ACE.Graphics.DisplaysManager.Shared;
+using PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using PRIRETIA.ACE.DEM.Foundation;
-using ACE.Graphics.DisplaysManager.Shared;
+using PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {

@@ -2,7 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using PRIRETIA.ACE.DEM.Foundation;
-using ACE.Graphics.DisplaysManager.Shared;
+using PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared;
+using PRIRETIA.ACE.DEM.OS;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {

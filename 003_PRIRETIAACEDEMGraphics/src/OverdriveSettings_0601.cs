@@ -1,3 +1,5 @@
+using PRIRETIA.ACE.DEM.OS;
+
 namespace PRIRETIA.ACE.DEM.Graphics
 {
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 using PRIRETIA.ACE.DEM.Foundation;
+using PRIRETIA.ACE.DEM.Foundation.ErrorHandle;
 
 namespace PRIRETIA.ACE.DEM.Graphics
 {
