@@ -21,7 +21,7 @@ namespace PRIRETIA.ACE.DEM.OS {
       // surfaces as a TypeInitializationException on first use of OS.
       try {
         // The path follows the current directory at first use of OS, not the executable's folder.
-        string str = System.Environment.CurrentDirectory + "\\" + FileName;
+        string str = Path.Combine(System.Environment.CurrentDirectory, FileName);
 
         if (File.Exists(str)) {
           Assembly asm = System.Reflection.Assembly.LoadFrom(str);
