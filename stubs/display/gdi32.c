@@ -1,5 +1,5 @@
 /* Stand-in for the display driver reached through gdi32 (CreateDCW, DeleteDC, ExtEscape), built
- * as libgdi32stub.so; only PRIRETIA.ACE.DEM.Graphics maps gdi32 to it (its .dll.config), so
+ * as libgdi32.so; only PRIRETIA.ACE.DEM.Graphics maps gdi32 to it (its .dll.config), so
  * everything else keeps Mono's gdi32 (libgdiplus).
  * The displays and their device keys come from the display stack stand-in's file (DISPLAY_DATA,
  * else display.dat beside this library); the driver's read-only answers come from driver.dat
@@ -83,17 +83,7 @@ static const char *beside(const char *env, const char *file, char *path)
     return path;
 }
 
-static int split(char *s, char **f, int max)
-{
-    int n = 0;
-    s[strcspn(s, "\r\n")] = 0;
-    while (n < max) {
-        f[n++] = s;
-        if (!(s = strchr(s, '|'))) break;
-        *s++ = 0;
-    }
-    return n;
-}
+#include "split.h"
 
 static Display *byname(const char *name)
 {
