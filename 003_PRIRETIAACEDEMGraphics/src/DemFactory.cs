@@ -34,8 +34,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
                 DemCI = new DemDriverXPCI();
                 DemVA = new DemDriverXPVA();
-                // No DI driver exists yet: the settings objects get null in its place.
-                DemDI = null;
+                DemDI = new DemDriverXPDI();
             }
             catch (Exception e)
             {

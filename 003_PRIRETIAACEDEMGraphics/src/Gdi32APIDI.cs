@@ -9,6 +9,89 @@ namespace PRIRETIA.ACE.DEM.Graphics
     /// </summary>
     internal abstract class Gdi32APIDI : Gdi32API
     {
+        internal const int DI_ESCAPE_ID = 0x7003;
+
+        #region DI commands
+
+        /// <summary>
+        /// A Set command is its Get command plus DI_SET, so the driver keeps what a Set gives for
+        /// the matching Get.
+        /// </summary>
+        internal const UInt32 DI_SET = 0x80;
+        internal const UInt32 DI_GetSavedPath = 0x01;
+        internal const UInt32 DI_GetDriverVersion = 0x02;
+        internal const UInt32 DI_GetAdapterCaps = 0x03;
+        internal const UInt32 DI_GetDisplayCrtcOwner = 0x04;
+        internal const UInt32 DI_GetAdapterConfig = 0x05;
+        internal const UInt32 DI_GetAdapterInfo = 0x06;
+        internal const UInt32 DI_GetAdapterAdjustCaps = 0x07;
+        internal const UInt32 DI_GetAdapterAdjustInfo = 0x08;
+        internal const UInt32 DI_GetAdapterAdjustData = 0x09;
+        internal const UInt32 DI_GetAdapterDriverConfig = 0x0A;
+        internal const UInt32 DI_GetAdapterDriverInfo = 0x0B;
+        internal const UInt32 DI_GetAdapterCRTCMapping = 0x0C;
+        internal const UInt32 DI_GetAdapterDisplayMapping = 0x0D;
+        internal const UInt32 DI_GetAdapterNumOfPossibleMode = 0x0E;
+        internal const UInt32 DI_GetAdapterPossibleMode = 0x0F;
+        internal const UInt32 DI_GetAdapterOverlayInfo = 0x10;
+        internal const UInt32 DI_AdapterFlushSaveData = 0x11;
+        internal const UInt32 DI_GetAdapterPowerFeature = 0x12;
+        internal const UInt32 DI_GetAdapterPowerState = 0x13;
+        internal const UInt32 DI_GetAdapterPowerCaps = 0x14;
+        internal const UInt32 DI_GetAdapterClockInfo = 0x15;
+        internal const UInt32 DI_GetAdapterODClockInfo = 0x16;
+        internal const UInt32 DI_GetAdapterPowerStateOptions = 0x17;
+        internal const UInt32 DI_GetAdapterEventsPowerCaps = 0x18;
+        internal const UInt32 DI_GetAdapterPowerModeEverything = 0x19;
+        internal const UInt32 DI_GetAdapterRefreshRateCaps = 0x1A;
+        internal const UInt32 DI_GetAdapterRefreshRateOption = 0x1B;
+        internal const UInt32 DI_GetGamma16 = 0x1C;
+        internal const UInt32 DI_GetControllerConfig = 0x1D;
+        internal const UInt32 DI_SetControllerConfigDouble = 0x1E;
+        internal const UInt32 DI_GetOverlayInfo = 0x1F;
+        internal const UInt32 DI_GetOverlayData = 0x20;
+        internal const UInt32 DI_GetDisplayCaps = 0x21;
+        internal const UInt32 DI_GetDDCInfo = 0x22;
+        internal const UInt32 DI_GetDDCInfoEx = 0x23;
+        internal const UInt32 DI_GetDisplayInfo = 0x24;
+        internal const UInt32 DI_GetDisplayConfig = 0x25;
+        internal const UInt32 DI_GetDisplayLimits = 0x26;
+        internal const UInt32 DI_GetControllerInfo = 0x27;
+        internal const UInt32 DI_GetControllerView = 0x28;
+        internal const UInt32 DI_GetControllerEnumRefresh = 0x29;
+        internal const UInt32 DI_GetDisplayDeviceConfig = 0x2A;
+        internal const UInt32 DI_GetDisplayOption = 0x2B;
+        internal const UInt32 DI_GetControllerTimingData = 0x2C;
+        internal const UInt32 DI_GetDisplayCustomizedMode = 0x2D;
+        internal const UInt32 DI_ValidateDisplayCustomizedMode = 0x2E;
+        internal const UInt32 DI_DeleteDisplayCustomizedMode = 0x2F;
+        internal const UInt32 DI_GetXDTVMode = 0x30;
+        internal const UInt32 DI_GetDisplayDeviceInfo = 0x31;
+        internal const UInt32 DI_GetControllerMode = 0x32;
+        internal const UInt32 DI_GetDisplayAdjustmentInfoEx = 0x33;
+        internal const UInt32 DI_GetDisplayAdjustmentData = 0x34;
+        internal const UInt32 DI_GetUnderScanInfo = 0x35;
+        internal const UInt32 DI_GetUnderScanModeInfo = 0x36;
+        internal const UInt32 DI_GetTemperatureOffset = 0x37;
+        internal const UInt32 DI_GetRemoteTemperature = 0x38;
+        internal const UInt32 DI_GetDisplayOutputDescriptor = 0x39;
+
+        #endregion
+
+        /// <summary>
+        /// Header of a DI request: cmd.ulEscape32 is the command and lArgs the display or
+        /// controller index and the further arguments of the call; the data block follows, and the
+        /// driver answers by rewriting it.
+        /// </summary>
+        internal struct DIREQUEST
+        {
+            internal CWDDECMD cmd;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 5)]
+            internal Int32[] lArgs;
+        }
+
+        [DllImport("gdi32.dll")]
+        internal static extern int ExtEscape(IntPtr hdc, int nEscape, int cbInput, byte[] lpszInData, int cbOutput, [Out] byte[] lpszOutData);
         #region Codes and flags
 
         internal enum DI_Error
@@ -111,7 +194,16 @@ namespace PRIRETIA.ACE.DEM.Graphics
             internal Int32 lValue;
         }
 
-        internal struct OUTPUTULONG { }
+        internal struct OUTPUTULONG
+        {
+            internal UInt32 ulValue;
+        }
+
+        internal struct OUTPUTSTRING
+        {
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+            internal string cValue;
+        }
 
         internal struct CRTCOWNED
         {
