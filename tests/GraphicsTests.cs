@@ -7,6 +7,7 @@ namespace PRIRETIA.Tests
     // The graphics layer as a host starts it: DemFactory hands out the settings objects, which talk
     // to the display driver stand-in (stubs/display/gdi32.c, driver.dat) through their CI/VA drivers.
     // Adapter 0 is \\.\DISPLAY1 and adapter 1 \\.\DISPLAY2 of stubs/display/display.dat.
+    [Collection("Graphics")]
     public class GraphicsTests
     {
         private static readonly DemFactory Dem = new DemFactory();
