@@ -205,5 +205,116 @@ namespace PRIRETIA.Tests
             common2.GetDeviceCommon2DisplayDataAndInfo(0, 5, ref info);
             Assert.Equal(new[] { 7200, -10 }, new[] { info.Temperature.CurrentValue, info.Hue.CurrentValue });
         }
+
+        [Fact]
+        public void ComponentVideoColourCentreTimingTimingAndDongle()
+        {
+            var cv = Get<IDEMDeviceComponentVideoSettings_0601>();
+            ComponentVideoDisplayColourDataStruct[] colour;
+            Assert.Equal(0, cv.GetComponentVideoColourDataAndInfo(0, 3, out colour));
+            Assert.Equal(new[] { 1, 2, 3 }, Array.ConvertAll(colour, c => c.ColourItemIndex));
+            Assert.Equal(0, cv.SetComponentVideoColourData(0, 3, 1, 20));
+            cv.GetComponentVideoColourDataAndInfo(0, 3, out colour);
+            Assert.Equal(new[] { 20, -50, 50 }, new[] { colour[0].CurrentValue, colour[0].MinValue, colour[0].MaxValue });
+
+            bool support = false, centre = true;
+            Assert.Equal(0, cv.GetComponentVideoCentreTimingSupport(0, 3, ref support));
+            Assert.Equal(0, cv.GetComponentVideoCentreTiming(0, 3, ref centre));
+            Assert.True(support);
+            Assert.False(centre);
+            Assert.Equal(0, cv.SetComponentVideoCentreTiming(0, 3, true));
+            cv.GetComponentVideoCentreTiming(0, 3, ref centre);
+            Assert.True(centre);
+
+            ComponentVideoControllerTimingDataStruct timing;
+            Assert.Equal(0, cv.GetComponentVideoControllerTimingData(0, out timing));
+            Assert.Equal(new[] { 1920, 1080 }, new[] { timing.HDisp, timing.VDisp });
+
+            int connector = 0;
+            uint dongle = 0, customSupport = 0, custom = 0;
+            Assert.Equal(0, cv.SetComponentVideoUseOverrideSetting(0, 3, 5));
+            cv.GetComponentVideoDongleSettings(0, 3, ref connector, ref dongle, ref customSupport, ref custom);
+            Assert.Equal(5u, custom);
+            Assert.Equal(0, cv.SetComponentVideoUseDongleSetting(0, 3));
+            cv.GetComponentVideoDongleSettings(0, 3, ref connector, ref dongle, ref customSupport, ref custom);
+            Assert.Equal(0u, custom);
+        }
+
+        [Fact]
+        public void PowerPlaySupportOptionsVariBrightEventModesAndBattery()
+        {
+            var pp = Get<IDEMPowerPlaySettings_0601>();
+            bool support = false, enabled = false, reduce = true, rrSupport = false, rrReduce = true, enabledDefault = false;
+            Assert.Equal(0, pp.GetPowerPlaySupport(0, ref support));
+            Assert.True(support);
+            Assert.Equal(0, pp.GetPowerPlayEnable(0, 0, ref enabled, ref reduce, ref rrSupport, ref rrReduce, ref enabledDefault));
+            Assert.Equal(new[] { true, false, true, false }, new[] { enabled, reduce, rrSupport, rrReduce });
+            Assert.Equal(0, pp.SetPowerPlayEnableAndColourDepthReduce(0, 0, false, true));
+            Assert.Equal(0, pp.SetPowerPlayRefreshRateReduce(0, 0, true));
+            pp.GetPowerPlayEnable(0, 0, ref enabled, ref reduce, ref rrSupport, ref rrReduce, ref enabledDefault);
+            Assert.Equal(new[] { false, true, true }, new[] { enabled, reduce, rrReduce });
+
+            bool vbSupport = false, vbCurrent = false, vbDefault = false;
+            Assert.Equal(0, pp.SetVariBright(0, false));
+            Assert.Equal(0, pp.GetVariBrightInfo(0, ref vbSupport, ref vbCurrent, ref vbDefault));
+            Assert.Equal(new[] { true, false, true }, new[] { vbSupport, vbCurrent, vbDefault });
+
+            EventPowerModeEverythingStruct modes;
+            Assert.Equal(0, pp.GetEventPowerModeEverything(0, out modes));
+            Assert.Equal(new uint[] { 1, 0, 2 }, Array.ConvertAll(modes.EventPowerMode, m => m.PowerSourceID));
+            modes.EventPowerMode[1].PowerMode = 4;
+            Assert.Equal(0, pp.SetEventPowerModeEverything(0, modes));
+            pp.GetEventPowerModeEverything(0, out modes);
+            Assert.Equal(4u, modes.EventPowerMode[1].PowerMode);
+
+            int percent = 0;
+            Assert.Equal(0, pp.GetCurrentDCPowerUsage(ref percent));
+            Assert.Equal(87, percent);
+        }
+
+        [Fact]
+        public void OverdriveSupportSwitchClocksAndTemperatures()
+        {
+            var od = Get<IDEMOverdriveSettings_0601>();
+            bool support = false, on = true;
+            Assert.Equal(0, od.GetOverDriveSupport(0, ref support));
+            Assert.True(support);
+            Assert.Equal(0, od.GetOverdrive(0, ref on));
+            Assert.False(on);
+            Assert.Equal(0, od.SetOverdrive(0, true));
+            od.GetOverdrive(0, ref on);
+            Assert.True(on);
+            support = true;
+            od.GetOverDriveSupport(1, ref support);
+            Assert.False(support);
+
+            OverdriveClockInfo core = new OverdriveClockInfo(), memory = new OverdriveClockInfo();
+            Assert.Equal(0, od.GetOverdriveAdapterClock(0, ref core, ref memory));
+            Assert.Equal(new uint[] { 500, 600, 400 }, new[] { core.DefaultClock, core.MaxClock, core.MinClock });
+            Assert.Equal(700u, memory.MaxClock);
+
+            int temperature = 0, offset = 0;
+            Assert.Equal(0, od.GetRemoteTemperatureAndOffset(ref temperature, ref offset));
+            Assert.Equal(new[] { 52, 10 }, new[] { temperature, offset });
+        }
+
+        [Fact]
+        public void Overdrive3ClocksAreSetWithinTheirRange()
+        {
+            var od3 = Get<IDEMOverdrive3Settings_0601>();
+            int support = -1;
+            Assert.Equal(0, od3.GetOverDrive3Support(1, ref support));
+            Assert.Equal((int)OVERDRIVESUPPORT.SUPPORT, support);
+            od3.GetOverDrive3Support(0, ref support);
+            Assert.Equal((int)OVERDRIVESUPPORT.NOT_SUPPORT, support);
+
+            Overdrive3ClockInfo core = new Overdrive3ClockInfo(), memory = new Overdrive3ClockInfo();
+            Overdrive3StateStruct state = new Overdrive3StateStruct();
+            Assert.Equal(0, od3.SetOverdrive3AdapterODClock(1, true, false, 850, 650));
+            Assert.NotEqual(0, od3.SetOverdrive3AdapterODClock(1, false, false, 950, 650));
+            Assert.Equal(0, od3.GetOverdrive3AdapterODClock(1, ref core, ref memory, ref state));
+            Assert.Equal(new uint[] { 650, 850 }, new[] { core.CurrentClock, memory.CurrentClock });
+            Assert.True(state.For3DOnly_);
+        }
     }
 }

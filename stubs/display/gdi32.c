@@ -61,7 +61,7 @@ static const char *dinames[] = {
     "RemoteTemperature", "DisplayOutputDescriptor", NULL };
 enum {
     DI_FLUSHSAVEDATA = 0x11, DI_ODCLOCKINFO = 0x16, DI_POWERMODE = 0x19, DI_GAMMA16 = 0x1C, DI_OVERLAYINFO = 0x1F,
-    DI_OVERLAYDATA = 0x20, DI_DISPLAYINFO = 0x24, DI_DISPLAYCONFIG = 0x25, DI_DEVICECONFIG = 0x2A, DI_CUSTOMMODE = 0x2D,
+    DI_POWERFEATURE = 0x12, DI_POWERSTATEOPTIONS = 0x17, DI_OVERLAYDATA = 0x20, DI_DISPLAYINFO = 0x24, DI_DISPLAYCONFIG = 0x25, DI_DEVICECONFIG = 0x2A, DI_CUSTOMMODE = 0x2D,
     DI_VALIDATECUSTOMMODE = 0x2E, DI_DELETECUSTOMMODE = 0x2F, DI_ADJUSTMENTINFOEX = 0x33, DI_ADJUSTMENTDATA = 0x34
 };
 
@@ -488,6 +488,12 @@ static int dicall(int di, const DIREQUEST *r, int cbIn, void *out, int len)
             else pm->mode[i].ulEventID = r->a[1 + i];
         return 0;
     }
+    case DI_POWERFEATURE | DI_SET:
+    case DI_POWERSTATEOPTIONS | DI_SET:
+        /* the default (the fourth value) is the driver's own and stays */
+        if (len < 16 || answer(di, get, a0, a1, cur, len)) return DI_NOTSUPPORTED;
+        memcpy(cur, in, 12);
+        return store(di, get, a0, a1, cur, len);
     case DI_ADJUSTMENTDATA | DI_SET:
     case DI_OVERLAYDATA | DI_SET: {
         /* the item must have a range (DisplayAdjustmentInfoEx / OverlayInfo) that holds the value */
