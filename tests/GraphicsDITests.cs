@@ -103,7 +103,7 @@ namespace PRIRETIA.Tests
             // The view enumeration ends with the driver's list
             CRTControllerResolutionInfoStruct[] views;
             crt.GetCRTControllerSupportedResolution(0, 0, new[] { 0 }, out views);
-            Assert.Equal(new[] { 800, 1024, 1280 }, new[] { views[0].ResolutionX, views[1].ResolutionX, views[2].ResolutionX });
+            Assert.Equal(new[] { 800, 1024, 1280 }, Array.ConvertAll(views, v => v.ResolutionX));
         }
 
         [Fact]

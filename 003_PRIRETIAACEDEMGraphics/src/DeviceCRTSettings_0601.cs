@@ -272,9 +272,10 @@ namespace PRIRETIA.ACE.DEM.Graphics
                 {
                     retCode = DemDI.DIGetControllerView(AdapterInformation.GetDeviceName(demAdapterIndex_), controllerIndex_, nextIndex, displayBitmap, ref resolutionStruct);
 
-                    // The struct is appended even on the call that ends the loop, so the last
-                    // entry holds data from the failed call.
-                    controllerView.Add(resolutionStruct);
+                    if (retCode == (int)DEMRetCode.SUCCESS)
+                    {
+                        controllerView.Add(resolutionStruct);
+                    }
 
                     nextIndex++;
                 }

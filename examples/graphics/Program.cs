@@ -9,7 +9,9 @@ class Program
     static void Main(string[] args)
     {
         if (args.Length == 0)
-            args = new[] { "theater=2,1", "dword=VideoAlpha=42", "string=Catalyst=on", "mvpu=1", "overlay=0:25,1:150" };
+            args = new[] { "theater=2,1", "dword=VideoAlpha=42", "string=Catalyst=on", "mvpu=1", "overlay=0:25,1:150",
+                "overlayadjust=1:30", "restore", "bwlevel=2", "crtsize=60", "tvcontrast=150", "tv2contrast=80", "force=720p",
+                "custommode=1000x700", "temperature=7200", "cvbrightness=20", "powerplay=off", "overdrive=on", "odclock=650,850" };
         DemFactory dem = new DemFactory();
         int adapter = 0;
         foreach (string arg in args)
@@ -79,6 +81,154 @@ class Program
                     foreach (MMOverlayDataStruct a in adjust)
                         if (a.OverlayAdjustable)
                             Console.WriteLine("  item " + a.OverlayItemIndex + ": " + a.CurrentValue + " (default " + a.DefaultValue + ", " + a.MinValue + ".." + a.MaxValue + ")");
+                    break;
+                }
+                case "overlayadjust":   // J16: video overlay item <1..5>:<value>
+                {
+                    var overlay = (IDEMVideoOverlaySettings_0600)dem.GetIDEMI("IDEMVideoOverlaySettings_0600");
+                    OverlayDataStruct[] items;
+                    Console.WriteLine("set overlay item: " + overlay.SetVideoOverlayAdjustData(adapter, int.Parse(value.Split(':')[0]), int.Parse(value.Split(':')[1])));
+                    Console.WriteLine("overlay items: " + overlay.GetVideoOverlayAdjustDataAndInfo(adapter, out items));
+                    foreach (OverlayDataStruct i in items)
+                        Console.WriteLine("  item " + i.OverlayItemIndex + ": " + i.CurrentValue + " (" + i.MinValue + ".." + i.MaxValue + ")" + (i.OverlayAdjustable ? "" : " not adjustable"));
+                    break;
+                }
+                case "restore":         // J19: restore the defaults, which flushes the driver's save records
+                {
+                    var driver = (IDEMDriverSettings_0601)dem.GetIDEMI("IDEMDriverSettings_0601");
+                    int number = 0;
+                    Console.WriteLine("restore defaults: " + driver.RestoreACEDefaults(adapter) + ", DALRestoreDefaults " + driver.Get(adapter, 0, "DALRestoreDefaults", ref number) + " = " + number);
+                    break;
+                }
+                case "bwlevel":         // J21: black/white level, and the gamma of the controller the adapter owns
+                {
+                    var colour = (IDEMDisplaysColourSettings_0601)dem.GetIDEMI("IDEMDisplaysColourSettings_0601");
+                    int level = 0;
+                    ControllerGamma16Data gamma = new ControllerGamma16Data();
+                    Console.WriteLine("black/white level: set " + colour.SetBlackAndWhiteLevel(adapter, int.Parse(value)) + ", get " + colour.GetBlackAndWhiteLevel(adapter, ref level) + " = " + level);
+                    Console.WriteLine("gamma: " + colour.GetGamma(adapter, ref gamma) + ", entry 128 red " + (gamma.TriGamma16 == null ? 0 : gamma.TriGamma16[128].RgbtRed));
+                    break;
+                }
+                case "crtsize":         // J22: CRT vertical size on display 0, limits and controller 0's resolutions
+                {
+                    var crt = (IDEMDeviceCRTSettings_0601)dem.GetIDEMI("IDEMDeviceCRTSettings_0601");
+                    CRTInfoStruct info = new CRTInfoStruct();
+                    CRTDisplayLimitsInfoStruct limits;
+                    CRTControllerResolutionInfoStruct[] views;
+                    crt.GetCRTDisplayDataAndInfo(adapter, 0, ref info);
+                    info.ScreenSizeVertical.CurrentValue = int.Parse(value);
+                    Console.WriteLine("set CRT: " + crt.SetCRTDisplayDataAndInfo(adapter, 0, info));
+                    Console.WriteLine("CRT: " + crt.GetCRTDisplayDataAndInfo(adapter, 0, ref info) + ", vertical size " + info.ScreenSizeVertical.CurrentValue + " (" + info.ScreenSizeVertical.MinValue + ".." + info.ScreenSizeVertical.MaxValue + "), composite sync adjustable " + info.CompositeSync.Adjustable);
+                    crt.GetCRTDisplayLimitsInfo(adapter, 0, out limits);
+                    crt.GetCRTControllerSupportedResolution(adapter, 0, new[] { 0 }, out views);
+                    Console.WriteLine("CRT limits " + limits.MaxResolutionX + "x" + limits.MaxResolutionY + "@" + limits.MaxRefreshRate + ", resolutions " + string.Join(" ", Array.ConvertAll(views ?? new CRTControllerResolutionInfoStruct[0], r => r.ResolutionX + "x" + r.ResolutionY + "@" + r.RefreshRate)));
+                    break;
+                }
+                case "tvcontrast":      // J23: TV (display 1) contrast
+                {
+                    var tv = (IDEMDeviceTVSettings_0601)dem.GetIDEMI("IDEMDeviceTVSettings_0601");
+                    TVInfoStruct info = new TVInfoStruct();
+                    tv.GetTVDisplayDataAndInfo(adapter, 1, ref info);
+                    info.Contrast.CurrentValue = int.Parse(value);
+                    Console.WriteLine("set TV: " + tv.SetTVDisplayDataAndInfo(adapter, 1, info));
+                    Console.WriteLine("TV: " + tv.GetTVDisplayDataAndInfo(adapter, 1, ref info) + ", contrast " + info.Contrast.CurrentValue + ", S-video filter adjustable " + info.FilterControlSVideo.Adjustable);
+                    break;
+                }
+                case "tv2contrast":     // J24: TV2 (display 2) contrast and size
+                {
+                    var tv2 = (IDEMDeviceTV2Settings_0601)dem.GetIDEMI("IDEMDeviceTV2Settings_0601");
+                    TV2InfoStruct info = new TV2InfoStruct();
+                    TV2InfoSizeAndPosStruct size = new TV2InfoSizeAndPosStruct();
+                    tv2.GetTV2DisplayDataAndInfo(adapter, 2, ref info);
+                    info.Contrast.CurrentValue = int.Parse(value);
+                    Console.WriteLine("set TV2: " + tv2.SetTV2DisplayDataAndInfo(adapter, 2, info));
+                    tv2.GetTV2DisplaySizeAndPosition(adapter, 2, ref size);
+                    Console.WriteLine("TV2: " + tv2.GetTV2DisplayDataAndInfo(adapter, 2, ref info) + ", contrast " + info.Contrast.CurrentValue + ", size " + size.ScreenSizeHorizontal.CurrentValue + "x" + size.ScreenSizeVertical.CurrentValue);
+                    break;
+                }
+                case "force":           // J25: troubleshoot force modes on display 4, e.g. force=720p,1080p
+                {
+                    var common = (IDEMDeviceCommonSettings_0601)dem.GetIDEMI("IDEMDeviceCommonSettings_0601");
+                    ForceModeInfoStruct force = new ForceModeInfoStruct();
+                    common.GetDeviceTroubleShootInfo(adapter, 4, ref force);
+                    force.Force720p.Enabled = value.Contains("720p");
+                    force.Force1080i.Enabled = value.Contains("1080i");
+                    force.Force1080p.Enabled = value.Contains("1080p");
+                    Console.WriteLine("set force modes: " + common.SetDeviceTroubleShootInfo(adapter, 4, force));
+                    common.GetDeviceTroubleShootInfo(adapter, 4, ref force);
+                    Console.WriteLine("force 720p " + force.Force720p.Enabled + ", 1080i " + force.Force1080i.Enabled + ", 1080p " + force.Force1080p.Enabled);
+                    break;
+                }
+                case "custommode":      // J25: customized mode WxH on a 1024x768 base, XDTV modes, audio
+                {
+                    var common = (IDEMDeviceCommonSettings_0601)dem.GetIDEMI("IDEMDeviceCommonSettings_0601");
+                    DisplayCustomizedModeStruct mode = new DisplayCustomizedModeStruct { ModeWidth = uint.Parse(value.Split('x')[0]), ModeHeight = uint.Parse(value.Split('x')[1]), BaseModeWidth = 1024, BaseModeHeight = 768, RefreshRate = 60 };
+                    DisplayCustomizedModeStruct[] modes;
+                    DisplayXDTVModeDataStruct[] xdtv;
+                    bool audio = false;
+                    Console.WriteLine("add customized mode: valid " + common.ValidDisplayCustomizedMode(adapter, 4, mode) + ", add " + common.AddDisplayCustomizedMode(adapter, 4, mode));
+                    common.GetDisplayCustomizedMode(adapter, 4, out modes);
+                    common.GetXDTVModeListInfo(adapter, 4, out xdtv);
+                    ((DemDeviceBase)dem.GetIDEMI("IDEMDeviceCRTSettings_0601")).GetBaseAudioDeviceSupportFromDriver(adapter, 4, ref audio);
+                    Console.WriteLine("customized modes " + string.Join(" ", Array.ConvertAll(modes, m => m.ModeWidth + "x" + m.ModeHeight)) + ", XDTV modes " + string.Join(" ", Array.ConvertAll(xdtv ?? new DisplayXDTVModeDataStruct[0], m => m.XRes + "x" + m.YRes)) + ", audio " + audio);
+                    break;
+                }
+                case "temperature":     // J26: colour temperature on display 5
+                {
+                    var common2 = (IDEMDeviceCommon2Settings_0601)dem.GetIDEMI("IDEMDeviceCommon2Settings_0601");
+                    DeviceCommon2InfoStruct info = new DeviceCommon2InfoStruct();
+                    common2.GetDeviceCommon2DisplayDataAndInfo(adapter, 5, ref info);
+                    info.Temperature.CurrentValue = int.Parse(value);
+                    Console.WriteLine("set temperature: " + common2.SetDeviceCommon2DisplayDataAndInfo(adapter, 5, info));
+                    Console.WriteLine("saturation " + info.Saturation.CurrentValue + ", temperature " + (common2.GetDeviceCommon2DisplayDataAndInfo(adapter, 5, ref info) == 0 ? info.Temperature.CurrentValue : -1) + ", hue " + info.Hue.CurrentValue);
+                    break;
+                }
+                case "cvbrightness":    // J27: component video (display 3) brightness and centre timing
+                {
+                    var cv = (IDEMDeviceComponentVideoSettings_0601)dem.GetIDEMI("IDEMDeviceComponentVideoSettings_0601");
+                    ComponentVideoDisplayColourDataStruct[] colour;
+                    bool centre = false;
+                    Console.WriteLine("set component video brightness: " + cv.SetComponentVideoColourData(adapter, 3, 1, int.Parse(value)));
+                    cv.GetComponentVideoColourDataAndInfo(adapter, 3, out colour);
+                    cv.GetComponentVideoCentreTiming(adapter, 3, ref centre);
+                    Console.WriteLine("component video: " + string.Join(", ", Array.ConvertAll(colour, c => "item " + c.ColourItemIndex + " " + c.CurrentValue)) + ", centre timing " + centre);
+                    break;
+                }
+                case "powerplay":       // J28: PowerPlay on or off, and the battery charge
+                {
+                    var pp = (IDEMPowerPlaySettings_0601)dem.GetIDEMI("IDEMPowerPlaySettings_0601");
+                    bool support = false, enabled = false, reduce = false, rrSupport = false, rrReduce = false;
+                    int percent = 0;
+                    pp.GetPowerPlaySupport(adapter, ref support);
+                    Console.WriteLine("set PowerPlay: " + pp.SetPowerPlayEnableAndColourDepthReduce(adapter, 0, value == "on", false));
+                    pp.GetPowerPlayEnable(adapter, 0, ref enabled, ref reduce, ref rrSupport, ref rrReduce);
+                    Console.WriteLine("PowerPlay supported " + support + ", enabled " + enabled + ", battery " + (pp.GetCurrentDCPowerUsage(ref percent) == 0 ? percent + "%" : "none"));
+                    break;
+                }
+                case "overdrive":       // J29: Overdrive on or off, clocks and temperature
+                {
+                    var od = (IDEMOverdriveSettings_0601)dem.GetIDEMI("IDEMOverdriveSettings_0601");
+                    bool support = false, on = false;
+                    OverdriveClockInfo core = new OverdriveClockInfo(), memory = new OverdriveClockInfo();
+                    int temperature = 0, offset = 0;
+                    od.GetOverDriveSupport(adapter, ref support);
+                    Console.WriteLine("set Overdrive: " + od.SetOverdrive(adapter, value == "on"));
+                    od.GetOverdrive(adapter, ref on);
+                    od.GetOverdriveAdapterClock(adapter, ref core, ref memory);
+                    od.GetRemoteTemperatureAndOffset(ref temperature, ref offset);
+                    Console.WriteLine("Overdrive supported " + support + ", on " + on + ", core " + core.CurrentClock + " (" + core.MinClock + ".." + core.MaxClock + "), memory " + memory.CurrentClock + ", temperature " + temperature + " offset " + offset);
+                    break;
+                }
+                case "odclock":         // J30: Overdrive 3 core,memory clocks on adapter 1
+                {
+                    var od3 = (IDEMOverdrive3Settings_0601)dem.GetIDEMI("IDEMOverdrive3Settings_0601");
+                    Overdrive3ClockInfo core = new Overdrive3ClockInfo(), memory = new Overdrive3ClockInfo();
+                    Overdrive3StateStruct state = new Overdrive3StateStruct();
+                    int support = 0;
+                    od3.GetOverDrive3Support(1, ref support);
+                    Console.WriteLine("set Overdrive 3 clocks: " + od3.SetOverdrive3AdapterODClock(1, false, false, int.Parse(value.Split(',')[1]), int.Parse(value.Split(',')[0])));
+                    od3.GetOverdrive3AdapterODClock(1, ref core, ref memory, ref state);
+                    Console.WriteLine("Overdrive 3 " + (OVERDRIVESUPPORT)support + ", core " + core.CurrentClock + " (" + core.MinClock + ".." + core.MaxClock + "), memory " + memory.CurrentClock + " (" + memory.MinClock + ".." + memory.MaxClock + ")");
                     break;
                 }
             }
