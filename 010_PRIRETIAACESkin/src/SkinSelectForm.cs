@@ -186,7 +186,7 @@ namespace PRIRETIA.ACE.Skin
                 // working directory is stretched to fill the box instead.
                 if (_PreviewSkinName.Equals("System Skin\\System Skin.uis") == true)
                 {
-                    Image image = Image.FromFile("Skins\\SystemSkin.bmp");
+                    Image image = Image.FromFile(Path.Combine("Skins", "SystemSkin.bmp"));
 
                     g.DrawImage(image, 0, 0, previewSkinBox.Width, previewSkinBox.Height);
 
