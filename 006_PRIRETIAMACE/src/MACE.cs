@@ -92,9 +92,9 @@ namespace PRIRETIA.MACE
 
             // The first controller wins if both hold displays; NONE makes setPrimDisp and
             // getDispStatus return 0.
-            if (m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.firstController.Count > 0)
+            if (m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.FirstController.Count > 0)
                 m_ActiveController = ContList.FIRST;
-            else if (m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.secondController.Count > 0)
+            else if (m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.SecondController.Count > 0)
                 m_ActiveController = ContList.SECOND;
             else
                 m_ActiveController = ContList.NONE;
@@ -130,22 +130,22 @@ namespace PRIRETIA.MACE
             m_bIsDirty = true;
 
             int     bRet = 0;
-            int     eDispType = DISPLAYTYPE.Generic;
+            int     eDispType = DisplayType.Generic;
    
             //Get the bit info            
             if ((iDispBit & CRT) == CRT)
-                eDispType = DISPLAYTYPE.CRT;
+                eDispType = DisplayType.CRT;
             else if ((iDispBit & TV) == TV)
-                eDispType = DISPLAYTYPE.TV;
+                eDispType = DisplayType.TV;
             else if ((iDispBit & CV) == CV)
-                eDispType = DISPLAYTYPE.CV;
+                eDispType = DisplayType.CV;
             else if ((iDispBit & DFP) == DFP)
-                eDispType = DISPLAYTYPE.DFP;
+                eDispType = DisplayType.DFP;
             else if ((iDispBit & LCD) == LCD)
-                eDispType = DISPLAYTYPE.LCD;
+                eDispType = DisplayType.LCD;
 
             //Return if we do not know the type
-            if (eDispType == DISPLAYTYPE.Generic)
+            if (eDispType == DisplayType.Generic)
                 return (0);
             
 
@@ -175,14 +175,14 @@ namespace PRIRETIA.MACE
                        //Prefered Memory Displays
                         if (m_ActiveController == ContList.FIRST) 
                         {
-                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.firstController.Clear();
-                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.firstController.Add(dispinfo.displayIndex);
+                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.FirstController.Clear();
+                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.FirstController.Add(dispinfo.displayIndex);
                         }
                         //Secondary Controller
                         else if (m_ActiveController == ContList.SECOND)
                         {
-                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.secondController.Clear();
-                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.secondController.Add(dispinfo.displayIndex);
+                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.SecondController.Clear();
+                            m_GraphicAdapt.displaysManagerInfo.mapping.Control.L.SecondController.Add(dispinfo.displayIndex);
                         }
                         
                         //Apply the Settings
@@ -229,13 +229,13 @@ namespace PRIRETIA.MACE
 
             DisplaysManagerInfo     dispManInfo = m_GraphicAdapt.displaysManagerInfo;
             DISPLAYINFO[]           dispList = dispManInfo.availableDisplays;
-            ArrayList               actList;
+            IList                   actList;
             
             // Any non-FIRST controller reads the second list; NONE was already excluded.
             if (m_ActiveController == ContList.FIRST)
-                actList = m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.firstController;
+                actList = m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.FirstController;
             else
-                actList = m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.secondController;
+                actList = m_GraphicAdapt.displaysManagerInfo.mapping.Control.C.SecondController;
 
             // Each mapped display index is matched against the available list, and its type bit is
             // ORed in, so two displays of one type still set a single bit.
@@ -251,17 +251,17 @@ namespace PRIRETIA.MACE
                     if (dispinfo.displayIndex == dispIdx)
                     {
 
-                        if (DISPLAYTYPE.Generic == dispinfo.displayShowType)
+                        if (DisplayType.Generic == dispinfo.displayShowType)
                             Ret |= 0x01;
-                        else if (DISPLAYTYPE.CRT == dispinfo.displayShowType)
+                        else if (DisplayType.CRT == dispinfo.displayShowType)
                             Ret |= 0x02;
-                        else if (DISPLAYTYPE.TV == dispinfo.displayShowType)
+                        else if (DisplayType.TV == dispinfo.displayShowType)
                             Ret |= 0x04;
-                        else if (DISPLAYTYPE.CV == dispinfo.displayShowType)
+                        else if (DisplayType.CV == dispinfo.displayShowType)
                             Ret |= 0x08;
-                        else if (DISPLAYTYPE.DFP == dispinfo.displayShowType)
+                        else if (DisplayType.DFP == dispinfo.displayShowType)
                             Ret |= 0x10;
-                        else if (DISPLAYTYPE.LCD == dispinfo.displayShowType)
+                        else if (DisplayType.LCD == dispinfo.displayShowType)
                             Ret |= 0x20;
                     
                     }
@@ -299,17 +299,17 @@ namespace PRIRETIA.MACE
                 if (dispinfo.displayStatus && (dispinfo.adapterIndex == -1)
                 || ((dispinfo.controllerIndex == 0) || (dispinfo.controllerIndex == 1)))
                 {
-                    if (DISPLAYTYPE.Generic == dispinfo.displayShowType)
+                    if (DisplayType.Generic == dispinfo.displayShowType)
                         Ret |= 0x01;
-                    else if (DISPLAYTYPE.CRT == dispinfo.displayShowType)
+                    else if (DisplayType.CRT == dispinfo.displayShowType)
                         Ret |= 0x02;
-                    else if (DISPLAYTYPE.TV == dispinfo.displayShowType)
+                    else if (DisplayType.TV == dispinfo.displayShowType)
                         Ret |= 0x04;
-                    else if (DISPLAYTYPE.CV == dispinfo.displayShowType)
+                    else if (DisplayType.CV == dispinfo.displayShowType)
                         Ret |= 0x08;
-                    else if (DISPLAYTYPE.DFP == dispinfo.displayShowType)
+                    else if (DisplayType.DFP == dispinfo.displayShowType)
                         Ret |= 0x10;
-                    else if (DISPLAYTYPE.LCD == dispinfo.displayShowType)
+                    else if (DisplayType.LCD == dispinfo.displayShowType)
                         Ret |= 0x20;
                 }
             }
@@ -351,17 +351,17 @@ namespace PRIRETIA.MACE
                     //
                     if (!isSwapOrAddAllowed(dispinfo.displayIndex))
                     {
-                        if (DISPLAYTYPE.Generic == dispinfo.displayShowType)
+                        if (DisplayType.Generic == dispinfo.displayShowType)
                             Ret |= 0x01;
-                        else if (DISPLAYTYPE.CRT == dispinfo.displayShowType)
+                        else if (DisplayType.CRT == dispinfo.displayShowType)
                             Ret |= 0x02;
-                        else if (DISPLAYTYPE.TV == dispinfo.displayShowType)
+                        else if (DisplayType.TV == dispinfo.displayShowType)
                             Ret |= 0x04;
-                        else if (DISPLAYTYPE.CV == dispinfo.displayShowType)
+                        else if (DisplayType.CV == dispinfo.displayShowType)
                             Ret |= 0x08;
-                        else if (DISPLAYTYPE.DFP == dispinfo.displayShowType)
+                        else if (DisplayType.DFP == dispinfo.displayShowType)
                             Ret |= 0x10;
-                        else if (DISPLAYTYPE.LCD == dispinfo.displayShowType)
+                        else if (DisplayType.LCD == dispinfo.displayShowType)
                             Ret |= 0x20;
                     }
                 }

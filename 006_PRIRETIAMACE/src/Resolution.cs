@@ -13,7 +13,7 @@ using PRIRETIA.ACE.CLI.Aspect.DeviceProperty.Graphics.Shared;
 using PRIRETIA.ACE.CLI.Aspect.DeviceProperty2.Graphics.Shared;
 using PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared;
 using PRIRETIA.MACE.Devices;
-using PRIRETIA.LOG.Foundation;
+using PRIRETIA.ACE.LOG.Foundation;
 using System.Windows.Forms;
 
 namespace PRIRETIA.MACE
@@ -84,9 +84,9 @@ namespace PRIRETIA.MACE
 
         /// <summary>
         /// Snapshot of the current mode taken by SetMode, which RevertMode restores. Before the
-        /// first SetMode it holds a freshly constructed MODEINFO.
+        /// first SetMode it holds a freshly constructed ModeInfo.
         /// </summary>
-        private MODEINFO m_PrevMode = new MODEINFO();
+        private ModeInfo m_PrevMode = new ModeInfo();
 
         public ResolutionLayer( PRIRETIA.ACE.CLI.Foundation.IComponent runtime  
                                 , PRIRETIA.MACE.DisplayLayer dispLayer
@@ -343,10 +343,10 @@ namespace PRIRETIA.MACE
             ResModes mode = ResModes.MODEUNKNOWN;
 
             // check to see if the resolution is 480p first.
-            MODEINFO CurMode = m_GraphicAdapt.displaysManagerInfo.mode.Control.C;
+            ModeInfo CurMode = m_GraphicAdapt.displaysManagerInfo.mode.Control.C;
             // 640x480 at 60 Hz counts as 480p whatever device is connected, and it is checked
             // before asking the device.
-            if ( CurMode.xRes == 640 && CurMode.yRes == 480 && CurMode.refreshRate == 60 )
+            if ( CurMode.XRes == 640 && CurMode.YRes == 480 && CurMode.RefreshRate == 60 )
             {
                 return ResModes.MODE480P;
             }
@@ -491,13 +491,13 @@ namespace PRIRETIA.MACE
             m_TextBox.AppendText( "Setting resolution to x:" + res.m_iXRes + " y:" + res.m_iYRes + " r:" + res.m_iRefresh + "\n" );
             
             // Saves the current mode first so RevertMode can restore it.
-            m_PrevMode.CloneInfo( m_GraphicAdapt.displaysManagerInfo.mode.Control.C, true );
+            m_PrevMode.CopyFrom( m_GraphicAdapt.displaysManagerInfo.mode.Control.C, true );
             // L is seeded from T so fields other than resolution and refresh keep their values.
             // The edited L then becomes the new T.
             m_GraphicAdapt.displaysManagerInfo.mode.Control.L = m_GraphicAdapt.displaysManagerInfo.mode.Control.T;
-            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.xRes = res.m_iXRes;
-            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.yRes = res.m_iYRes;
-            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.refreshRate = res.m_iRefresh;
+            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.XRes = res.m_iXRes;
+            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.YRes = res.m_iYRes;
+            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = res.m_iRefresh;
             m_GraphicAdapt.displaysManagerInfo.mode.Control.T = m_GraphicAdapt.displaysManagerInfo.mode.Control.L;
             m_GraphicAdapt.iAdapter.Put( m_GraphicAdapt );
         
@@ -522,7 +522,7 @@ namespace PRIRETIA.MACE
             m_bIsDirty = true;
 
             m_GraphicAdapt.displaysManagerInfo.mode.Control.L = m_GraphicAdapt.displaysManagerInfo.mode.Control.T;
-            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.CloneInfo( m_PrevMode, true );
+            m_GraphicAdapt.displaysManagerInfo.mode.Control.L.CopyFrom( m_PrevMode, true );
             m_GraphicAdapt.displaysManagerInfo.mode.Control.T = m_GraphicAdapt.displaysManagerInfo.mode.Control.L;
             m_GraphicAdapt.iAdapter.Put( m_GraphicAdapt );
 

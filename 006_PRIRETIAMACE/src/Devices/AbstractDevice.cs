@@ -8,7 +8,7 @@ using PRIRETIA.ACE.CLI.Aspect.DeviceTV2.Graphics.Shared;
 using PRIRETIA.ACE.CLI.Aspect.DeviceCV.Graphics.Shared;
 using PRIRETIA.ACE.CLI.Aspect.DeviceCV2.Graphics.Shared;
 using PRIRETIA.ACE.CLI.Aspect.CustomFormats.Graphics.Shared;
-using PRIRETIA.LOG.Foundation;
+using PRIRETIA.ACE.LOG.Foundation;
 using PRIRETIA.ACE.CLI.Caste.Graphics.Shared;
 
 namespace PRIRETIA.MACE.Devices

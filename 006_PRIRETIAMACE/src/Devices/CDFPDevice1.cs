@@ -57,11 +57,11 @@ namespace PRIRETIA.MACE.Devices
                                     ref bool b1080i, ref bool b1080p,
                                     SGraphicsAdapter SGAdapt)
         {
-            foreach ( MODEINFO dispModeDef in SGAdapt.displaysManagerInfo.modeList )
+            foreach ( ModeInfo dispModeDef in SGAdapt.displaysManagerInfo.modeList )
             {
                 // 480p counts as available only when the adapter's mode list holds exactly 640x480
                 // at 60. This is the same triple that getResolution returns for MODE480P.
-                if (dispModeDef.yRes == 480 && dispModeDef.xRes == 640 && dispModeDef.refreshRate == 60)
+                if (dispModeDef.YRes == 480 && dispModeDef.XRes == 640 && dispModeDef.RefreshRate == 60)
                     b480p = true;
             }
 
@@ -78,26 +78,26 @@ namespace PRIRETIA.MACE.Devices
             // This stays MODEUNKNOWN when the mode matches neither a base mode nor a custom format
             // tied to one. 480p is never reported here.
             ResolutionLayer.ResModes mode = ResolutionLayer.ResModes.MODEUNKNOWN;
-            MODEINFO modeInfo = SGAdapt.displaysManagerInfo.mode.Control.C;
+            ModeInfo modeInfo = SGAdapt.displaysManagerInfo.mode.Control.C;
 
             //valid 1080i mode allways returns mode 1080i
-            if ((modeInfo.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i)
-                && (modeInfo.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i)
-                && (modeInfo.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i))
+            if ((modeInfo.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i)
+                && (modeInfo.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i)
+                && (modeInfo.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i))
             {
                 mode = ResolutionLayer.ResModes.MODE1080I;
             }
             //valid 1080p mode allways returns mode 1080p
-            else if ((modeInfo.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p)
-                     && (modeInfo.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p)
-                     && (modeInfo.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p))
+            else if ((modeInfo.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p)
+                     && (modeInfo.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p)
+                     && (modeInfo.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p))
             {
                 mode = ResolutionLayer.ResModes.MODE1080P;
             }
             //valid 720p mode allways returns mode 720p
-            else if ((modeInfo.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p)
-                     && (modeInfo.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p)
-                     && (modeInfo.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p))
+            else if ((modeInfo.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p)
+                     && (modeInfo.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p)
+                     && (modeInfo.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p))
             {
                 mode = ResolutionLayer.ResModes.MODE720P;
             }
@@ -114,9 +114,9 @@ namespace PRIRETIA.MACE.Devices
                 {
                     DisplayCustomizedMode CustomFormat = m_sDeviceDFP.CustomFormats.Control.C.GetFormatAt(nIndex);
 
-                    if ( (CustomFormat.modeHeight == modeInfo.yRes)
-                         && (CustomFormat.modeWidth == modeInfo.xRes) 
-                         && (CustomFormat.refreshRate == modeInfo.refreshRate) )
+                    if ( (CustomFormat.modeHeight == modeInfo.YRes)
+                         && (CustomFormat.modeWidth == modeInfo.XRes) 
+                         && (CustomFormat.refreshRate == modeInfo.RefreshRate) )
                     {
                         // The custom format's own refresh rate is compared with the base mode's
                         // rate. A custom format only counts when it keeps the rate of its base
@@ -214,7 +214,7 @@ namespace PRIRETIA.MACE.Devices
             {
                 case ResolutionLayer.ResModes.MODE480P:
                     // This must stay in step with the 640x480 at 60 check in getAvailFormats.
-                    resolution = new ResolutionLayer.Resolution((uint)640, (uint)480, (uint)60);
+                    resolution = new ResolutionLayer.Resolution(640, 480, 60);
                     break;
                 case ResolutionLayer.ResModes.MODE720P:
                     resolution = new ResolutionLayer.Resolution(m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p,
@@ -244,19 +244,19 @@ namespace PRIRETIA.MACE.Devices
         /// </summary>
         public int getOptimized(SGraphicsAdapter SGAdapt)
         {
-            MODEINFO modeInfo = SGAdapt.displaysManagerInfo.mode.Control.C;
+            ModeInfo modeInfo = SGAdapt.displaysManagerInfo.mode.Control.C;
            
-            if ( (modeInfo.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i) &&
-                 (modeInfo.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i) &&
-                 (modeInfo.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i) ||
+            if ( (modeInfo.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i) &&
+                 (modeInfo.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i) &&
+                 (modeInfo.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i) ||
                  
-                 (modeInfo.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p) &&
-                 (modeInfo.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p) &&
-                 (modeInfo.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p) ||
+                 (modeInfo.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p) &&
+                 (modeInfo.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p) &&
+                 (modeInfo.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p) ||
                      
-                 (modeInfo.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p) &&
-                 (modeInfo.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p) &&
-                 (modeInfo.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p) )
+                 (modeInfo.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p) &&
+                 (modeInfo.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p) &&
+                 (modeInfo.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p) )
             {
                 return 1;
             }
@@ -269,9 +269,9 @@ namespace PRIRETIA.MACE.Devices
                 {
                     DisplayCustomizedMode CustomFormat = m_sDeviceDFP.CustomFormats.Control.C.GetFormatAt(nIndex);
 
-                    if( (CustomFormat.modeHeight == modeInfo.yRes) &&
-                        (CustomFormat.modeWidth == modeInfo.xRes) &&
-                        (CustomFormat.refreshRate == modeInfo.refreshRate) )
+                    if( (CustomFormat.modeHeight == modeInfo.YRes) &&
+                        (CustomFormat.modeWidth == modeInfo.XRes) &&
+                        (CustomFormat.refreshRate == modeInfo.RefreshRate) )
                     {
                         return 0;
                     }
@@ -310,9 +310,9 @@ namespace PRIRETIA.MACE.Devices
                             continue;
                         }
 
-                        SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)CustomFormat.modeWidth;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)CustomFormat.modeHeight;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)CustomFormat.refreshRate;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)CustomFormat.modeWidth;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)CustomFormat.modeHeight;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)CustomFormat.refreshRate;
                         break;
                     }
                     else if(mode == ResolutionLayer.ResModes.MODE1080P)
@@ -324,9 +324,9 @@ namespace PRIRETIA.MACE.Devices
                             continue;
                         }
 
-                        SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)CustomFormat.modeWidth;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)CustomFormat.modeHeight;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)CustomFormat.refreshRate;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)CustomFormat.modeWidth;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)CustomFormat.modeHeight;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)CustomFormat.refreshRate;
                         break;
                     }
                     else if(mode == ResolutionLayer.ResModes.MODE720P)
@@ -338,9 +338,9 @@ namespace PRIRETIA.MACE.Devices
                             continue;
                         }
 
-                        SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)CustomFormat.modeWidth;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)CustomFormat.modeHeight;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)CustomFormat.refreshRate;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)CustomFormat.modeWidth;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)CustomFormat.modeHeight;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)CustomFormat.refreshRate;
                         break;
                     }
                 }
@@ -348,21 +348,21 @@ namespace PRIRETIA.MACE.Devices
                 //if optimized is false then reset back the the actual display mode
             else if (mode == ResolutionLayer.ResModes.MODE1080I)
             {
-                SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
-                SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
-                SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i;
+                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
+                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
+                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i;
             }
             else if(mode == ResolutionLayer.ResModes.MODE1080P)
             {
-                SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p;
             }
             else if(mode == ResolutionLayer.ResModes.MODE720P)
             {
-                SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p;
             }
             return true;
         }

@@ -1,5 +1,5 @@
 using System;
-using ResolutionLayer;
+using static PRIRETIA.MACE.ResolutionLayer;
 
 namespace PRIRETIA.MACE.Devices
 {
@@ -47,13 +47,13 @@ namespace PRIRETIA.MACE.Devices
         public bool getAvailFormats(ref bool b480p, ref bool b720p,
             ref bool b1080i, ref bool b1080p, PRIRETIA.ACE.CLI.Caste.Graphics.Shared.SGraphicsAdapter SGAdapt)
         {
-            PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.MODEINFO[] modeList = SGAdapt.displaysManagerInfo.modeList; 
+            PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.ModeInfo[] modeList = SGAdapt.displaysManagerInfo.modeList; 
 
-            foreach (PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.MODEINFO typeMode in modeList)
+            foreach (PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.ModeInfo typeMode in modeList)
             {
                 // 480p is reported only when the adapter's mode list holds exactly 640x480 at 60;
                 // other 480-line modes do not count.
-                if (typeMode.yRes == 480 && typeMode.xRes == 640 && typeMode.refreshRate == 60)
+                if (typeMode.YRes == 480 && typeMode.XRes == 640 && typeMode.RefreshRate == 60)
                 {
                     b480p = true;
                 }
@@ -73,25 +73,25 @@ namespace PRIRETIA.MACE.Devices
 
             // Validated base modes are tested first, so a custom format whose size equals a base
             // mode is reported as that base mode.
-            PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.MODEINFO currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
+            PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.ModeInfo currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
 
             // First check for the validated modes:
 
-            if (currentMode.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i &&
-                currentMode.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i &&
-                currentMode.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i)
+            if (currentMode.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i &&
+                currentMode.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i &&
+                currentMode.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i)
             {
                 retVal = ResolutionLayer.ResModes.MODE1080I;
             }
-            else if (currentMode.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p &&
-                    currentMode.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p &&
-                    currentMode.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p)
+            else if (currentMode.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p &&
+                    currentMode.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p &&
+                    currentMode.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p)
             {
                 retVal = ResolutionLayer.ResModes.MODE1080P;
             }
-            else if (currentMode.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p  &&
-                    currentMode.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p &&
-                    currentMode.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p)
+            else if (currentMode.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p  &&
+                    currentMode.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p &&
+                    currentMode.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p)
             {
                 retVal = ResolutionLayer.ResModes.MODE720P;
             }
@@ -111,9 +111,9 @@ namespace PRIRETIA.MACE.Devices
                     // A custom format matches by its own size and refresh rate, but it is
                     // classified by its base size together with that same refresh rate, so it must
                     // share the base mode's refresh rate.
-                    if (cFormat.modeHeight == currentMode.yRes &&
-                        cFormat.modeWidth == currentMode.xRes &&
-                        cFormat.refreshRate == currentMode.refreshRate)
+                    if (cFormat.modeHeight == currentMode.YRes &&
+                        cFormat.modeWidth == currentMode.XRes &&
+                        cFormat.refreshRate == currentMode.RefreshRate)
                     {
                         //  This is a custom format.  Determine which
                         //  format it is:
@@ -269,19 +269,19 @@ namespace PRIRETIA.MACE.Devices
             {
                 return 2; // Not available...
             }
-            PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.MODEINFO currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
+            PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared.ModeInfo currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
 
             // The && operators bind tighter than ||, so each of the three lines forms one full
             // width, height and refresh rate match.
-            if (currentMode.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i &&
-                    currentMode.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i &&
-                    currentMode.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i ||
-                            currentMode.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p &&
-                            currentMode.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p &&
-                            currentMode.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p ||
-                            currentMode.xRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p &&
-                            currentMode.yRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p &&
-                            currentMode.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p)
+            if (currentMode.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i &&
+                    currentMode.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i &&
+                    currentMode.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i ||
+                            currentMode.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p &&
+                            currentMode.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p &&
+                            currentMode.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p ||
+                            currentMode.XRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p &&
+                            currentMode.YRes == m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p &&
+                            currentMode.RefreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p)
             {
                 //  Then we're using a validated mode and don't need to
                 //  try to optimize:
@@ -295,9 +295,9 @@ namespace PRIRETIA.MACE.Devices
                 PRIRETIA.ACE.CLI.Aspect.CustomFormats.Graphics.Shared.DisplayCustomizedMode cFormat =
                     m_sDeviceDFP.CustomFormats.Control.C.GetFormatAt(i);
 
-                if (cFormat.modeHeight == currentMode.yRes &&
-                        cFormat.modeWidth == currentMode.xRes &&
-                        cFormat.refreshRate == currentMode.refreshRate)
+                if (cFormat.modeHeight == currentMode.YRes &&
+                        cFormat.modeWidth == currentMode.XRes &&
+                        cFormat.refreshRate == currentMode.RefreshRate)
                 {
                     //  Then we're using a custom format and don't need to
                     //  try to optimize:
@@ -341,9 +341,9 @@ namespace PRIRETIA.MACE.Devices
                             cFormat.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i)
                         {
                             //  This is a custom format for the requested mode:
-                            SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)cFormat.modeWidth;
-                            SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)cFormat.modeHeight;
-                            SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)cFormat.refreshRate;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)cFormat.modeWidth;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)cFormat.modeHeight;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)cFormat.refreshRate;
                             break;
                         }
                     }
@@ -355,9 +355,9 @@ namespace PRIRETIA.MACE.Devices
                             cFormat.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p)
                         {
                             //  This is a custom format for the requested mode:
-                            SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)cFormat.modeWidth;
-                            SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)cFormat.modeHeight;
-                            SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)cFormat.refreshRate;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)cFormat.modeWidth;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)cFormat.modeHeight;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)cFormat.refreshRate;
                             break;
                         }
                     }
@@ -368,9 +368,9 @@ namespace PRIRETIA.MACE.Devices
                             cFormat.refreshRate == m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p)
                         {
                             //  This is a custom format for the requested mode:
-                            SGAdapt.displaysManagerInfo.mode.Control.L.xRes = (int)cFormat.modeWidth;
-                            SGAdapt.displaysManagerInfo.mode.Control.L.yRes = (int)cFormat.modeHeight;
-                            SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = (int)cFormat.refreshRate;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)cFormat.modeWidth;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)cFormat.modeHeight;
+                            SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)cFormat.refreshRate;
                             break;
                         }
                     }
@@ -382,22 +382,22 @@ namespace PRIRETIA.MACE.Devices
                 //  Simply switch to the basemode...
                 if (mode == ResolutionLayer.ResModes.MODE1080I)
                 {
-                    SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
-                    SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
-                    SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i;
                 }
 
                 else if (mode == ResolutionLayer.ResModes.MODE1080P)
                 {
-                    SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p;
-                    SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p;
-                    SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p;
                 }
                 else if (mode == ResolutionLayer.ResModes.MODE720P)
                 {
-                    SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
-                    SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
-                    SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
+                    SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p;
                 }
             }
             return true;

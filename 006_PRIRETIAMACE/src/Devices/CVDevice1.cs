@@ -70,31 +70,31 @@ namespace PRIRETIA.MACE.Devices
     //---------------------------------------------------------------------------------------------    
     public ResolutionLayer.ResModes getCurrentMode(SGraphicsAdapter SGAdapt)
     {
-      MODEINFO modeinfo = SGAdapt.displaysManagerInfo.mode.Control.C;
+      ModeInfo modeinfo = SGAdapt.displaysManagerInfo.mode.Control.C;
 
       // 480p is identified by a fixed 640x480 at 60 Hz rather than by values from CustomFormats.
-      if ((modeinfo.xRes == 640) && (modeinfo.yRes == 480) && (modeinfo.refreshRate == 60))
+      if ((modeinfo.XRes == 640) && (modeinfo.YRes == 480) && (modeinfo.RefreshRate == 60))
       {
         return ResolutionLayer.ResModes.MODE480P;
       }
-      else if (((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i) &&
-                (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i) &&
-                ((modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
-                 (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))) ||
-               ((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i) &&
-                (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i) &&
-                ((modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
-                 (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p)))
+      else if (((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i) &&
+                (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i) &&
+                ((modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
+                 (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))) ||
+               ((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i) &&
+                (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i) &&
+                ((modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
+                 (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p)))
                )
       {
         return ResolutionLayer.ResModes.MODE1080I;
       }
-      else if (((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p) &&
-		    (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p) &&
-		    (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)) ||
-		    ((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p) &&
-		    (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p) &&
-		    (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)))
+      else if (((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p) &&
+		    (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p) &&
+		    (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)) ||
+		    ((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p) &&
+		    (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p) &&
+		    (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)))
       {
         return ResolutionLayer.ResModes.MODE720P;
       }
@@ -202,26 +202,26 @@ namespace PRIRETIA.MACE.Devices
     /// </summary>
     public int getOptimized(SGraphicsAdapter SGAdapt)
     {
-      MODEINFO modeinfo = SGAdapt.displaysManagerInfo.mode.Control.C;
+      ModeInfo modeinfo = SGAdapt.displaysManagerInfo.mode.Control.C;
       if (
-        ((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i) &&
-                (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i) &&
-                ((modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
-                 (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))) ||
-                ((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p) && 
-                (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p) &&
-                 (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)))
+        ((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i) &&
+                (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i) &&
+                ((modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
+                 (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))) ||
+                ((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p) && 
+                (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p) &&
+                 (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)))
       {
         return 1;
       }
       else if (
-                ((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i) &&
-                (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i) &&
-                ((modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
-                 (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))) ||
-                ((modeinfo.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p) &&
-                (modeinfo.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p) &&
-                 (modeinfo.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)))
+                ((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i) &&
+                (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i) &&
+                ((modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i) ||
+                 (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))) ||
+                ((modeinfo.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p) &&
+                (modeinfo.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p) &&
+                 (modeinfo.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)))
       {
         return 0;
       }
@@ -240,15 +240,15 @@ namespace PRIRETIA.MACE.Devices
           {
             // Only the pending L value of the mode control is changed here, and nothing is sent to
             // the driver. The optimized 1080i mode uses the 1080i refresh rate, not the 1080p one.
-            SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i;
-            SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i;
-            SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
+            SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i;
+            SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i;
+            SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
           }
           else
           {
-            SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
-            SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
-            SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
+            SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
+            SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
+            SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
           }
           break;
         }
@@ -256,15 +256,15 @@ namespace PRIRETIA.MACE.Devices
         {
           if (bOptimzied)
           {
-            SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p;
-            SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p;
-            SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
+            SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p;
+            SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p;
+            SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
           }
           else
           {
-            SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
-            SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
-            SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
+            SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
+            SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
+            SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
           }
           break;
         }

@@ -81,13 +81,13 @@ namespace PRIRETIA.MACE.Devices
         /// </summary>
         public ResolutionLayer.ResModes getCurrentMode(SGraphicsAdapter SGAdapt)
         {
-            MODEINFO currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
+            ModeInfo currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
 
             // 480p is hard-coded to 640x480 at 60 Hz rather than read from the device's custom
             // formats.
-            if ( currentMode.xRes == 640 
-              && currentMode.yRes == 480 
-              && currentMode.refreshRate == 60)
+            if ( currentMode.XRes == 640 
+              && currentMode.YRes == 480 
+              && currentMode.RefreshRate == 60)
             {
                 //
                 // The current resolution is 640X480@60
@@ -95,14 +95,14 @@ namespace PRIRETIA.MACE.Devices
                 return ResolutionLayer.ResModes.MODE480P;
             }
             else if (
-                  (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i
-                && (currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
-                 || currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
-             || (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i
-                && (currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
-                 || currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
+                  (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i
+                && (currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
+                 || currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
+             || (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i
+                && (currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
+                 || currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
              )
             {
                 //
@@ -114,13 +114,13 @@ namespace PRIRETIA.MACE.Devices
                 return ResolutionLayer.ResModes.MODE1080I;
             }
             else if (
-                 (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p
-                && currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p
+                 (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p
+                && currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p
                 )
-             || (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p
-                && currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)
+             || (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p
+                && currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)
              )
             {
                 //
@@ -256,30 +256,30 @@ namespace PRIRETIA.MACE.Devices
         /// </summary>
         public int getOptimized(SGraphicsAdapter SGAdapt)
         {
-            MODEINFO currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
+            ModeInfo currentMode = SGAdapt.displaysManagerInfo.mode.Control.C;
             //
             // Determine if a RP resolution is set
             //
             if (
-                (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i
-                && (currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
-                  || currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
-                || (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p
-                && currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)
+                (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i
+                && (currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
+                  || currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
+                || (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p
+                && currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)
                 )
             {
                 return 1;
             }
             else if (
-                 (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i
-                && (currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
-                  || currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
-                 || (currentMode.xRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p
-                && currentMode.yRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p
-                && currentMode.refreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)
+                 (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i
+                && (currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i
+                  || currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080p))
+                 || (currentMode.XRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p
+                && currentMode.YRes == m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p
+                && currentMode.RefreshRate == m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p)
                 )
             {
                 return 0;
@@ -299,31 +299,31 @@ namespace PRIRETIA.MACE.Devices
                 case ResolutionLayer.ResModes.MODE1080I:
                     if (bOptimzied)
                     {
-                        SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_1080i;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_1080i;
                         // Both the optimized and the base 1080 modes use the 1080i refresh rate,
                         // never the 1080p one.
-                        SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
                     }
                     else
                     {
-                        SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_1080i;
                     }
                     break;
                 case ResolutionLayer.ResModes.MODE720P:
                     if (bOptimzied)
                     {
-                        SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_WIDTH_720p;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_CV_OPTIMIZED_MODE_HEIGHT_720p;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
                     }
                     else
                     {
-                        SGAdapt.displaysManagerInfo.mode.Control.L.xRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.yRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
-                        SGAdapt.displaysManagerInfo.mode.Control.L.refreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceCV.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
+                        SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceCV.CustomFormats.VALID_REFRESH_RATE_720p;
                     }
                     // 480p and any other mode fall through here and change nothing.
                     break;
