@@ -20,6 +20,18 @@ namespace AceRuntime
             string szFile = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "machine.xml");
             Runtime runtime = Runtime.Load(szFile);
 
+            TcpChannel channel = Listen();
+            RemotingServices.Marshal(runtime, "Runtime");
+
+            Console.WriteLine("ACE runtime stand-in: Runtime at {0} from {1}", channel.GetUrlsForUri("Runtime")[0], szFile);
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// Listens at the address of the settings RuntimeHost and RuntimePort.
+        /// </summary>
+        public static TcpChannel Listen()
+        {
             IDictionary props = new Hashtable();
             props["name"] = "AceRuntime";
             props["port"] = int.Parse(ConfigurationManager.AppSettings["RuntimePort"]);
@@ -28,12 +40,9 @@ namespace AceRuntime
             // Clients hand in their callback objects, which only the full filter level lets in
             BinaryServerFormatterSinkProvider server = new BinaryServerFormatterSinkProvider();
             server.TypeFilterLevel = TypeFilterLevel.Full;
-            ChannelServices.RegisterChannel(new TcpChannel(props, new BinaryClientFormatterSinkProvider(), server), false);
-            RemotingServices.Marshal(runtime, "Runtime");
-
-            Console.WriteLine("ACE runtime stand-in: Runtime at tcp://{0}:{1}/ from {2}",
-                props["bindTo"], props["port"], szFile);
-            Thread.Sleep(Timeout.Infinite);
+            TcpChannel channel = new TcpChannel(props, new BinaryClientFormatterSinkProvider(), server);
+            ChannelServices.RegisterChannel(channel, false);
+            return channel;
         }
     }
 }
