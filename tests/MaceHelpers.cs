@@ -18,7 +18,7 @@ namespace PRIRETIA.Tests
     public static class Stand
     {
         public static TcpChannel Channel;
-        private static Runtime s_Runtime;
+        public static Runtime Current;
 
         public static Runtime Serve(Func<string, string> edit = null)
         {
@@ -30,12 +30,12 @@ namespace PRIRETIA.Tests
             string xml = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "machine.xml"));
             string file = Path.GetTempFileName();
             File.WriteAllText(file, edit == null ? xml : edit(xml));
-            if (s_Runtime != null)
-                RemotingServices.Disconnect(s_Runtime);
-            s_Runtime = Runtime.Load(file);
+            if (Current != null)
+                RemotingServices.Disconnect(Current);
+            Current = Runtime.Load(file);
             File.Delete(file);
-            RemotingServices.Marshal(s_Runtime, "Runtime");
-            return s_Runtime;
+            RemotingServices.Marshal(Current, "Runtime");
+            return Current;
         }
     }
 

@@ -303,9 +303,10 @@ namespace AceRuntime
                 tv.ScreenAdjustment.Overscan.C = tv.ScreenAdjustment.Overscan.T;
                 return;
             }
+            // The client's scratch copies start as the targets
             STV2ScreenAdjustment mine = ((SDeviceTV2)m_State).ScreenAdjustment;
-            mine.ScreenSizeCtrl.C = mine.ScreenSizeCtrl.T;
-            mine.ScreenPositionCtrl.C = mine.ScreenPositionCtrl.T;
+            mine.ScreenSizeCtrl.C = mine.ScreenSizeCtrl.L = mine.ScreenSizeCtrl.T;
+            mine.ScreenPositionCtrl.C = mine.ScreenPositionCtrl.L = mine.ScreenPositionCtrl.T;
         }
     }
 }
