@@ -244,7 +244,7 @@ namespace PRIRETIA.MACE
                 for (int y = 0; y < dispList.Length; y++)
                 {
                     DISPLAYINFO     dispinfo = dispList[y];
-                    // The mapping lists are untyped ArrayLists; their items are unboxed as int
+                    // The mapping lists are read through the untyped IList; their items are unboxed as int
                     // here.
                     int             dispIdx = (int) actList[x];
                     
