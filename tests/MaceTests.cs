@@ -135,9 +135,10 @@ namespace PRIRETIA.Tests
         [Fact]
         public void MediaColoursAreAppliedWhileEhshellRunsAndOriginalsRestored()
         {
-            // Mono keeps the current user's registry under $HOME/.mono/registry; the key is removed after
+            // Mono keeps the current user's registry under $HOME/.mono/registry; the key's values are
+            // cleared before and after (deleting the key itself trips Mono's key cache)
             const string szKey = @"Software\PRIRETIA Technologies\Multimedia\MCE\Color";
-            Registry.CurrentUser.DeleteSubKeyTree(szKey, false);
+            ClearValues(szKey);
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(szKey))
             {
                 key.SetValue("Bright", "8000");
@@ -170,7 +171,14 @@ namespace PRIRETIA.Tests
                 Assert.True(Wait(() => "1666".Equals(read("Gamma"))));
                 Assert.Equal("6000", read("Contrast"));
             }
-            Registry.CurrentUser.DeleteSubKeyTree(szKey, false);
+            ClearValues(szKey);
+        }
+
+        private static void ClearValues(string szKey)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(szKey))
+                foreach (string name in key.GetValueNames())
+                    key.DeleteValue(name);
         }
 
         private static bool Wait(Func<bool> done)
