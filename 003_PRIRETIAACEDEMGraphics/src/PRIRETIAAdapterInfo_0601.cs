@@ -14,7 +14,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
         /// <summary>
         /// Asks the driver of demAdapterIndex_ whether searchAdapterIndex_ sits on the same
-        /// physical adapter; isTheSame_ is written only when the driver answers.
+        /// physical adapter; isTheSame_ is left as passed when no DC can be made for the display.
         /// </summary>
         /// <returns>0 for success, the driver's error otherwise.</returns>
         public int IsSamePhysicalAdapter(int demAdapterIndex_, int searchAdapterIndex_, ref bool isTheSame_)

@@ -62,7 +62,6 @@ namespace PRIRETIA.ACE.DEM.OS
     {
         public const int CDS_SET_PRIMARY = 0x00000010;
 
-        public const int DMDO_DEFAULT = 0;
         public const int DMDO_90 = 1;
         public const int DMDO_180 = 2;
         public const int DMDO_270 = 3;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using PRIRETIA.ACE.DEM.Foundation;
-using PRIRETIA.ACE.DEM.Foundation.ErrorHandle;
 
 //VideoOverlay structs
 

@@ -23,8 +23,5 @@ namespace PRIRETIA.ACE.DEM.Foundation
     [Serializable]
     public class RecoverableDEMException : Exception
     {
-        public RecoverableDEMException() { }
-
-        public RecoverableDEMException(string message_) : base(message_) { }
     }
 }
