@@ -12,11 +12,6 @@ using System.Reflection;
 
 namespace System.Management
 {
-    public class ManagementException : SystemException
-    {
-        public ManagementException(string message) : base(message) { }
-    }
-
     public class ConnectionOptions
     {
         public bool EnablePrivileges { get; set; }
@@ -30,13 +25,10 @@ namespace System.Management
 
         public ManagementScope(string path, ConnectionOptions options)
         {
-            Path = path;
             Options = options;
         }
 
-        public string Path { get; set; }
-
-        public ConnectionOptions Options { get; set; }
+        public ConnectionOptions Options { get; private set; }
     }
 
     public class ObjectQuery
@@ -46,7 +38,7 @@ namespace System.Management
             QueryString = query;
         }
 
-        public string QueryString { get; set; }
+        public string QueryString { get; private set; }
     }
 
     public class ManagementObjectSearcher
@@ -66,7 +58,7 @@ namespace System.Management
             string[] words = query.QueryString.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             int from = Array.FindIndex(words, w => w.Equals("from", StringComparison.OrdinalIgnoreCase));
             if (from < 0 || from + 1 >= words.Length)
-                throw new ManagementException("Invalid query");
+                throw new InvalidOperationException("Invalid query");
             var found = new List<ManagementObject>();
             string[] lines = File.ReadAllLines(DataFile);
             for (int i = 0; i < lines.Length; i++)
@@ -101,8 +93,6 @@ namespace System.Management
         {
             this.objects = objects;
         }
-
-        public int Count { get { return objects.Count; } }
 
         public IEnumerator GetEnumerator()
         {
@@ -147,7 +137,7 @@ namespace System.Management
             if (className.Equals("Win32_Service", StringComparison.OrdinalIgnoreCase)
                 && methodName.Equals("ChangeStartMode", StringComparison.OrdinalIgnoreCase))
                 return ChangeStartMode(args[0] as string);
-            throw new ManagementException("Method not found: " + className + "." + methodName);
+            throw new InvalidOperationException("Method not found: " + className + "." + methodName);
         }
 
         /// <summary>
