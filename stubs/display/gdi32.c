@@ -21,9 +21,11 @@
 #define CI_SETREGISTRY 0x04
 #define CI_GETWORKSTATION 0x06
 #define CI_GETDRIVERCAPS 0x07
+#define CI_GETTHEATER 0x08
 #define CI_RESTOREDEFAULT 0x0F
 #define CI_MULTIVPU 0x11
 #define CI_GETMULTIVPUCAPS 0x12
+#define CI_SETTHEATER 0x16
 #define CI_2DEVICESIN1ADAPTER 0x19
 #define VPU_GET 1
 #define VPU_SET 2
@@ -225,19 +227,6 @@ static Value *value(int display, uint32_t code, int a0, int a1, const char *name
     return v;
 }
 
-/* The Get command whose answer a Set command stores, or 0. */
-static uint32_t getfor(uint32_t set)
-{
-    switch (set) {
-    case 0x16: return 0x08; /* theater mode */
-    case 0x0A: return 0x09; /* user selections */
-    case 0x0C: return 0x0B; /* rotation */
-    case 0x18: return 0x17; /* mouse track */
-    case 0x15: return 0x14; /* very large desktop */
-    }
-    return 0;
-}
-
 /* Device key from "System" on: the form the driver reports adapter paths in. */
 static const char *adapterpath(const Display *d)
 {
@@ -284,7 +273,6 @@ static int ci(int di, const CWDDECMD *c, int cbIn, void *out, int cbOut)
 {
     Display *d = &displays[di];
     Value *v, **p;
-    uint32_t get = getfor(c->ulEscape32);
     if (c->ulEscape32 == CI_SETREGISTRY || c->ulEscape32 == CI_GETREGISTRY) {
         const CIREGISTRYDATA *r = &((const CMD_REGISTRY *)c)->r;
         CIREGISTRYDATA *o = out;
@@ -310,8 +298,8 @@ static int ci(int di, const CWDDECMD *c, int cbIn, void *out, int cbOut)
         return CI_OK;
     }
     if (c->ulEscape32 == CI_MULTIVPU) return multivpu(d, (const CMD_MULTIVPU *)c, out, cbOut);
-    if (get) {
-        if (!(v = value(di, KEY(CI_ESCAPE, get), 0, 0, "", 1)) || cbIn - (int)sizeof *c > (int)sizeof v->data) return CI_INVALID;
+    if (c->ulEscape32 == CI_SETTHEATER) {
+        if (!(v = value(di, KEY(CI_ESCAPE, CI_GETTHEATER), 0, 0, "", 1)) || cbIn - (int)sizeof *c > (int)sizeof v->data) return CI_INVALID;
         v->len = cbIn - sizeof *c;
         memcpy(v->data, c + 1, v->len);
         if (cbOut >= (int)sizeof(CIULONG)) memset(out, 0, cbOut), ((CIULONG *)out)->ulSize = sizeof(CIULONG);
@@ -344,7 +332,8 @@ static int ci(int di, const CWDDECMD *c, int cbIn, void *out, int cbOut)
         ((CIULONG *)out)->ulData = !sameadapter(d->key, ((const CMD_2DEVICES *)c)->cDeviceKey);
         return CI_OK;
     }
-    if ((v = value(di, KEY(CI_ESCAPE, c->ulEscape32), 0, 0, "", 0))) memcpy(out, v->data, (int)v->len < cbOut ? (int)v->len : cbOut);
+    if (c->ulEscape32 != CI_GETTHEATER) return CI_INVALID;
+    if ((v = value(di, KEY(CI_ESCAPE, CI_GETTHEATER), 0, 0, "", 0))) memcpy(out, v->data, (int)v->len < cbOut ? (int)v->len : cbOut);
     else if (cbOut >= 4) *(uint32_t *)out = cbOut;
     return CI_OK;
 }
