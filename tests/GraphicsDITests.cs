@@ -1,6 +1,7 @@
 using System;
 using PRIRETIA.ACE.DEM.Graphics;
 using Xunit;
+using static PRIRETIA.Tests.GraphicsTests;
 
 namespace PRIRETIA.Tests
 {
@@ -11,13 +12,6 @@ namespace PRIRETIA.Tests
     [Collection("Graphics")]
     public class GraphicsDITests
     {
-        private static readonly DemFactory Dem = new DemFactory();
-
-        private static T Get<T>() where T : class
-        {
-            return (T)Dem.GetIDEMI(typeof(T).Name);
-        }
-
         [Fact]
         public void OverlayAdjustmentsFollowTheAdjustableBitsAndRanges()
         {

@@ -12,7 +12,7 @@ namespace PRIRETIA.Tests
     {
         private static readonly DemFactory Dem = new DemFactory();
 
-        private static T Get<T>() where T : class
+        internal static T Get<T>() where T : class
         {
             return (T)Dem.GetIDEMI(typeof(T).Name);
         }
