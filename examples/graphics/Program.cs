@@ -9,7 +9,7 @@ class Program
     static void Main(string[] args)
     {
         if (args.Length == 0)
-            args = new[] { "theater=2,1", "dword=VideoAlpha=42", "string=Catalyst=on", "mvpu=1", "overlay=0:25,1:150",
+            args = new[] { "theater=2,1", "dword=VideoAlpha=42", "string=Label=on", "mvpu=1", "overlay=0:25,1:150",
                 "overlayadjust=1:30", "restore", "bwlevel=2", "crtsize=60", "tvcontrast=150", "tv2contrast=80", "force=720p",
                 "custommode=1000x700", "temperature=7200", "cvbrightness=20", "powerplay=off", "overdrive=on", "odclock=650,850" };
         DemFactory dem = new DemFactory();
