@@ -8,21 +8,20 @@ using Xunit;
 namespace PRIRETIA.Tests
 {
     /// <summary>
-    /// The OS device layer as a host reaches it: OS.GetIDEMI loads RALSANIX.DLL from the current
-    /// directory, over the display and WMI stand-ins and their data files in the test folder.
+    /// The OS device layer as a host reaches it: OS.GetIDEMI loads RALSANIX.DLL from its own folder,
+    /// over the display and WMI stand-ins and their data files in the test folder.
     /// </summary>
     public class OSTests
     {
         private static int resets;
 
         /// <summary>
-        /// The current directory holds RALSANIX.DLL; the display stand-in reads its data file
-        /// again when the file's time changes, so each test starts from the same displays.
+        /// The display stand-in reads its data file again when the file's time changes, so each
+        /// test starts from the same displays.
         /// </summary>
         private static T Get<T>() where T : class
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            File.SetLastWriteTimeUtc("display.dat", new DateTime(2000, 1, 1).AddSeconds(++resets));
+            File.SetLastWriteTimeUtc(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "display.dat"), new DateTime(2000, 1, 1).AddSeconds(++resets));
             return OS.GetIDEMI(typeof(T).Name) as T;
         }
 
@@ -64,6 +63,16 @@ namespace PRIRETIA.Tests
             Assert.IsAssignableFrom<IDEMOSAdapterInfo_0602>(OS.GetIDEMI(typeof(IDEMOSAdapterInfo_0602).FullName));
             Assert.IsAssignableFrom<IDEMOSModeInfo_0602>(OS.GetIDEMI("IDEMOSModeInfo_0602"));
             Assert.Null(OS.GetIDEMI("IDEMNoSuchInfo_0602"));
+
+            // OS starts again in another current directory: RALSANIX.DLL still comes from OS's folder.
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetTempPath();
+            try
+            {
+                typeof(OS).TypeInitializer.Invoke(null, null);
+                Assert.IsAssignableFrom<IDEMOSInfo_0602>(OS.GetIDEMI("IDEMOSInfo_0602"));
+            }
+            finally { Environment.CurrentDirectory = cwd; }
         }
 
         [Theory]
@@ -104,6 +113,37 @@ namespace PRIRETIA.Tests
             Assert.False(adapters.IsPRIRETIAAdapter(2));
             Assert.Equal(0, adapters.GetPrimary());
             Assert.Equal(new[] { true, false, true }, Enumerable.Range(0, 3).Select(i => adapters.GetActive(i)));
+
+            // A controller whose id is no PCI vendor string is no PRIRETIA adapter.
+            WithData(() =>
+            {
+                adapters.RefreshAdapterInfo();
+                Assert.False(adapters.IsPRIRETIAAdapter(2));
+            }, @"PCI\VEN_10DE&DEV_0191&SUBSYS_00000000&REV_A2", @"ROOT\BasicDisplay");
+            adapters.RefreshAdapterInfo();
+        }
+
+        /// <summary>
+        /// Runs the action over copies of display.dat and wmi.dat with the one text replaced.
+        /// </summary>
+        private static void WithData(Action action, string text, string replacement)
+        {
+            var files = new[] { "display.dat", "wmi.dat" }.Select(name => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name)).ToArray();
+            var copies = files.Select(file => Path.GetTempFileName()).ToArray();
+            try
+            {
+                for (int i = 0; i < files.Length; i++)
+                    File.WriteAllText(copies[i], File.ReadAllText(files[i]).Replace(text, replacement));
+                Environment.SetEnvironmentVariable("DISPLAY_DATA", copies[0]);
+                Environment.SetEnvironmentVariable("WMI_DATA", copies[1]);
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DISPLAY_DATA", null);
+                Environment.SetEnvironmentVariable("WMI_DATA", null);
+                Array.ForEach(copies, File.Delete);
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Management;
 
@@ -320,20 +321,22 @@ namespace PRIRETIA.ACE.DEM.OS
                 {
                     String devName_ = this._OSAdapterInfoData[demAdapterIndex_].DispDeviceName;
                     Int32 currentPrimaryAdapterIndex_ = this.GetPrimary();
-                    // GetPrimary can return -1, in which case this lookup throws and the exception
-                    // is rethrown by the catch below.
-                    String currentPrimaryAdapterName_ = this._OSAdapterInfoData[currentPrimaryAdapterIndex_].DispDeviceName;
+                    // GetPrimary returns -1 when no adapter is primary; there is no name then.
+                    String currentPrimaryAdapterName_ = (currentPrimaryAdapterIndex_ >= 0) ? this._OSAdapterInfoData[currentPrimaryAdapterIndex_].DispDeviceName : null;
 
                     if (demAdapterIndex_ != currentPrimaryAdapterIndex_) //If not already Primary.
                     {
+                        success_ = true;
                         if (this.GetActive(demAdapterIndex_) == false)
                         {
-                            // The attach result is overwritten by SetPrimaryDevice, so a failed
-                            // attach is reported only through the later call.
                             success_ = this.AttachDisplay(devName_);
                         }
 
-                        success_ = this.SetPrimaryDevice(devName_);
+                        // A display that could not be attached is not made primary.
+                        if (success_)
+                        {
+                            success_ = this.SetPrimaryDevice(devName_);
+                        }
                     }
                     else //If already primary.
                     {
@@ -474,15 +477,14 @@ namespace PRIRETIA.ACE.DEM.OS
                         deviceRootKeyPath = deviceRootKeyPath.Replace("\\Registry\\Machine\\", "");
                         String key = @"Acceleration.Level";
 
-                        RegistryKey deviceKey = null;
-
-                        deviceKey = Registry.LocalMachine.OpenSubKey(deviceRootKeyPath);
-
-                        if (deviceKey != null)
+                        using (RegistryKey deviceKey = Registry.LocalMachine.OpenSubKey(deviceRootKeyPath))
                         {
-                            // The cast throws when the value is missing or is not a DWORD; the
-                            // empty catch below then turns that into a return of 0.
-                            accelerationLevel = (Int32)deviceKey.GetValue(key);
+                            if (deviceKey != null)
+                            {
+                                // The cast throws when the value is missing or is not a DWORD; the
+                                // empty catch below then turns that into a return of 0.
+                                accelerationLevel = (Int32)deviceKey.GetValue(key);
+                            }
                         }
                     }
                 }
@@ -639,10 +641,14 @@ namespace PRIRETIA.ACE.DEM.OS
         private Boolean IsPRIRETIADevice(String pnpDevice_)
         {
             // Takes the four characters after the first 8, which are read as hexadecimal. For
-            // example, "PCI\VEN_1002&DEV_..." yields "1002", which is 0x1002. A shorter string
-            // makes Substring throw, and a string that is not hex makes Convert throw.
-            pnpDevice_ = pnpDevice_.Substring(8, 4);
-            UInt16 vendorid = Convert.ToUInt16(pnpDevice_, 16);
+            // example, "PCI\VEN_1002&DEV_..." yields "1002", which is 0x1002. Any other id, such
+            // as a shorter one or one that is not hex there, is no PRIRETIA device.
+            UInt16 vendorid;
+            if ((pnpDevice_ == null) || (pnpDevice_.Length < 12)
+                || !UInt16.TryParse(pnpDevice_.Substring(8, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out vendorid))
+            {
+                return false;
+            }
 
             if (OSAdapterInfo_0602.PRIRETIAVendorID == vendorid)
             {
@@ -1240,19 +1246,17 @@ namespace PRIRETIA.ACE.DEM.OS
                     currDevMode_.dmSize = (short)Marshal.SizeOf(currDevMode_);
                     User32API.EnumDisplaySettings(deviceName_,
                         -1, ref currDevMode_);
-                    currentMonitorWidth_ = currDevMode_.dmPelsWidth;
-                    // Tracks the active display with the largest X position, but the width used
-                    // below comes from the last active display enumerated, not necessarily that
-                    // one.
-                    if (currDevMode_.dmPositionX > position_x_)
+                    // Tracks the active display with the largest X position (the primary at 0
+                    // counts) and its width.
+                    if (currDevMode_.dmPositionX >= position_x_)
                     {
                         position_x_ = currDevMode_.dmPositionX;
                         positionY_ = currDevMode_.dmPositionY;
+                        currentMonitorWidth_ = currDevMode_.dmPelsWidth;
                     }
                 }
             }
-            // For example, if the rightmost display is at x = 1920 and the last active display is
-            // 1280 wide, the new X is 3200.
+            // For example, if the rightmost display is at x = 1920 and is 1280 wide, the new X is 3200.
             positionX_ = position_x_ + currentMonitorWidth_;
         }
     }

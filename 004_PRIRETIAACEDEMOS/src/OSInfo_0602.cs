@@ -60,9 +60,10 @@ namespace PRIRETIA.ACE.DEM.OS
 
             try
             {
-                RegistryKey winKey = Registry.LocalMachine;
-                winKey = winKey.CreateSubKey("Software\\PRIRETIA Technologies");
-                winKey.SetValue("restricteduser", "0");
+                using (RegistryKey winKey = Registry.LocalMachine.CreateSubKey("Software\\PRIRETIA Technologies"))
+                {
+                    winKey.SetValue("restricteduser", "0");
+                }
             }
             catch (Exception)
             {
@@ -83,7 +84,7 @@ namespace PRIRETIA.ACE.DEM.OS
 
             try
             {
-                ManagementScope ms = new ManagementScope("\\\\LocalHost\\\\root\\\\cimv2");
+                ManagementScope ms = new ManagementScope("\\\\LocalHost\\root\\cimv2");
                 ms.Options.EnablePrivileges = true;
                 ObjectQuery query = new ObjectQuery(queryString);
                 ManagementObjectSearcher win32Monitor = new ManagementObjectSearcher(ms, query);

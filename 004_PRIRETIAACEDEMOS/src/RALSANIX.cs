@@ -96,19 +96,15 @@ namespace PRIRETIA.ACE.DEM.OS
             object obj = null;
             WeakReference weakReference = DEMObjects[sDemObject_] as WeakReference;
             // The hashtable holds weak references only; OI and OAI stay alive through the fields,
-            // but factory-made objects can be collected and are then created again.
-            if ((null == weakReference) || (false == weakReference.IsAlive))
+            // but factory-made objects can be collected and are then created again. Target is read
+            // once, so an object collected after any earlier check is created again too.
+            if ((null == weakReference) || (null == (obj = weakReference.Target)))
             {
                 obj = DEMObjectFactory(sDemObject_);
                 if (null != obj)
                 {
                     AddToHashtable(sDemObject_, obj);
                 }
-            }
-            else
-            {
-                // Target can become null after the IsAlive check, in which case null is returned.
-                obj = weakReference.Target;
             }
 
             return (obj as IDEMI);
@@ -147,9 +143,8 @@ namespace PRIRETIA.ACE.DEM.OS
                     }
                     catch (Exception e)
                     {
-                        // The message holds the literal text 'sDemObject', not the requested name;
-                        // the cause is kept as the inner exception.
-                        throw new Exception("Failed to create DEM Object 'sDemObject'", e);
+                        // The message names the requested object; the cause is kept as the inner exception.
+                        throw new Exception("Failed to create DEM Object '" + sDemObject_ + "'", e);
                     }
                 }
             }

@@ -20,8 +20,8 @@ namespace PRIRETIA.ACE.DEM.OS {
       // Only missing-file, load and application exceptions are caught; anything else thrown here
       // surfaces as a TypeInitializationException on first use of OS.
       try {
-        // The path follows the current directory at first use of OS, not the executable's folder.
-        string str = Path.Combine(System.Environment.CurrentDirectory, FileName);
+        // The path is this assembly's own folder, not the current directory.
+        string str = Path.Combine(Path.GetDirectoryName(typeof(OS).Assembly.Location), FileName);
 
         if (File.Exists(str)) {
           Assembly asm = System.Reflection.Assembly.LoadFrom(str);

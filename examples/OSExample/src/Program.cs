@@ -8,7 +8,7 @@ namespace PRIRETIA.Examples
     /// The host's part of the OS device layer: gets the three objects through OS.GetIDEMI, prints
     /// what they report, then carries out the command line, in order:
     ///   mode ADAPTER WIDTHxHEIGHT[xBPP[xHZ]][@ANGLE]   attach ADAPTER   detach ADAPTER   primary ADAPTER
-    /// Run it in the folder that holds RALSANIX.DLL.
+    /// RALSANIX.DLL lies beside it (OS loads it from its own folder).
     /// </summary>
     public static class Program
     {
@@ -22,7 +22,7 @@ namespace PRIRETIA.Examples
             modes = OS.GetIDEMI("IDEMOSModeInfo_0602") as IDEMOSModeInfo_0602;
             if (osInfo == null || adapters == null || modes == null)
             {
-                Console.WriteLine("RALSANIX.DLL was not loaded from " + Environment.CurrentDirectory);
+                Console.WriteLine("RALSANIX.DLL was not loaded from " + AppDomain.CurrentDomain.BaseDirectory);
                 return 1;
             }
 
