@@ -93,6 +93,7 @@ namespace PRIRETIA.Tests
             Assert.Equal(0, crt.SetCRTDisplayLimitsInfo(0, 0, limits));
             crt.GetCRTDisplayLimitsInfo(0, 0, out limits);
             Assert.Equal(1280, limits.MaxResolutionX);
+            Assert.NotEqual(0, crt.SetCRTDisplayLimitsInfo(9, 0, limits));
 
             // The view enumeration ends with the driver's list
             CRTControllerResolutionInfoStruct[] views;
@@ -115,6 +116,7 @@ namespace PRIRETIA.Tests
             Assert.Equal(0, tv.SetTVDisplayDataAndInfo(0, 1, info));
             tv.GetTVDisplayDataAndInfo(0, 1, ref info);
             Assert.Equal(150, info.Contrast.CurrentValue);
+            Assert.NotEqual(0, tv.SetTVDisplayLimitsInfo(9, 1, new TVDisplayLimitsInfoStruct()));
         }
 
         [Fact]
@@ -141,6 +143,8 @@ namespace PRIRETIA.Tests
             Assert.Equal(0, tv2.SetTV2DisplaySizeAndPosition(0, 2, sizeAndPos));
             tv2.GetTV2DisplaySizeAndPosition(0, 2, ref sizeAndPos);
             Assert.Equal(700, sizeAndPos.ScreenSizeHorizontal.CurrentValue);
+            Assert.Equal(new[] { 8, 4 }, new[] { sizeAndPos.ScreenSizeHorizontal.Step, sizeAndPos.ScreenSizeVertical.Step });
+            Assert.NotEqual(0, tv2.SetTV2DisplayLimitsInfo(9, 2, new TV2DisplayLimitsInfoStruct()));
         }
 
         [Fact]
@@ -159,7 +163,7 @@ namespace PRIRETIA.Tests
 
             bool customSupport = false;
             DisplayCustomizedModeStruct[] modes;
-            DisplayCustomizedModeStruct mode = new DisplayCustomizedModeStruct { ModeWidth = 1000, ModeHeight = 700, BaseModeWidth = 1024, BaseModeHeight = 768, RefreshRate = 60 };
+            DisplayCustomizedModeStruct mode = new DisplayCustomizedModeStruct { ModeWidth = 1000, ModeHeight = 700, BaseModeWidth = 1024, BaseModeHeight = 768, RefreshRate = 60, ModeFlag = 2 };
             Assert.Equal(0, common.GetCustomizedModeSupport(0, 4, ref customSupport));
             Assert.True(customSupport);
             Assert.NotEqual(0, common.GetDisplayCustomizedMode(0, 4, out modes));
@@ -170,7 +174,7 @@ namespace PRIRETIA.Tests
             Assert.NotEqual(0, common.ValidDisplayCustomizedMode(0, 4, mode));
             Assert.NotEqual(0, common.AddDisplayCustomizedMode(0, 4, mode));
             Assert.Equal(0, common.GetDisplayCustomizedMode(0, 4, out modes));
-            Assert.Equal(1000u, Assert.Single(modes).ModeWidth);
+            Assert.Equal(new[] { 1000u, 2u }, new[] { Assert.Single(modes).ModeWidth, modes[0].ModeFlag });
             Assert.Equal(0, common.DeleteDisplayCustomizedMode(0, 4, 0));
             common.GetDisplayCustomizedMode(0, 4, out modes);
             Assert.Empty(modes);
@@ -219,6 +223,10 @@ namespace PRIRETIA.Tests
             Assert.Equal(0, cv.SetComponentVideoCentreTiming(0, 3, true));
             cv.GetComponentVideoCentreTiming(0, 3, ref centre);
             Assert.True(centre);
+
+            CV2InfoSizeAndPosStruct sizeAndPos = new CV2InfoSizeAndPosStruct();
+            Assert.Equal(0, cv.GetCV2DisplaySizeAndPosition(0, 3, ref sizeAndPos));
+            Assert.Equal(new[] { 8, 4 }, new[] { sizeAndPos.ScreenSizeHorizontal.Step, sizeAndPos.ScreenSizeVertical.Step });
 
             ComponentVideoControllerTimingDataStruct timing;
             Assert.Equal(0, cv.GetComponentVideoControllerTimingData(0, out timing));

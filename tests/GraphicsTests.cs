@@ -63,7 +63,7 @@ namespace PRIRETIA.Tests
         }
 
         [Fact]
-        public void MultiVPUIsTurnedOnWithASlaveAndOffWithAnAdapterOutsideTheSlaveMask()
+        public void MultiVPUIsTurnedOnWithASlaveOffWithNoneAndNotWithAnAdapterOutsideTheSlaveMask()
         {
             var mvpu = Get<IDEMMultiVPUSettings_0601>();
             MultiVPUInfoStruct info = new MultiVPUInfoStruct { CurrentStatus = true, CurrentSlaveIndex = 1 };
@@ -75,12 +75,18 @@ namespace PRIRETIA.Tests
             Assert.Equal(new[] { 1 }, info.PossibleSlaves);
             Assert.Equal(2, info.DeviceIndex);
 
-            // Adapter 2 has no bit in the driver's adapter list: the mask sent is 0, which turns it off
+            // Adapter 2 has no bit in the driver's adapter list: 1, and nothing reaches the driver
             info = new MultiVPUInfoStruct { CurrentStatus = true, CurrentSlaveIndex = 2 };
+            Assert.Equal(1, mvpu.SetMultiVPUInfo(0, ref info));
+            mvpu.GetMultiVPUInfo(0, ref info);
+            Assert.True(info.CurrentStatus);
+            Assert.Equal(1, info.CurrentSlaveIndex);
+
+            // Off sends the empty mask
+            info = new MultiVPUInfoStruct { CurrentStatus = false };
             Assert.Equal(0, mvpu.SetMultiVPUInfo(0, ref info));
             mvpu.GetMultiVPUInfo(0, ref info);
             Assert.False(info.CurrentStatus);
-            Assert.Equal(-1, info.CurrentSlaveIndex);
         }
 
         [Fact]

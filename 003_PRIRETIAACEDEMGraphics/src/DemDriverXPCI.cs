@@ -32,6 +32,13 @@ namespace PRIRETIA.ACE.DEM.Graphics
             _strValueGlobal = Marshal.AllocCoTaskMem(MaxBufferSize);
         }
 
+        ~DemDriverXPCI()
+        {
+            Marshal.FreeCoTaskMem(_registryNameGlobal);
+            Marshal.FreeCoTaskMem(_registryValueGlobal);
+            Marshal.FreeCoTaskMem(_strValueGlobal);
+        }
+
         #endregion
 
         #region Internal...
@@ -267,6 +274,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     // Only the payload struct returns through the escape. The value bytes travel
                     // through pData into the shared buffer.
                     result = Gdi32APICI.ExtEscape(pHDC, Gdi32APICI.PRIRETIA_ESCAPE_ID, cmdSize, ref registryCmd, RegistryValueSize, ref registryValue);
+                    Marshal.FreeCoTaskMem(registryCmd.InAndOut.pValueName);
                     if (result == (int)Gdi32APICI.GddiApiStatus.CISTATUS_OK)
                     {
                         if (registryValue.pData != IntPtr.Zero)
@@ -363,6 +371,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     // The payload itself is the output buffer, so any reply the driver writes
                     // lands in registryCmd.InAndOut and is not read back.
                     result = Gdi32APICI.ExtEscape(pHDC, Gdi32APICI.PRIRETIA_ESCAPE_ID, cmdSize, ref registryCmd, RegistryValueSize, ref registryCmd.InAndOut);
+                    Marshal.FreeCoTaskMem(registryCmd.InAndOut.pValueName);
 
                     #endregion
 

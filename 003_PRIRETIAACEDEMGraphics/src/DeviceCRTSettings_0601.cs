@@ -193,11 +193,11 @@ namespace PRIRETIA.ACE.DEM.Graphics
         }
 
         /// <summary>
-        /// Always reports SUCCESS: the return code of DISetDisplayLimits is not checked, only
-        /// exceptions surface.
+        /// Returns the return code of DISetDisplayLimits.
         /// </summary>
         public int SetCRTDisplayLimitsInfo(int demAdapterIndex_, int displayIndex_, CRTDisplayLimitsInfoStruct displayLimitsInfo_)
         {
+            int retCode = (int)DEMRetCode.SUCCESS;
 
             Gdi32APIDI.DISPLAYLIMITS displayLimits = new Gdi32APIDI.DISPLAYLIMITS();
             displayLimits.ulSize = (uint)Marshal.SizeOf(displayLimits);
@@ -208,14 +208,14 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
             try
             {
-                DemDI.DISetDisplayLimits(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, displayLimits);
+                retCode = DemDI.DISetDisplayLimits(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, displayLimits);
             }
             catch (Exception ex)
             {
                 throw new Exception(ex.Message);
             }
 
-            return (int)DEMRetCode.SUCCESS;
+            return retCode;
         }
 
         /// <summary>

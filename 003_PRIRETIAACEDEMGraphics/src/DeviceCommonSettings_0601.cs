@@ -358,11 +358,10 @@ namespace PRIRETIA.ACE.DEM.Graphics
             try
             {
 
-                // ulFlags is not copied here, unlike in ValidDisplayCustomizedMode, so the mode is
-                // added with the default flags value of zero.
                 Gdi32APIDI.DISPLAYCUSTOMIZEDMODE displayCustomizedMode = new Gdi32APIDI.DISPLAYCUSTOMIZEDMODE();
                 displayCustomizedMode.ulSize = (uint)Marshal.SizeOf(displayCustomizedMode);
 
+                displayCustomizedMode.ulFlags = customizedModeInput_.ModeFlag;
                 displayCustomizedMode.ulModeHeight = customizedModeInput_.ModeHeight;
                 displayCustomizedMode.ulModeWidth = customizedModeInput_.ModeWidth;
                 displayCustomizedMode.ulBaseModeHeight = customizedModeInput_.BaseModeHeight;

@@ -113,9 +113,11 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
 				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
 				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayConfig);
-				// This result replaces the one from DIGetDisplayInfo, so only the config read
-				// decides whether the write below goes ahead.
-				funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayConfig);
+				// The config is read only when the info read succeeded, whose ranges decide below.
+				if (funcResult == (int)DemRetVals.DEM_OK)
+				{
+					funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayConfig);
+				}
 
 				// The current config is read first and only the listed items are changed. Every
 				// other field is written back to the driver as it was read. A null array skips the
@@ -416,16 +418,14 @@ namespace PRIRETIA.ACE.DEM.Graphics
 					cv2InfoSizeAndPos_.ScreenSizeVertical.Adjustable = adjustable;
 					cv2InfoSizeAndPos_.ScreenSizeVertical.MinValue = (int)underscanInfo.ulMinHeight;
 					cv2InfoSizeAndPos_.ScreenSizeVertical.MaxValue = (int)underscanInfo.ulMaxHeight;
-					// Vertical size takes its step from ulHStep and horizontal size takes it from
-					// ulVStep, so check the driver fields before switching them.
-					cv2InfoSizeAndPos_.ScreenSizeVertical.Step = (int)underscanInfo.ulHStep;
+					cv2InfoSizeAndPos_.ScreenSizeVertical.Step = (int)underscanInfo.ulVStep;
 					cv2InfoSizeAndPos_.ScreenSizeVertical.DefaultValue = (int)underscanInfo.ulDefaultHeight;
 					cv2InfoSizeAndPos_.ScreenSizeVertical.CurrentValue = (int)underscanDesc.ulHeight;
 
 					cv2InfoSizeAndPos_.ScreenSizeHorizontal.Adjustable = adjustable;
 					cv2InfoSizeAndPos_.ScreenSizeHorizontal.MinValue = (int)underscanInfo.ulMinWidth;
 					cv2InfoSizeAndPos_.ScreenSizeHorizontal.MaxValue = (int)underscanInfo.ulMaxWidth;
-					cv2InfoSizeAndPos_.ScreenSizeHorizontal.Step = (int)underscanInfo.ulVStep;
+					cv2InfoSizeAndPos_.ScreenSizeHorizontal.Step = (int)underscanInfo.ulHStep;
 					cv2InfoSizeAndPos_.ScreenSizeHorizontal.DefaultValue = (int)underscanInfo.ulDefaultWidth;
 					cv2InfoSizeAndPos_.ScreenSizeHorizontal.CurrentValue = (int)underscanDesc.ulWidth;
 

@@ -444,16 +444,14 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     // become negative.
                     tv2InfoSizeAndPos_.ScreenSizeVertical.MinValue = (int)underscan_info.ulMinHeight;
                     tv2InfoSizeAndPos_.ScreenSizeVertical.MaxValue = (int)underscan_info.ulMaxHeight;
-                    // The vertical size takes its step from ulHStep and the horizontal size takes
-                    // it from ulVStep (line 403), which is the reverse of the field names.
-                    tv2InfoSizeAndPos_.ScreenSizeVertical.Step = (int)underscan_info.ulHStep;
+                    tv2InfoSizeAndPos_.ScreenSizeVertical.Step = (int)underscan_info.ulVStep;
                     tv2InfoSizeAndPos_.ScreenSizeVertical.DefaultValue = (int)underscan_info.ulDefaultHeight;
                     tv2InfoSizeAndPos_.ScreenSizeVertical.CurrentValue = (int)underscan_desc.ulHeight;
 
                     tv2InfoSizeAndPos_.ScreenSizeHorizontal.Adjustable = adjustable;
                     tv2InfoSizeAndPos_.ScreenSizeHorizontal.MinValue = (int)underscan_info.ulMinWidth;
                     tv2InfoSizeAndPos_.ScreenSizeHorizontal.MaxValue = (int)underscan_info.ulMaxWidth;
-                    tv2InfoSizeAndPos_.ScreenSizeHorizontal.Step = (int)underscan_info.ulVStep;
+                    tv2InfoSizeAndPos_.ScreenSizeHorizontal.Step = (int)underscan_info.ulHStep;
                     tv2InfoSizeAndPos_.ScreenSizeHorizontal.DefaultValue = (int)underscan_info.ulDefaultWidth;
                     tv2InfoSizeAndPos_.ScreenSizeHorizontal.CurrentValue = (int)underscan_desc.ulWidth;
 
@@ -558,6 +556,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
         public int SetTV2DisplayLimitsInfo(int demAdapterIndex_, int displayIndex_,
                                             TV2DisplayLimitsInfoStruct displayLimitsInfo_)
 		{
+            int ret_code = (int)ERRORCODE.SUCCESS;
             Gdi32APIDI.DISPLAYLIMITS displayLimits = new Gdi32APIDI.DISPLAYLIMITS();
             displayLimits.ulSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(displayLimits);
 
@@ -569,16 +568,14 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
             try
             {
-                // The driver's return code is discarded, so this method always reports success
-                // unless an exception is thrown.
-                DemDI.DISetDisplayLimits(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_,
+                ret_code = DemDI.DISetDisplayLimits(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_,
                                         displayLimits);
             }
             catch (Exception ex)
             {
                 throw new System.Exception(ex.Message);
             }
-			return (int)  ERRORCODE.SUCCESS;
+			return ret_code;
         }       
     }
 }

@@ -176,11 +176,12 @@ namespace PRIRETIA.ACE.DEM.Graphics
         }
 
         /// <summary>
-        /// Always returns 0; the driver call's result is not checked, so only an exception reports
-        /// failure. Negative ints cast to uint wrap to large values, e.g. -1 becomes 4294967295.
+        /// Returns the driver call's result. Negative ints cast to uint wrap to large values, e.g.
+        /// -1 becomes 4294967295.
         /// </summary>
         public int SetTVDisplayLimitsInfo(int demAdapterIndex_, int displayIndex_, TVDisplayLimitsInfoStruct displayLimitsInfo_)
         {
+            int retVal = 0;
             Gdi32APIDI.DISPLAYLIMITS displayLimits = new Gdi32APIDI.DISPLAYLIMITS();
             displayLimits.ulSize = (uint)Marshal.SizeOf(displayLimits);
             displayLimits.ulMaxHResolution = (uint)displayLimitsInfo_.MaxResolutionX;
@@ -189,13 +190,13 @@ namespace PRIRETIA.ACE.DEM.Graphics
             displayLimits.ulUsePRIRETIAOverride = (uint)displayLimitsInfo_.UsePRIRETIAOverride;
             try
             {
-                this.DemDI.DISetDisplayLimits(this.AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, displayLimits);
+                retVal = this.DemDI.DISetDisplayLimits(this.AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, displayLimits);
             }
             catch (Exception ex)
             {
                 throw new System.Exception(ex.Message);
             }
-            return 0;
+            return retVal;
         }
 
         /// <summary>

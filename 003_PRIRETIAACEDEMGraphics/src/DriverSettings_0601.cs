@@ -409,9 +409,9 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     byte[] binaryBuffer = new byte[realsizeByte];
                     int i = 0;
 
-                    // A record whose whole-element count exceeds ulBuffer.Length is not written,
-                    // and the loop goes on to the next record.
-                    if (realsizeDword <= giSaveData.ulBuffer.Length)
+                    // A record larger than ulBuffer (counting a partly used last element) is not
+                    // written, and the loop goes on to the next record.
+                    if ((realsizeByte + 3) / 4 <= giSaveData.ulBuffer.Length)
                     {
                         // Convert ulong to byte using BitConverter
                         for (i = 0; i < realsizeDword; i++)

@@ -239,10 +239,13 @@ namespace PRIRETIA.ACE.DEM.Graphics
 						retVal = 1;
 					}
 				}
-				Gdi32APICI.CIMULTIVPUSTATUS status = new Gdi32APICI.CIMULTIVPUSTATUS();
-				status.ulSize = (uint)Marshal.SizeOf(status);
-				// The driver's result replaces any earlier value of retVal.
-				retVal = DemCI.CISetMultiVPU(this.AdapterInformation.GetDeviceName(demAdapterIndex_), ulDisableMask, ref status);
+				// A slave that resolves to no driver bit is not sent to the driver.
+				if (0 == retVal)
+				{
+					Gdi32APICI.CIMULTIVPUSTATUS status = new Gdi32APICI.CIMULTIVPUSTATUS();
+					status.ulSize = (uint)Marshal.SizeOf(status);
+					retVal = DemCI.CISetMultiVPU(this.AdapterInformation.GetDeviceName(demAdapterIndex_), ulDisableMask, ref status);
+				}
 			}
 			catch(Exception ex)
 			{

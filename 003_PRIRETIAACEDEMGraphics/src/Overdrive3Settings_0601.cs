@@ -56,7 +56,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				// A non-zero driver result is handed back unchanged and the support value stays 0.
 				if(returnValue==0)
 				{
-					if((adapterPowerCaps.ulFlags & 64)>=0)
+					if((adapterPowerCaps.ulFlags & 64)>0)
 					{
 						// Only version 3 counts as clock-setting support. Any other version that
 						// is neither 0xFF nor 0 leaves the value at 0.
@@ -300,10 +300,16 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				try
 				{
 					//Get the remote temerature base and offset.
-					DemDI.DIGetRemoteTemperature(ref base_);
-					DemDI.DIGetTemperatureOffset(ref offset);
-					temperature_ = (int)base_;
-					temperatureOffset_ = (int)offset;
+					returnValue = DemDI.DIGetRemoteTemperature(ref base_);
+					if(returnValue==0)
+					{
+						returnValue = DemDI.DIGetTemperatureOffset(ref offset);
+					}
+					if(returnValue==0)
+					{
+						temperature_ = (int)base_;
+						temperatureOffset_ = (int)offset;
+					}
 				}
 				catch(Exception ex)
 				{
@@ -311,7 +317,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				}
 			}
 
-			// Nothing assigns returnValue, so every path that does not throw returns 0.
+			// The helper path returns 0; the driver path returns the first failing call's code.
 			return returnValue;
 		}
 	}//class

@@ -40,9 +40,9 @@ namespace PRIRETIA.ACE.DEM.Graphics
                 // overdriveSupport_ to true.
                 retVal = DemDI.DIGetAdapterPowerCaps(AdapterInformation.GetDeviceName(demAdapterIndex_), ref adapterPowerCaps);
 
-                // When the caps query succeeds, support depends only on the overdrive version
-                // being 2. Any other version reports false without trying the fallback.
-                if ((retVal == 0) && (((adapterPowerCaps.ulFlags & 0x40) >= 0x00000000)))
+                // When the caps query succeeds and reports an overdrive version (flag 0x40), support
+                // depends only on that version being 2; otherwise the fallback below decides.
+                if ((retVal == 0) && (((adapterPowerCaps.ulFlags & 0x40) > 0x00000000)))
                 {
                     if ((int)2 == adapterPowerCaps.ucOverdriveVersion)
                     {
@@ -342,6 +342,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                         // helper has exited by then, so the values may be left over from an
                         // earlier run.
                         loadProcess64.WaitForExit(1000);
+                        loadProcess64.Close();
                         //we copy data in to registry to get data back, since thunk values are larger than 
                         //what we can accomodate in the available private data from D3DKMT
                         DemCI.CIGetRegistryDWordValue(deviceName, 1, "", "ACETempTemperatureBase", ref temperature_);
@@ -358,14 +359,19 @@ namespace PRIRETIA.ACE.DEM.Graphics
                 //use DI to get temperature
                 try
                 {
-                    // The return codes of both DI calls are ignored, and the method reports 0
-                    // either way.
-                    DemDI.DIGetRemoteTemperature(ref temp);
-                    DemDI.DIGetTemperatureOffset(ref tempoffset);
-                    // The uint readings are cast to int, so a reading above int.MaxValue comes out
-                    // negative.
-                    temperature_ = (int)temp;
-                    temperatureOffset_ = (int)tempoffset;
+                    // The first failing DI call's code is returned and the outputs are left as passed.
+                    result = DemDI.DIGetRemoteTemperature(ref temp);
+                    if (result == 0)
+                    {
+                        result = DemDI.DIGetTemperatureOffset(ref tempoffset);
+                    }
+                    if (result == 0)
+                    {
+                        // The uint readings are cast to int, so a reading above int.MaxValue comes
+                        // out negative.
+                        temperature_ = (int)temp;
+                        temperatureOffset_ = (int)tempoffset;
+                    }
                 }
                 catch (System.Exception err)
                 {

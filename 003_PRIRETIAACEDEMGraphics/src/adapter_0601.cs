@@ -288,9 +288,9 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     }
 
                     // If the caps query failed with any code other than 7,
-                    // refreshRateReduceSupport_ keeps the caller's value and the result stays the
-                    // failure code.
-                    if (refreshRateReduceSupport_)
+                    // refreshRateReduceSupport_ keeps the caller's value, the option is not read
+                    // and the result stays the failure code.
+                    if (((int)ReturnReason.RESULT_SUCCESS == result) && refreshRateReduceSupport_)
                     {
                         Gdi32APIDI.DISPLAYREFRESHRATE demdi_DisplayRefreshRate =
                         new Gdi32APIDI.DISPLAYREFRESHRATE();
@@ -684,10 +684,8 @@ namespace PRIRETIA.ACE.DEM.Graphics
             Gdi32APIDI.DI_EVENTSPOWERMODEINFOEVERYTHING demdi_EventsPowerModeInfoEverything = new Gdi32APIDI.DI_EVENTSPOWERMODEINFOEVERYTHING();
             try
             {
-                // The return value of the capability query is not checked here; on failure
-                // powerPlayMode_ stays 0, no case matches, the count stays 0, and the set call is
-                // still made with an empty structure.
-                GetEventPowerModeCaps( demAdapterIndex_, ref  powerPlayMode_);
+                // A failed capability query is returned and no set call is made.
+                ret = GetEventPowerModeCaps( demAdapterIndex_, ref  powerPlayMode_);
                 powerPlayMode_ = powerPlayMode_ & 0x0007; //bit 0,1,2 map to 3 different PowerState,only support this 3 bits for eventPowerModeEverythingOut                
                 Gdi32APIDI.DI_EVENTPOWERMODE demdi_EventPowerModeInfo = new Gdi32APIDI.DI_EVENTPOWERMODE();
 
