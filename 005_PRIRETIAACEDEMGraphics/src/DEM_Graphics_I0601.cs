@@ -601,13 +601,13 @@ namespace PRIRETIA.ACE.DEM.Graphics
     }
 
     /// <summary>
-    /// The array marshalling attribute here carries no SizeConst.
+    /// Three power-mode blocks, one for each power source the driver reports.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct EventPowerModeEverythingStruct
     {
         public uint TriggerPowerSourceID;
-        [MarshalAs(UnmanagedType.ByValArray)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 3)]
         public EventPowerModeStruct[] EventPowerMode;
     }
 
@@ -796,7 +796,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
         Int32 SetDFPDVIReduceBlankingData(Int32 demAdapterIndex_, Int32 displayIndex_, bool dviReduceBlankingEnabled_);
 
-        Int32 SetDFPDVIAlternateModeData(Int32 demAdapterIndex_, bool dviAlternateModeEnabled_);
+        Int32 SetDFPDVIAlternateModeData(Int32 demAdapterIndex_, Int32 displayIndex_, bool dviAlternateModeEnabled_);
         Int32 GetDFPMVPUAnalogConnected(Int32 demAdapterIndex_, Int32 displayIndex_, ref bool isMVPUAnalogConneted_);
         Int32 GetDFPBaseAudioDeviceSupport(Int32 demAdapterIndex_, Int32 displayIndex_, ref bool baseAudioDeviceSupport_);
         Int32 GetDFPHDMIConnectType(Int32 demAdapterIndex_, Int32 displayIndex_, ref bool isHDMIConnectType_);
