@@ -37,6 +37,15 @@ namespace PRIRETIA.Tests
             RemotingServices.Marshal(Current, "Runtime");
             return Current;
         }
+
+        /// <summary>
+        /// How many handlers the runtime or one of its aspects holds in the named list.
+        /// </summary>
+        public static int Subscribers(object owner, string field)
+        {
+            object list = (owner is Aspect ? typeof(Aspect) : owner.GetType()).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            return ((System.Collections.ICollection)list.GetType().GetField("m_List", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)).Count;
+        }
     }
 
     /// <summary>
@@ -67,19 +76,14 @@ namespace PRIRETIA.Tests
         }
 
         /// <summary>
-        /// Unsubscribes the layers and stops the colour layer's timer, so no layer outlives its test.
+        /// MACE's own Dispose unsubscribes the layers and stops the colour layer's timer; their
+        /// finalizers are left nothing to do.
         /// </summary>
         public new void Dispose()
         {
-            foreach (string name in new string[] { "m_Display", "m_Colour", "m_Resolution" })
-            {
-                object layer = Layer(name);
-                layer.GetType().GetMethod("Disconnect").Invoke(layer, null);
-                GC.SuppressFinalize(layer);
-            }
-            object colour = Layer("m_Colour");
-            ((System.Threading.Timer)colour.GetType().GetField("m_Timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(colour)).Dispose();
             base.Dispose();
+            foreach (string name in new string[] { "m_Display", "m_Colour", "m_Resolution" })
+                GC.SuppressFinalize(Layer(name));
         }
     }
 }

@@ -356,11 +356,16 @@ namespace PRIRETIA.MACE
 
 		/// <summary>
 		/// Looks up both aspect versions on the primary display and prefers version 2. It
-		/// subscribes to change notices only for the version it picks.
+		/// subscribes to change notices only for the version it picks, after leaving the one it
+		/// picked before.
 		/// </summary>
 		protected void Refresh()
 		{
 			PRIRETIA.ACE.CLI.Caste.Graphics.Shared.IGraphicsCaste iGAC = m_SGraphicCaste.iCaste as PRIRETIA.ACE.CLI.Caste.Graphics.Shared.IGraphicsCaste;
+			if (m_SDispAspect2 != null)
+				m_iDispAspect2.AspectValueChanges -= notifyAspectValueChanges;
+			else if (m_SDispAspect != null)
+				m_iDispAspect.AspectValueChanges -= notifyAspectValueChanges;
 			m_SDispAspect = null;
 			m_SDispAspect2 = null;
 
@@ -395,10 +400,12 @@ namespace PRIRETIA.MACE
 		}
 
 		/// <summary>
-		/// Unsubscribes from the same aspect Refresh chose. It is also called from the finalizer.
+		/// Unsubscribes from the same aspect Refresh chose and stops the timer. It is also called
+		/// from the finalizer.
 		/// </summary>
 		public void Disconnect()
 		{
+			m_Timer.Dispose();
 			m_SGraphicCaste.iCaste.CasteValueChanges -= notifyCasteValueChanges;
 			notifyCasteValueChanges = null;
 

@@ -593,6 +593,13 @@ namespace PRIRETIA.MACE
             {
                 if( components != null )
                     components.Dispose();
+                // The layers leave the runtime's notices (and the colour layer's timer stops).
+                if( m_Display != null )
+                    m_Display.Disconnect();
+                if( m_Colour != null )
+                    m_Colour.Disconnect();
+                if( m_Resolution != null )
+                    m_Resolution.Disconnect();
             }
             base.Dispose( disposing );
         }

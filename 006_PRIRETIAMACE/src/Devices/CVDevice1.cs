@@ -107,6 +107,7 @@ namespace PRIRETIA.MACE.Devices
     public bool EnableMode(ResolutionLayer.ResModes mode)
     {
       FormatsInfo formats;
+      bool useCustom = m_sDeviceCV.UseCustomSettings.Control.T;
 
       // We expect to get only what's supported, 
       // so, copy current DongleSettings to CustomSettings
@@ -145,8 +146,8 @@ namespace PRIRETIA.MACE.Devices
         case ResolutionLayer.ResModes.MODE720P: formats.F_720p = true; break;
         case ResolutionLayer.ResModes.MODE1080I: formats.F_1080i = true; break;
         // An unknown mode returns false before anything is written, so neither the format flags
-        // nor the custom-settings switch is sent to the driver.
-        default: return false;
+        // nor the custom-settings switch is sent to the driver; the switch is set back.
+        default: m_sDeviceCV.UseCustomSettings.Control.T = useCustom; return false;
       }
 
       m_sDeviceCV.FormatSettings.CustomSettings.T = formats;

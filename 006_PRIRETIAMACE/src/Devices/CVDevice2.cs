@@ -142,6 +142,7 @@ namespace PRIRETIA.MACE.Devices
         public bool EnableMode(ResolutionLayer.ResModes mode)
         {
             FormatsInfo SFormats;
+            bool useCustom = m_sDeviceCV.UseCustomSettings.Control.T;
             //
             // We want to set only one mode at a time. Moreover, we are trying to set the mode flags, hence
             // UseCustomSettings has to be satisfied.
@@ -197,8 +198,9 @@ namespace PRIRETIA.MACE.Devices
                     SFormats.F_1080i = true;
                     break;
                 // Any other mode, including MODEUNKNOWN, returns before the commit, so nothing is
-                // written to the device.
+                // written to the device; the custom-settings switch is set back.
                 default:
+                    m_sDeviceCV.UseCustomSettings.Control.T = useCustom;
                     return false;
             }                
            

@@ -33,11 +33,20 @@ namespace PRIRETIA.ACE.CLI.Foundation
         public override object InitializeLifetimeService() { return null; }
     }
 
+    /// <summary>
+    /// Holds its observer weakly: a device wrapper that nobody else holds is collected, and its
+    /// finalizer unsubscribes; until then a notice reaches it only while it lives.
+    /// </summary>
     public class AspectValueChanges : MarshalByRefObject
     {
-        private IObserveAspectValueChanges m_Observer;
-        public AspectValueChanges(IObserveAspectValueChanges observer) { m_Observer = observer; }
-        public void NotifyAspectValueChanges(SAspect sAspect) { m_Observer.NotifyeeAspectValueChanges(sAspect); }
+        private WeakReference m_Observer;
+        public AspectValueChanges(IObserveAspectValueChanges observer) { m_Observer = new WeakReference(observer); }
+        public void NotifyAspectValueChanges(SAspect sAspect)
+        {
+            IObserveAspectValueChanges observer = m_Observer.Target as IObserveAspectValueChanges;
+            if (observer != null)
+                observer.NotifyeeAspectValueChanges(sAspect);
+        }
         public override object InitializeLifetimeService() { return null; }
     }
 
