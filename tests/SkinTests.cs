@@ -129,6 +129,13 @@ namespace PRIRETIA.Tests
             Assert.True(_Factory.ApplySkin("Blue\\Blue.uis"));
             Assert.Equal("Blue\\Blue.uis", Engine.Skin);
             Assert.Equal(new[] { MainHandle }, Engine.Windows);
+
+            // A window that is gone cannot be skinned: false, and the current skin stays
+            Form gone_ = new Form();
+            gone_.Dispose();
+            SkinFactory factory_ = new SkinFactory(gone_, null, null);
+            Assert.False(factory_.SetSkin("Red\\Red.uis"));
+            Assert.Equal(System_, factory_.CurrentSkinName);
         }
 
         [Fact]

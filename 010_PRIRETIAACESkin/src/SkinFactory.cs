@@ -246,14 +246,15 @@ namespace PRIRETIA.ACE.Skin
                 // Reset skin.
                 if (_CurrentSkinName.Equals(skinName_) == false)
                 {
-                    _CurrentSkinName = skinName_;
-
                     Skinner.axWbocx.LoadUIS(skinName_);
                     Skinner.axWbocx.ReloadUIS();
 
                     // Attaches the engine to the main window; this happens only on first skinning,
                     // since ReSetSkin does not repeat it.
                     Skinner.axWbocx.DoWindow((int)_MainForm.Handle);
+
+                    // Taken only once the skin is loaded and attached.
+                    _CurrentSkinName = skinName_;
                 }
                 else
                 {
@@ -264,6 +265,7 @@ namespace PRIRETIA.ACE.Skin
             catch (Exception ex_)
             {
                 LOG.Foundation.Services.Exception(ex_);
+                return false;
             }
             return true;
         }

@@ -21,7 +21,7 @@ namespace PRIRETIA.ACE.Skin
                 if (disposing)
                 {
 
-                    if (_SkinFactory.Skinner.axWbocx != null)
+                    if (_SkinFactory != null && _SkinFactory.Skinner.axWbocx != null)
                     {
                        _SkinFactory.Skinner.axWbocx.DetachWindow((int)this.Handle);
                         _SkinFactory.Skinner.axWbocx.Dispose();

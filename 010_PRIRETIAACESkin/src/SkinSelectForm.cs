@@ -107,9 +107,9 @@ namespace PRIRETIA.ACE.Skin
                     // lookup; a name without a backslash gives -1 and Remove throws, which is
                     // logged.
                     int pos_ = _SelectedSkinName.LastIndexOf("\\");
-                    // FindString matches by prefix and returns -1 when nothing matches, which
-                    // leaves no selection.
-                    int indx_ = lbSkinSel.FindString(_SelectedSkinName.Remove(pos_, _SelectedSkinName.Length - pos_));
+                    // FindStringExact matches the whole name and returns -1 when nothing matches,
+                    // which leaves no selection.
+                    int indx_ = lbSkinSel.FindStringExact(_SelectedSkinName.Remove(pos_, _SelectedSkinName.Length - pos_));
 
                     SetSelection(indx_);
                 }
@@ -166,6 +166,7 @@ namespace PRIRETIA.ACE.Skin
         private void previewSkinBox_Paint(object sender, PaintEventArgs e)
         {
             IntPtr targetDC = new IntPtr(0);
+            Graphics g = null;
 
             try
             {
@@ -173,7 +174,7 @@ namespace PRIRETIA.ACE.Skin
                 // for drawing in between.
                 targetDC = e.Graphics.GetHdc();
 
-                Graphics g = Graphics.FromHdc(targetDC);
+                g = Graphics.FromHdc(targetDC);
 
                 if (_PreviewSkinName == null)
                 {
@@ -186,9 +187,10 @@ namespace PRIRETIA.ACE.Skin
                 // working directory is stretched to fill the box instead.
                 if (_PreviewSkinName.Equals("System Skin\\System Skin.uis") == true)
                 {
-                    Image image = Image.FromFile(Path.Combine("Skins", "SystemSkin.bmp"));
-
-                    g.DrawImage(image, 0, 0, previewSkinBox.Width, previewSkinBox.Height);
+                    using (Image image = Image.FromFile(Path.Combine("Skins", "SystemSkin.bmp")))
+                    {
+                        g.DrawImage(image, 0, 0, previewSkinBox.Width, previewSkinBox.Height);
+                    }
 
                     return;
                 }
@@ -209,6 +211,10 @@ namespace PRIRETIA.ACE.Skin
             }
             finally
             {
+                if (g != null)
+                {
+                    g.Dispose();
+                }
                 // A zero handle means GetHdc never succeeded, and there is nothing to release.
                 if (targetDC.ToInt32() != 0)
                 {
