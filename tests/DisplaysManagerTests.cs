@@ -43,8 +43,8 @@ namespace PRIRETIA.Tests
         [Fact]
         public void ModeParseCountsFeaturesAndRejectsBadNumbers()
         {
-            // Six features: nothing parsed, still true
-            Assert.True(ModeInfo.TryParse("Width:1;Height:2;Bpp:8;RefreshRate:60;Orientation:0;XPos:0;", out ModeInfo few));
+            // Six features: nothing parsed, false
+            Assert.False(ModeInfo.TryParse("Width:1;Height:2;Bpp:8;RefreshRate:60;Orientation:0;XPos:0;", out ModeInfo few));
             Assert.Equal(0, few.XRes);
             Assert.False(ModeInfo.TryParse("Width:x;Height:2;Bpp:8;RefreshRate:60;Orientation:0;XPos:0;YPos:0;", out _));
             Assert.False(ModeInfo.TryParse(null, out _));
@@ -81,6 +81,7 @@ namespace PRIRETIA.Tests
             b.LinkInfo.Manner = Mannerism.DualClone;
             Assert.False(a.Equals(b));
             Assert.False(MappingInfo.TryParse("1stControllerDevice:a;2ndControllerDevice:NIL;Manner(Single):0;", out _));
+            Assert.False(MappingInfo.TryParse("1stControllerDevice:1;Manner(Single):0;", out _));
         }
     }
 }

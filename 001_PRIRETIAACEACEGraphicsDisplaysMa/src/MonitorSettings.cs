@@ -257,9 +257,8 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
             {
                 // Empty segments are dropped, so the trailing ";" does not add an eighth feature.
                 List<string> multiProperties = ProfileParser.Parse(ProfileParser.SemiColon, s_);
-                // When the count is not exactly seven, nothing is parsed but true is still
-                // returned with the all-zero result. Only exceptions from int.Parse or indexing
-                // give false.
+                // When the count is not exactly seven, nothing is parsed and false is returned with
+                // the all-zero result, as it is for exceptions from int.Parse or indexing.
                 if (FeaturesCount == multiProperties.Count)
                 {
                     result_.XRes = writeProfileDataProperty(0, multiProperties);
@@ -274,7 +273,7 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
                     result_.XPos = writeProfileDataProperty(5, multiProperties);
                     result_.YPos = writeProfileDataProperty(6, multiProperties);
                 }                
-                return true;
+                return FeaturesCount == multiProperties.Count;
             }
             catch
             {
@@ -566,12 +565,9 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
         /// <returns>A hash code for the current instance</returns>
         public override int GetHashCode()
         {
-            // The hash uses only LinkInfo, while Equals also compares lists and skips the
-            // controller indexes. Two instances that are equal can therefore hash differently when
-            // their indexes differ. With Single (0) in the manner, the hash is always 0.
-            return this.LinkInfo.ControllerIndexFirst * 
-                   this.LinkInfo.ControllerIndexSecond * 
-                   (int)this.LinkInfo.Manner;
+            // The hash uses only the manner, which Equals always compares, so equal instances hash
+            // alike whatever their controller indexes.
+            return (int)this.LinkInfo.Manner;
         }
 
         /// <summary>
@@ -728,9 +724,8 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
                     } 
                 }
 
-                // As in ModeInfo, a wrong feature count still returns true with the empty default
-                // mapping.
-                return true;
+                // As in ModeInfo, a wrong feature count returns false with the empty default mapping.
+                return FeaturesCount == multiProperties.Count;
             }
             catch
             {
