@@ -59,7 +59,7 @@ namespace PRIRETIA.ACE.LOG.Shared
 	[Serializable()]
 	public sealed class SLog
 	{
-		static uint counter = 0;
+		static int counter = 0;
 		public readonly uint myCounter;
 		public DateTime logTime = DateTime.Now;
 		public String domainName = AppDomain.CurrentDomain.FriendlyName;
@@ -76,9 +76,9 @@ namespace PRIRETIA.ACE.LOG.Shared
 		public SLog(MessageType inMessageType, string logInfo, int extraDepth)
 		{
 			// The counter is static and shared by every record in the AppDomain, so the first
-			// record gets 1; the increment is not atomic, so two threads logging at once can
-			// receive the same number.
-			myCounter = ++counter;
+			// record gets 1; the increment is atomic, so two threads logging at once get
+			// different numbers.
+			myCounter = (uint)Interlocked.Increment(ref counter);
 
 			try
 			{
@@ -86,6 +86,12 @@ namespace PRIRETIA.ACE.LOG.Shared
 				{
 					extraDepth = 0; // Clip wrong values...
 				}
+
+				// A null message becomes "--No message--" and an empty one "--Empty message--", so
+				// the rendered line never ends blank after the timestamp. Set before the stack is
+				// read, so a shallow stack keeps them.
+				message			= (logInfo == null) ? "--No message--" : (logInfo.Length == 0) ? "--Empty message--" : logInfo;
+				messageType		= inMessageType;
 
 				StackTrace	myStackTrace = new StackTrace();
 				// Frame 4 plus extraDepth is taken as the caller that logged; outside -2..3 the
@@ -95,18 +101,14 @@ namespace PRIRETIA.ACE.LOG.Shared
 				MethodBase	mb = current.GetMethod() as MethodBase;
 
 				methodName		= mb.Name;
-				// A null message becomes "--No message--" and an empty one "--Empty message--", so
-				// the rendered line never ends blank after the timestamp.
-				message			= (logInfo == null) ? "--No message--" : (logInfo.Length == 0) ? "--Empty message--" : logInfo;
 				assemblyName	= mb.ReflectedType.Assembly.FullName;
 				className		= mb.ReflectedType.FullName;
-				messageType		= inMessageType;
 			}
 			catch(System.Exception ex)
 			{
 				// Any failure while reading the stack is swallowed so that building a log record
-				// never throws; methodName, className, assemblyName, message and messageType keep
-				// whatever was set before the failure.
+				// never throws; methodName, className and assemblyName keep whatever was set before
+				// the failure.
 				ex.ToString();  // nothing to do...
 			}
 		}
