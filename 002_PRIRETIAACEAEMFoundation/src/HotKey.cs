@@ -166,6 +166,7 @@ namespace PRIRETIA.ACE.AEM.Foundation
                 || KeyCode == Keys.Shift
                 || KeyCode == Keys.ShiftKey
                 || KeyCode == Keys.ControlKey
+                || KeyCode == Keys.Menu
                 )
             {
                 sError = "KeyCode cannot be set to a modifier key";
