@@ -39,11 +39,11 @@ namespace PRIRETIA.Tests
         }
 
         /// <summary>
-        /// How many handlers the runtime or one of its aspects holds in the named list.
+        /// How many change handlers the aspect holds.
         /// </summary>
-        public static int Subscribers(object owner, string field)
+        public static int Subscribers(Aspect aspect)
         {
-            object list = (owner is Aspect ? typeof(Aspect) : owner.GetType()).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            object list = typeof(Aspect).GetField("m_Changes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(aspect);
             return ((System.Collections.ICollection)list.GetType().GetField("m_List", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)).Count;
         }
     }

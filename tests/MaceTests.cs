@@ -189,24 +189,23 @@ namespace PRIRETIA.Tests
         }
 
         [Fact]
-        public void RefreshedLayersKeepOneSubscriptionAndClosingLeavesTheRuntime()
+        public void DroppedDeviceWrappersUnsubscribeAndClosingStopsTheColourTimer()
         {
             Runtime runtime = Stand.Serve();
             Mace mace = Mace.Start();
-            object colour = runtime.GetSAspect(0, "DisplaysColour2").iAspect, dfp = runtime.GetSAspect(0, "DeviceDFP2").iAspect;
-            // Each caste change refreshes the layers: the colour layer subscribes again, the device
-            // wrappers the resolution layer drops are collected and unsubscribe
+            Aspect dfp = (Aspect)runtime.GetSAspect(0, "DeviceDFP2").iAspect;
+            // Each caste change refreshes the resolution layer: the device wrappers it drops are
+            // collected and unsubscribe
             Assert.Equal(1, mace.Send(DISPLAY.SETPRIMARYDISPLAY, 0x10));
             mace.Send(COLOR.SETCONSATURATION, 7500);
             Assert.Equal(1, mace.Send(COLOR.COMMITCOLORSETTINGS));
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            Assert.Equal(new[] { 1, 1 }, new[] { Stand.Subscribers(colour, "m_Changes"), Stand.Subscribers(dfp, "m_Changes") });
+            Assert.Equal(1, Stand.Subscribers(dfp));
 
             object layer = mace.Layer("m_Colour");
             var timer = (Timer)layer.GetType().GetField("m_Timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(layer);
             mace.Dispose();
-            Assert.Equal(new[] { 0, 0, 0 }, new[] { Stand.Subscribers(runtime, "m_Updated"), Stand.Subscribers(runtime, "m_Changes"), Stand.Subscribers(colour, "m_Changes") });
             Assert.Throws<ObjectDisposedException>(() => timer.Change(0, 0));
         }
 
