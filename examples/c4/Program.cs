@@ -1,4 +1,4 @@
-// Example: the host's part for 009 - hands a small ICOM (a value table) to the bridge,
+// Example: the host's part for C4 - hands a small ICOM (a value table) to the bridge,
 // then sets and reads values through the bridge's client side as a COM client would.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Example: the host's part for 003 - starts the graphics layer through DemFactory, takes its
+// Example: the host's part for PRIRETIA.ACE.DEM.Graphics - starts the graphics layer through DemFactory, takes its
 // settings objects by interface name, sets the values named on the command line and reads
 // them back.
 using System;

@@ -1,4 +1,4 @@
-// Example: a hotkey host's part for 002 - builds a hotkey from the command line
+// Example: a hotkey host's part for PRIRETIA.ACE.AEM.Foundation - builds a hotkey from the command line
 // (modifiers, key, name), validates it, formats it and runs its action and a window-message action.
 using System;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Example: a logging client's part for 008 - writes one SLog record of the type and text
+// Example: a logging client's part for PRIRETIA.ACE.LOG.Shared - writes one SLog record of the type and text
 // on the command line, then logs a caught exception through LOG.Foundation.Services to the trace.
 using System;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// Example: a display manager's part for 001 - parses a mode and a mapping profile string,
+// Example: a display manager's part for PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared - parses a mode and a mapping profile string,
 // prints what was read, copies the mode and compares it with and without positions.
 using System;
 using PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared;

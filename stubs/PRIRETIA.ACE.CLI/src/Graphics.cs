@@ -1,6 +1,6 @@
 // Stand-in for the ACE runtime's client contract: the graphics caste
 // (PRIRETIA.ACE.CLI.Caste.Graphics.Shared) and the displays-manager data an adapter snapshot
-// carries (PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared, beside 001's ModeInfo and
+// carries (PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared, beside ModeInfo and
 // MappingInfo). Only the members MACE calls.
 using System;
 using System.Collections;

@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
 
-// The graphics layer (003) addresses the adapters through this part's internal
+// The graphics layer (PRIRETIA.ACE.DEM.Graphics) addresses the adapters through this part's internal
 // OSAdapterInfo_0602.GetDeviceName and GetDeviceIDPath.
 [assembly: InternalsVisibleTo("PRIRETIA.ACE.DEM.Graphics")]
