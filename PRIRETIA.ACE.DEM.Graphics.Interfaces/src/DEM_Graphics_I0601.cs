@@ -660,7 +660,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
         /// </summary>
         Int32 IsSamePhysicalAdapter(Int32 demAdapterIndex_, Int32 searchAdapterIndex_, ref bool isTheSame_);
 
-        Int32 GetLCDDisplayNativeRes(Int32 demAdapterIndex_, ref Int32 displaYResX_, ref Int32 displaYResY_);
+        Int32 GetLCDDisplayNativeRes(Int32 demAdapterIndex_, ref Int32 displayResX_, ref Int32 displayResY_);
 
         Int32 GetPRIRETIADriverStatusInfo(Int32 demAdapterIndex_, ref Int32 driverStatusInfo_);
 
