@@ -30,10 +30,9 @@ namespace PRIRETIA.ACE.AEM.Foundation
         /// <param name="HotKeyActionName"></param>
         public HotKeyActionAttribute(string HotKeyActionName)
         {
-            string _s = HotKeyActionName;
             // Null or whitespace-only input leaves both fields as empty strings rather than null,
             // so readers never see null.
-            if (_s == null || 1 > _s.Trim().Length)
+            if (HotKeyActionName == null || 1 > HotKeyActionName.Trim().Length)
             {
                 _aspect = "";
                 _name = "";
@@ -41,14 +40,14 @@ namespace PRIRETIA.ACE.AEM.Foundation
             }
 
             string[] sParms;
-            sParms = _s.Split('|');
+            sParms = HotKeyActionName.Split('|');
 
             // Without a pipe the whole text, untrimmed, becomes the name and the aspect stays
             // empty.
             if (2 > sParms.Length)
             {
                 _aspect = "";
-                _name = _s;
+                _name = HotKeyActionName;
                 return;
             }
 

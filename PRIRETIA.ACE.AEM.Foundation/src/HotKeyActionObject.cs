@@ -179,7 +179,7 @@ namespace PRIRETIA.ACE.AEM.Foundation
             )
             : base ("*", "*", "*",  Name,
             HotKeyConstants.HotKeyActionType.PROFILE,
-            HotKey, Modifiers, (Delegate)null)
+            HotKey, Modifiers, null)
         {
             return;
         }
@@ -217,7 +217,7 @@ namespace PRIRETIA.ACE.AEM.Foundation
             ) 
             : base ("*", "*", "*",  Name,
             HotKeyConstants.HotKeyActionType.LAUNCH,
-            HotKey, Modifiers, (Delegate)null)
+            HotKey, Modifiers, null)
         {
             this._programName = ProgramName;
             this._params = Params;

@@ -51,7 +51,7 @@ namespace PRIRETIA.ACE.AEM.Foundation
         public static HotKeyModifiers StringToModifiers (string sMod)
         {
             string smod = sMod.ToLower();
-            HotKeyModifiers mMod = (HotKeyModifiers)0;
+            HotKeyModifiers mMod = 0;
 
             if (smod.IndexOf("ctrl") > -1 )
                 mMod |= HotKeyModifiers.MOD_CONTROL;
