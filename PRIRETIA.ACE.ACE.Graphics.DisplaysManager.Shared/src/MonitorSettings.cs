@@ -205,40 +205,40 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
             // e.g. "Width:1024;Height:768;Bpp:32;RefreshRate:60;Orientation:0;XPos:0;YPos:0;".
             // TryParse reads these seven fields by position, not by name, so the order here must
             // match its indexes.
-            string aspectLongName = "";
+            string profileString = "";
 
             const string colonStr = ":";
 
-            aspectLongName += "Width" + colonStr;
-            aspectLongName += XRes.ToString();
-            aspectLongName += ";";
+            profileString += "Width" + colonStr;
+            profileString += XRes.ToString();
+            profileString += ";";
 
-            aspectLongName += "Height" + colonStr;
-            aspectLongName += YRes.ToString();
-            aspectLongName += ";";
+            profileString += "Height" + colonStr;
+            profileString += YRes.ToString();
+            profileString += ";";
 
-            aspectLongName += "Bpp" + colonStr;
-            aspectLongName += ((int)ColourDepth).ToString();
-            aspectLongName += ";";
+            profileString += "Bpp" + colonStr;
+            profileString += ((int)ColourDepth).ToString();
+            profileString += ";";
 
-            aspectLongName += "RefreshRate" + colonStr;
-            aspectLongName += RefreshRate.ToString();
-            aspectLongName += ";";
+            profileString += "RefreshRate" + colonStr;
+            profileString += RefreshRate.ToString();
+            profileString += ";";
 
             // Orientation is written before XPos and YPos, matching TryParse indexes 4, 5 and 6.
-            aspectLongName += "Orientation" + colonStr;
-            aspectLongName += ((int)Orientation).ToString();
-            aspectLongName += ";";
+            profileString += "Orientation" + colonStr;
+            profileString += ((int)Orientation).ToString();
+            profileString += ";";
 
-            aspectLongName += "XPos" + colonStr;
-            aspectLongName += XPos.ToString();
-            aspectLongName += ";";
+            profileString += "XPos" + colonStr;
+            profileString += XPos.ToString();
+            profileString += ";";
 
-            aspectLongName += "YPos" + colonStr;
-            aspectLongName += YPos.ToString();
-            aspectLongName += ";";
+            profileString += "YPos" + colonStr;
+            profileString += YPos.ToString();
+            profileString += ";";
 
-            return aspectLongName;
+            return profileString;
         }
 
         /// <summary>
@@ -261,17 +261,15 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
                 // the all-zero result, as it is for exceptions from int.Parse or indexing.
                 if (FeaturesCount == multiProperties.Count)
                 {
-                    result_.XRes = writeProfileDataProperty(0, multiProperties);
-                    result_.YRes = writeProfileDataProperty(1, multiProperties);
-                    int cd = writeProfileDataProperty(2, multiProperties);
+                    result_.XRes = readProfileDataProperty(0, multiProperties);
+                    result_.YRes = readProfileDataProperty(1, multiProperties);
                     // The parsed number is cast without a range check, so any integer is accepted
                     // as a colour depth or orientation.
-                    result_.ColourDepth = (Bpp)cd;
-                    result_.RefreshRate = writeProfileDataProperty(3, multiProperties);
-                    int ori = writeProfileDataProperty(4, multiProperties);
-                    result_.Orientation = (Angle)ori;
-                    result_.XPos = writeProfileDataProperty(5, multiProperties);
-                    result_.YPos = writeProfileDataProperty(6, multiProperties);
+                    result_.ColourDepth = (Bpp)readProfileDataProperty(2, multiProperties);
+                    result_.RefreshRate = readProfileDataProperty(3, multiProperties);
+                    result_.Orientation = (Angle)readProfileDataProperty(4, multiProperties);
+                    result_.XPos = readProfileDataProperty(5, multiProperties);
+                    result_.YPos = readProfileDataProperty(6, multiProperties);
                 }                
                 return FeaturesCount == multiProperties.Count;
             }
@@ -288,7 +286,7 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
         /// <param name="position_">Index of the feature in the list</param>
         /// <param name="featureList_">The list of features</param>
         /// <returns>The parsed value, or 0 if the feature has no value</returns>
-        private static int writeProfileDataProperty(int position_, List<string> featureList_)
+        private static int readProfileDataProperty(int position_, List<string> featureList_)
         {
             int retValue = 0;
             
@@ -576,16 +574,16 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
         /// <returns>string value</returns>
         public override string ToString()
         {
-            string aspectLongName = "";
+            string profileString = "";
 
             const string colonStr = ":";
 
-            aspectLongName += "1stControllerDevice" + colonStr;
+            profileString += "1stControllerDevice" + colonStr;
             // An empty list is written as "NIL", never as an empty value, so the feature always
             // keeps a name:value pair.
             if (FirstController.Count == 0)
             {
-                aspectLongName += "NIL";
+                profileString += "NIL";
             }
             else
             {
@@ -593,46 +591,46 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
                 for (int i = 0; i < FirstController.Count; i++)
                 {
                     int key = FirstController[i];
-                    aspectLongName += key.ToString();
+                    profileString += key.ToString();
 
                     if (i != (FirstController.Count - 1))
                     {
-                        aspectLongName += ",";
+                        profileString += ",";
                     }
                 }
             }
-            aspectLongName += ";";
+            profileString += ";";
 
-            aspectLongName += "2ndControllerDevice" + colonStr;
+            profileString += "2ndControllerDevice" + colonStr;
             if (SecondController.Count == 0)
             {
-                aspectLongName += "NIL";
+                profileString += "NIL";
             }
             else
             {
                 for (int i = 0; i < SecondController.Count; i++)
                 {
                     int key = SecondController[i];
-                    aspectLongName += key.ToString();
+                    profileString += key.ToString();
 
                     if (i != (SecondController.Count - 1))
                     {
-                        aspectLongName += ",";
+                        profileString += ",";
                     }
                 }
             }
-            aspectLongName += ";";
+            profileString += ";";
 
             // OffConnectedDisplays and the controller indexes are not serialized. The manner is
             // written with its name for readability but is parsed back from the number after the
             // colon, e.g. "Manner(Extended):1;".
-            aspectLongName += "Manner(";
-            aspectLongName += LinkInfo.Manner.ToString();
-            aspectLongName += ")" + colonStr;
-            aspectLongName += ((int)LinkInfo.Manner).ToString();
-            aspectLongName += ";";
+            profileString += "Manner(";
+            profileString += LinkInfo.Manner.ToString();
+            profileString += ")" + colonStr;
+            profileString += ((int)LinkInfo.Manner).ToString();
+            profileString += ";";
 
-            return aspectLongName;
+            return profileString;
         }
 
         /// <summary>

@@ -24,16 +24,16 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
         /// Parse a given string by the given symbol
         /// </summary>
         /// <param name="symbol">The given symbol</param>
-        /// <param name="aspectLongName">The string to be parsed</param>
+        /// <param name="profileString">The string to be parsed</param>
         /// <returns>List of each segments</returns>
-        internal static List<string> Parse(string symbol, string aspectLongName)
+        internal static List<string> Parse(string symbol, string profileString)
         {
             List<string> multiProperties = new List<string>();
 
             // Any symbol other than the three separators gives an empty list, with no error.
             if (symbol == SemiColon || symbol == Colon || symbol == Comma)
             {
-                UpdateMultiProperties(symbol, aspectLongName);
+                UpdateMultiProperties(symbol, profileString);
 
                 for (int i = 0; i < MultiProperties.Length; i++)
                 {
@@ -52,11 +52,11 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
         /// <summary>
         /// Update temporary parsed parameters value: MultiProperties
         /// </summary>
-        /// <param name="parseString">The separator symbol</param>
-        /// <param name="aspectLongName">The string to be parsed</param>
-        private static void UpdateMultiProperties(string parseString, string aspectLongName)
+        /// <param name="symbol">The separator symbol</param>
+        /// <param name="profileString">The string to be parsed</param>
+        private static void UpdateMultiProperties(string symbol, string profileString)
         {
-            char[] chA = parseString.ToCharArray();
+            char[] separators = symbol.ToCharArray();
             int count = 0;
 
             while (true)
@@ -64,7 +64,7 @@ namespace PRIRETIA.ACE.ACE.Graphics.DisplaysManager.Shared
                 // Each pass raises the split limit by one until it goes past the number of parts.
                 // The last pass equals a full split, e.g. "a;b" runs with counts 0 through 3. A
                 // null input makes Split throw, which the TryParse callers catch.
-                MultiProperties = aspectLongName.Split(chA, count);
+                MultiProperties = profileString.Split(separators, count);
 
                 if (count > MultiProperties.Length)
                 {
