@@ -21,10 +21,10 @@ namespace PRIRETIA.ACE.DEM.OS {
       // surfaces as a TypeInitializationException on first use of OS.
       try {
         // The path is this assembly's own folder, not the current directory.
-        string str = Path.Combine(Path.GetDirectoryName(typeof(OS).Assembly.Location), FileName);
+        string path = Path.Combine(Path.GetDirectoryName(typeof(OS).Assembly.Location), FileName);
 
-        if (File.Exists(str)) {
-          Assembly asm = System.Reflection.Assembly.LoadFrom(str);
+        if (File.Exists(path)) {
+          Assembly asm = System.Reflection.Assembly.LoadFrom(path);
 
           if (asm != null) {
             Type asmType = asm.GetType(ClassName);
