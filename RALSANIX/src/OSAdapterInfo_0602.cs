@@ -882,7 +882,7 @@ namespace PRIRETIA.ACE.DEM.OS
             displayData_.RefreshRate = 0;
             displayData_.Orientation = 0;
             DemShare demshare = new DemShare();
-            val_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, 4, false);
+            val_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, (int)PurposeCode.DETACH_DEVICE, false);
             detach_ = (val_ == User32API.DISP_CHANGE_SUCCESSFUL) ? true : false;
             return detach_;
         }
@@ -999,7 +999,7 @@ namespace PRIRETIA.ACE.DEM.OS
                     // working configuration.
 
                     DemShare demshare = new DemShare();
-                    status_ = demshare.OSChangeDisplaySetting(deviceName, displayModeInfoData_, 3, false);
+                    status_ = demshare.OSChangeDisplaySetting(deviceName, displayModeInfoData_, (int)PurposeCode.ATTATCH_DEVICE, false);
 
                     if (status_ != User32API.DISP_CHANGE_SUCCESSFUL)
                     {
@@ -1075,7 +1075,7 @@ namespace PRIRETIA.ACE.DEM.OS
                 displayData_.YRes = values_[i, 1];
                 displayData_.ColourDepth = values_[i, 2];
                 displayData_.RefreshRate = values_[i, 3];
-                status_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, 3, false);
+                status_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, (int)PurposeCode.ATTATCH_DEVICE, false);
                 if(status_ == User32API.DISP_CHANGE_SUCCESSFUL)
                 {
                     break;
@@ -1132,7 +1132,7 @@ namespace PRIRETIA.ACE.DEM.OS
             // -1 is ENUM_CURRENT_SETTINGS, so the display's current position on the desktop is
             // read.
             User32API.EnumDisplaySettings(newPrimaryDeviceName_,
-                -1, ref new_primary_devmode_);
+                User32API.ENUM_CURRENT_SETTINGS, ref new_primary_devmode_);
             // Keeps the old offset of the new primary. For example, if it sat at 1920,0, every
             // other display moves left by 1920, and the old primary moves to -1920,0.
             Int32 offset_x_ = new_primary_devmode_.dmPositionX;
@@ -1157,7 +1157,7 @@ namespace PRIRETIA.ACE.DEM.OS
                 User32API.DEVMODE devmode_ = new User32API.DEVMODE();
                 devmode_.dmSize = (short)Marshal.SizeOf(devmode_);
                 User32API.EnumDisplaySettings(str_,
-                    -1, ref devmode_);
+                    User32API.ENUM_CURRENT_SETTINGS, ref devmode_);
                 devmode_.dmPositionX = devmode_.dmPositionX - offset_x_;
                 devmode_.dmPositionY = devmode_.dmPositionY - offset_y_;
                 devmode_.dmFields = User32API.DM_POSITION;
@@ -1189,7 +1189,7 @@ namespace PRIRETIA.ACE.DEM.OS
             String primaryDeviceName_ = this.GetDeviceName(this.GetPrimary());
             primaryAdapterDevMode_.dmSize = (short)Marshal.SizeOf(primaryAdapterDevMode_);
             User32API.EnumDisplaySettings(primaryDeviceName_,
-                -1, ref primaryAdapterDevMode_);
+                User32API.ENUM_CURRENT_SETTINGS, ref primaryAdapterDevMode_);
 
             defaultMode_.dmDisplayFrequency = 60;
             defaultMode_.dmBitsPerPel = 8;
@@ -1245,7 +1245,7 @@ namespace PRIRETIA.ACE.DEM.OS
                     User32API.DEVMODE currDevMode_ = new User32API.DEVMODE();
                     currDevMode_.dmSize = (short)Marshal.SizeOf(currDevMode_);
                     User32API.EnumDisplaySettings(deviceName_,
-                        -1, ref currDevMode_);
+                        User32API.ENUM_CURRENT_SETTINGS, ref currDevMode_);
                     // Tracks the active display with the largest X position (the primary at 0
                     // counts) and its width.
                     if (currDevMode_.dmPositionX >= position_x_)

@@ -77,7 +77,7 @@ namespace PRIRETIA.ACE.DEM.OS
                         DevMode.dmSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(DevMode);
 
                         //If the display is active                        
-                        if ((Dev.StateFlags & 1) >= 1)
+                        if ((Dev.StateFlags & User32API.DISPLAY_DEVICE_ATTACHED_TO_DESKTOP) >= 1)
                         {
                             User32API.EnumDisplaySettings(DeviceName, User32API.ENUM_CURRENT_SETTINGS, ref DevMode);
                         }
@@ -226,11 +226,11 @@ namespace PRIRETIA.ACE.DEM.OS
                         
                         DevMode.dmSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(DevMode);
                         //If the display is active                        
-                        if ((Dev.StateFlags & 1) >= 1)
+                        if ((Dev.StateFlags & User32API.DISPLAY_DEVICE_ATTACHED_TO_DESKTOP) >= 1)
                         {
                             DemShare demShare = new DemShare();
 
-                            nRetVal = demShare.OSChangeDisplaySetting(DeviceName, osModeInfo_, 6, false);
+                            nRetVal = demShare.OSChangeDisplaySetting(DeviceName, osModeInfo_, (int)PurposeCode.GDI_ROTATION, false);
 							break;     
                         }
                     }
