@@ -363,7 +363,7 @@ namespace PRIRETIA.ACE.DEM.OS
 						for (int j = 0; j < rotationSupport_.GetLength(0); j ++)
 						{
 
-							if (rotationSupport_[j, 0] == (int)devMode.dmBitsPerPel)
+							if (rotationSupport_[j, 0] == devMode.dmBitsPerPel)
 							{
 								switch (devMode.dmDisplayOrientation)
 								{
@@ -601,7 +601,7 @@ namespace PRIRETIA.ACE.DEM.OS
 			}
 
 
-			if ((int)OSOrientationAndAngleConversion(DevMode.dmDisplayOrientation, (int)OrientationDataType.OSDATATYPE) != ModeInfo.Orientation)
+			if (OSOrientationAndAngleConversion(DevMode.dmDisplayOrientation, (int)OrientationDataType.OSDATATYPE) != ModeInfo.Orientation)
 			{
 				DevMode.dmDisplayOrientation = OSOrientationAndAngleConversion(ModeInfo.Orientation,(int)OrientationDataType.NONOSDATATYPE);
 				DevMode.dmFields = DevMode.dmFields | Win32Const.DM_DISPLAYORIENTATION;

@@ -781,8 +781,6 @@ namespace PRIRETIA.ACE.DEM.OS
             // Indexes are only produced by the refresh loop, which stays within the cache.
             if (serialNo_ >= 0)
             {
-                String DeviceName = this._OSAdapterInfoData[serialNo_].DispDeviceName;
-
                 try
                 {
                     // The index was recorded during enumeration against the same videoArray, so it

@@ -170,7 +170,7 @@ namespace PRIRETIA.ACE.DEM.OS
                         argList = argChgList;
 						argList[0] = ServiceStartMode_;
 						
-						object result = mo.InvokeMethod("ChangeStartMode", (object[])argList);
+						object result = mo.InvokeMethod("ChangeStartMode", argList);
 						retVal = Convert.ToInt32(result);
 						break;
 					}

@@ -160,7 +160,6 @@ namespace PRIRETIA.ACE.DEM.OS
                 {640,480,8,60}};
 
             User32API.DEVMODE DevMode = new User32API.DEVMODE();
-            DemShare demShareObj = new DemShare();
 
             DevMode.dmSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(DevMode);
             // Starting from the registry settings keeps fields such as position and orientation in
@@ -214,7 +213,6 @@ namespace PRIRETIA.ACE.DEM.OS
             {
                 string DeviceName = AdapterInformation.GetDeviceName(demAdapterIndex_);
 
-                User32API.DEVMODE DevMode = new User32API.DEVMODE();
                 User32API.DISPLAY_DEVICE Dev = new User32API.DISPLAY_DEVICE();
                 Dev.cb = System.Runtime.InteropServices.Marshal.SizeOf(Dev);
              
@@ -223,8 +221,6 @@ namespace PRIRETIA.ACE.DEM.OS
                     //If this is a virtual display
                     if (Dev.DeviceName.Equals(DeviceName))
                     {
-                        
-                        DevMode.dmSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(DevMode);
                         //If the display is active                        
                         if ((Dev.StateFlags & User32API.DISPLAY_DEVICE_ATTACHED_TO_DESKTOP) >= 1)
                         {
