@@ -722,17 +722,17 @@ namespace PRIRETIA.ACE.DEM.OS
                         OSAdapterInfoDataStruct myNewAdapterInfoDataStruct = new OSAdapterInfoDataStruct();
 
                         UInt16 curr_video_controller_index = 0;
-                        ManagementObject holderObj = new ManagementObject();
+                        ManagementObject videoController = new ManagementObject();
 
                         //Iterate through the available video controllers to get a
                         //match for the display adapter
                         for (curr_video_controller_index = 0; curr_video_controller_index < videoArray.Count; curr_video_controller_index++)
                         {
-                            holderObj = videoArray[curr_video_controller_index];
+                            videoController = videoArray[curr_video_controller_index];
                             // A prefix match is used because the WMI PNPDeviceID extends the
                             // DeviceID reported by EnumDisplayDevices; the first controller that
                             // matches wins. A controller with a null PNPDeviceID throws here.
-                            if ((holderObj["PNPDeviceID"].ToString()).StartsWith(displayDevice_.DeviceID))
+                            if ((videoController["PNPDeviceID"].ToString()).StartsWith(displayDevice_.DeviceID))
                             {
                                 matchingVideoControllerFound = true;
                                 break;
@@ -1104,7 +1104,7 @@ namespace PRIRETIA.ACE.DEM.OS
             // The new primary display is moved to 0,0 and the other attached displays are
             // shifted by its previous offset.
 
-            List<string> new_devices_ = new List<string>();
+            List<string> other_devices_ = new List<string>();
             User32API.DISPLAY_DEVICE displayDevice_ = new User32API.DISPLAY_DEVICE();
             displayDevice_.cb = Marshal.SizeOf(displayDevice_);
             Int32 devNum_ = 0;
@@ -1117,7 +1117,7 @@ namespace PRIRETIA.ACE.DEM.OS
                 {
                     if(displayDevice_.DeviceName.Equals(newPrimaryDeviceName_) != true)
                     {
-                        new_devices_.Add(displayDevice_.DeviceName);
+                        other_devices_.Add(displayDevice_.DeviceName);
                     }
                 }
                 devNum_++;
@@ -1149,17 +1149,17 @@ namespace PRIRETIA.ACE.DEM.OS
             System.Threading.Thread.Sleep(100);
 
             //Move the existing displays to the offset positions - here the value will become negative to reach actual position of that display.
-            foreach (string str_ in new_devices_)
+            foreach (string device_name_ in other_devices_)
             {
                 void_ = new IntPtr();
                 User32API.DEVMODE devmode_ = new User32API.DEVMODE();
                 devmode_.dmSize = (short)Marshal.SizeOf(devmode_);
-                User32API.EnumDisplaySettings(str_,
+                User32API.EnumDisplaySettings(device_name_,
                     User32API.ENUM_CURRENT_SETTINGS, ref devmode_);
                 devmode_.dmPositionX = devmode_.dmPositionX - offset_x_;
                 devmode_.dmPositionY = devmode_.dmPositionY - offset_y_;
                 devmode_.dmFields = User32API.DM_POSITION;
-                status_ = User32API.ChangeDisplaySettingsEx(str_, ref devmode_, void_,
+                status_ = User32API.ChangeDisplaySettingsEx(device_name_, ref devmode_, void_,
                     (User32API.CDS_UPDATEREGISTRY | User32API.CDS_NORESET), void_);
                 System.Threading.Thread.Sleep(100);
             }

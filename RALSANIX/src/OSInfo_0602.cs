@@ -87,12 +87,12 @@ namespace PRIRETIA.ACE.DEM.OS
                 ManagementScope ms = new ManagementScope("\\\\LocalHost\\root\\cimv2");
                 ms.Options.EnablePrivileges = true;
                 ObjectQuery query = new ObjectQuery(queryString);
-                ManagementObjectSearcher win32Monitor = new ManagementObjectSearcher(ms, query);
-                ManagementObjectCollection win32MonitorCollection = win32Monitor.Get();
+                ManagementObjectSearcher osSearcher = new ManagementObjectSearcher(ms, query);
+                ManagementObjectCollection osCollection = osSearcher.Get();
 
-                foreach (ManagementObject win32Mon in win32MonitorCollection)
+                foreach (ManagementObject os in osCollection)
                 {
-                    win32Mon.InvokeMethod("reboot", null);
+                    os.InvokeMethod("reboot", null);
                 }
             }
             catch (Exception ex)
