@@ -722,17 +722,17 @@ namespace PRIRETIA.ACE.DEM.OS
                         OSAdapterInfoDataStruct myNewAdapterInfoDataStruct = new OSAdapterInfoDataStruct();
 
                         UInt16 curr_video_controller_index = 0;
-                        ManagementObject holderObj = new ManagementObject();
+                        ManagementObject videoController = new ManagementObject();
 
                         //Iterate through the available video controllers to get a
                         //match for the display adapter
                         for (curr_video_controller_index = 0; curr_video_controller_index < videoArray.Count; curr_video_controller_index++)
                         {
-                            holderObj = videoArray[curr_video_controller_index];
+                            videoController = videoArray[curr_video_controller_index];
                             // A prefix match is used because the WMI PNPDeviceID extends the
                             // DeviceID reported by EnumDisplayDevices; the first controller that
                             // matches wins. A controller with a null PNPDeviceID throws here.
-                            if ((holderObj["PNPDeviceID"].ToString()).StartsWith(displayDevice_.DeviceID))
+                            if ((videoController["PNPDeviceID"].ToString()).StartsWith(displayDevice_.DeviceID))
                             {
                                 matchingVideoControllerFound = true;
                                 break;
@@ -781,8 +781,6 @@ namespace PRIRETIA.ACE.DEM.OS
             // Indexes are only produced by the refresh loop, which stays within the cache.
             if (serialNo_ >= 0)
             {
-                String DeviceName = this._OSAdapterInfoData[serialNo_].DispDeviceName;
-
                 try
                 {
                     // The index was recorded during enumeration against the same videoArray, so it
@@ -882,7 +880,7 @@ namespace PRIRETIA.ACE.DEM.OS
             displayData_.RefreshRate = 0;
             displayData_.Orientation = 0;
             DemShare demshare = new DemShare();
-            val_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, 4, false);
+            val_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, (int)PurposeCode.DETACH_DEVICE, false);
             detach_ = (val_ == User32API.DISP_CHANGE_SUCCESSFUL) ? true : false;
             return detach_;
         }
@@ -999,7 +997,7 @@ namespace PRIRETIA.ACE.DEM.OS
                     // working configuration.
 
                     DemShare demshare = new DemShare();
-                    status_ = demshare.OSChangeDisplaySetting(deviceName, displayModeInfoData_, 3, false);
+                    status_ = demshare.OSChangeDisplaySetting(deviceName, displayModeInfoData_, (int)PurposeCode.ATTATCH_DEVICE, false);
 
                     if (status_ != User32API.DISP_CHANGE_SUCCESSFUL)
                     {
@@ -1075,7 +1073,7 @@ namespace PRIRETIA.ACE.DEM.OS
                 displayData_.YRes = values_[i, 1];
                 displayData_.ColourDepth = values_[i, 2];
                 displayData_.RefreshRate = values_[i, 3];
-                status_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, 3, false);
+                status_ = demshare.OSChangeDisplaySetting(deviceName, displayData_, (int)PurposeCode.ATTATCH_DEVICE, false);
                 if(status_ == User32API.DISP_CHANGE_SUCCESSFUL)
                 {
                     break;
@@ -1106,7 +1104,7 @@ namespace PRIRETIA.ACE.DEM.OS
             // The new primary display is moved to 0,0 and the other attached displays are
             // shifted by its previous offset.
 
-            List<string> new_devices_ = new List<string>();
+            List<string> other_devices_ = new List<string>();
             User32API.DISPLAY_DEVICE displayDevice_ = new User32API.DISPLAY_DEVICE();
             displayDevice_.cb = Marshal.SizeOf(displayDevice_);
             Int32 devNum_ = 0;
@@ -1119,7 +1117,7 @@ namespace PRIRETIA.ACE.DEM.OS
                 {
                     if(displayDevice_.DeviceName.Equals(newPrimaryDeviceName_) != true)
                     {
-                        new_devices_.Add(displayDevice_.DeviceName);
+                        other_devices_.Add(displayDevice_.DeviceName);
                     }
                 }
                 devNum_++;
@@ -1132,7 +1130,7 @@ namespace PRIRETIA.ACE.DEM.OS
             // -1 is ENUM_CURRENT_SETTINGS, so the display's current position on the desktop is
             // read.
             User32API.EnumDisplaySettings(newPrimaryDeviceName_,
-                -1, ref new_primary_devmode_);
+                User32API.ENUM_CURRENT_SETTINGS, ref new_primary_devmode_);
             // Keeps the old offset of the new primary. For example, if it sat at 1920,0, every
             // other display moves left by 1920, and the old primary moves to -1920,0.
             Int32 offset_x_ = new_primary_devmode_.dmPositionX;
@@ -1151,17 +1149,17 @@ namespace PRIRETIA.ACE.DEM.OS
             System.Threading.Thread.Sleep(100);
 
             //Move the existing displays to the offset positions - here the value will become negative to reach actual position of that display.
-            foreach (string str_ in new_devices_)
+            foreach (string device_name_ in other_devices_)
             {
                 void_ = new IntPtr();
                 User32API.DEVMODE devmode_ = new User32API.DEVMODE();
                 devmode_.dmSize = (short)Marshal.SizeOf(devmode_);
-                User32API.EnumDisplaySettings(str_,
-                    -1, ref devmode_);
+                User32API.EnumDisplaySettings(device_name_,
+                    User32API.ENUM_CURRENT_SETTINGS, ref devmode_);
                 devmode_.dmPositionX = devmode_.dmPositionX - offset_x_;
                 devmode_.dmPositionY = devmode_.dmPositionY - offset_y_;
                 devmode_.dmFields = User32API.DM_POSITION;
-                status_ = User32API.ChangeDisplaySettingsEx(str_, ref devmode_, void_,
+                status_ = User32API.ChangeDisplaySettingsEx(device_name_, ref devmode_, void_,
                     (User32API.CDS_UPDATEREGISTRY | User32API.CDS_NORESET), void_);
                 System.Threading.Thread.Sleep(100);
             }
@@ -1189,7 +1187,7 @@ namespace PRIRETIA.ACE.DEM.OS
             String primaryDeviceName_ = this.GetDeviceName(this.GetPrimary());
             primaryAdapterDevMode_.dmSize = (short)Marshal.SizeOf(primaryAdapterDevMode_);
             User32API.EnumDisplaySettings(primaryDeviceName_,
-                -1, ref primaryAdapterDevMode_);
+                User32API.ENUM_CURRENT_SETTINGS, ref primaryAdapterDevMode_);
 
             defaultMode_.dmDisplayFrequency = 60;
             defaultMode_.dmBitsPerPel = 8;
@@ -1245,7 +1243,7 @@ namespace PRIRETIA.ACE.DEM.OS
                     User32API.DEVMODE currDevMode_ = new User32API.DEVMODE();
                     currDevMode_.dmSize = (short)Marshal.SizeOf(currDevMode_);
                     User32API.EnumDisplaySettings(deviceName_,
-                        -1, ref currDevMode_);
+                        User32API.ENUM_CURRENT_SETTINGS, ref currDevMode_);
                     // Tracks the active display with the largest X position (the primary at 0
                     // counts) and its width.
                     if (currDevMode_.dmPositionX >= position_x_)

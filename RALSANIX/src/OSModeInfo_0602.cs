@@ -77,7 +77,7 @@ namespace PRIRETIA.ACE.DEM.OS
                         DevMode.dmSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(DevMode);
 
                         //If the display is active                        
-                        if ((Dev.StateFlags & 1) >= 1)
+                        if ((Dev.StateFlags & User32API.DISPLAY_DEVICE_ATTACHED_TO_DESKTOP) >= 1)
                         {
                             User32API.EnumDisplaySettings(DeviceName, User32API.ENUM_CURRENT_SETTINGS, ref DevMode);
                         }
@@ -160,7 +160,6 @@ namespace PRIRETIA.ACE.DEM.OS
                 {640,480,8,60}};
 
             User32API.DEVMODE DevMode = new User32API.DEVMODE();
-            DemShare demShareObj = new DemShare();
 
             DevMode.dmSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(DevMode);
             // Starting from the registry settings keeps fields such as position and orientation in
@@ -214,7 +213,6 @@ namespace PRIRETIA.ACE.DEM.OS
             {
                 string DeviceName = AdapterInformation.GetDeviceName(demAdapterIndex_);
 
-                User32API.DEVMODE DevMode = new User32API.DEVMODE();
                 User32API.DISPLAY_DEVICE Dev = new User32API.DISPLAY_DEVICE();
                 Dev.cb = System.Runtime.InteropServices.Marshal.SizeOf(Dev);
              
@@ -223,14 +221,12 @@ namespace PRIRETIA.ACE.DEM.OS
                     //If this is a virtual display
                     if (Dev.DeviceName.Equals(DeviceName))
                     {
-                        
-                        DevMode.dmSize = (short)System.Runtime.InteropServices.Marshal.SizeOf(DevMode);
                         //If the display is active                        
-                        if ((Dev.StateFlags & 1) >= 1)
+                        if ((Dev.StateFlags & User32API.DISPLAY_DEVICE_ATTACHED_TO_DESKTOP) >= 1)
                         {
                             DemShare demShare = new DemShare();
 
-                            nRetVal = demShare.OSChangeDisplaySetting(DeviceName, osModeInfo_, 6, false);
+                            nRetVal = demShare.OSChangeDisplaySetting(DeviceName, osModeInfo_, (int)PurposeCode.GDI_ROTATION, false);
 							break;     
                         }
                     }
