@@ -254,15 +254,15 @@ namespace PRIRETIA.MACE
                         if (DisplayType.Generic == dispinfo.displayShowType)
                             Ret |= 0x01;
                         else if (DisplayType.CRT == dispinfo.displayShowType)
-                            Ret |= 0x02;
+                            Ret |= CRT;
                         else if (DisplayType.TV == dispinfo.displayShowType)
-                            Ret |= 0x04;
+                            Ret |= TV;
                         else if (DisplayType.CV == dispinfo.displayShowType)
-                            Ret |= 0x08;
+                            Ret |= CV;
                         else if (DisplayType.DFP == dispinfo.displayShowType)
-                            Ret |= 0x10;
+                            Ret |= DFP;
                         else if (DisplayType.LCD == dispinfo.displayShowType)
-                            Ret |= 0x20;
+                            Ret |= LCD;
                     
                     }
                 }
@@ -302,15 +302,15 @@ namespace PRIRETIA.MACE
                     if (DisplayType.Generic == dispinfo.displayShowType)
                         Ret |= 0x01;
                     else if (DisplayType.CRT == dispinfo.displayShowType)
-                        Ret |= 0x02;
+                        Ret |= CRT;
                     else if (DisplayType.TV == dispinfo.displayShowType)
-                        Ret |= 0x04;
+                        Ret |= TV;
                     else if (DisplayType.CV == dispinfo.displayShowType)
-                        Ret |= 0x08;
+                        Ret |= CV;
                     else if (DisplayType.DFP == dispinfo.displayShowType)
-                        Ret |= 0x10;
+                        Ret |= DFP;
                     else if (DisplayType.LCD == dispinfo.displayShowType)
-                        Ret |= 0x20;
+                        Ret |= LCD;
                 }
             }
 
@@ -354,15 +354,15 @@ namespace PRIRETIA.MACE
                         if (DisplayType.Generic == dispinfo.displayShowType)
                             Ret |= 0x01;
                         else if (DisplayType.CRT == dispinfo.displayShowType)
-                            Ret |= 0x02;
+                            Ret |= CRT;
                         else if (DisplayType.TV == dispinfo.displayShowType)
-                            Ret |= 0x04;
+                            Ret |= TV;
                         else if (DisplayType.CV == dispinfo.displayShowType)
-                            Ret |= 0x08;
+                            Ret |= CV;
                         else if (DisplayType.DFP == dispinfo.displayShowType)
-                            Ret |= 0x10;
+                            Ret |= DFP;
                         else if (DisplayType.LCD == dispinfo.displayShowType)
-                            Ret |= 0x20;
+                            Ret |= LCD;
                     }
                 }
             }

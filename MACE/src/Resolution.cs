@@ -556,7 +556,7 @@ namespace PRIRETIA.MACE
         public bool IsOverscanSupported()
         {
             // Overscan is only offered when the display layer reports status 4.
-            if ( m_DispLayer.getDispStatus() != 4 )
+            if ( m_DispLayer.getDispStatus() != DisplayLayer.TV )
                 return false;
 
             if ( m_sTVDevice != null )
@@ -580,7 +580,7 @@ namespace PRIRETIA.MACE
 
         public void SetCurOverscan( int iIndex)
         {
-            if ( m_DispLayer.getDispStatus() != 4 )
+            if ( m_DispLayer.getDispStatus() != DisplayLayer.TV )
                 return;
 
             if ( m_sTVDevice != null )
