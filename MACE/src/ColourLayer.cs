@@ -100,21 +100,21 @@ namespace PRIRETIA.MACE
 					if ( value != null )
 					{				
 						int bri = int.Parse((string)value);
-						cl.setBrightness((float)bri/100.0f);
+						cl.setBrightness(bri/100.0f);
 					}
 				
 					value = key.GetValue("Contrast");
 					if ( value != null )
 					{				
 						int con = int.Parse((string)value);
-						cl.setContrast((float)con/100.0f);
+						cl.setContrast(con/100.0f);
 					}
 					
 					value = key.GetValue("Gamma");
 					if ( value != null )
 					{				
 						int gam = int.Parse((string)value);
-						cl.setGamma((float)gam/100.0f);
+						cl.setGamma(gam/100.0f);
 					}
 				
 					key.Close();
@@ -140,21 +140,21 @@ namespace PRIRETIA.MACE
 					if ( value != null )
 					{				
 						int bri = int.Parse((string)value);
-						cl.setBrightness((float)bri/100.0f);
+						cl.setBrightness(bri/100.0f);
 					}
 				
 					value = key.GetValue("OrigContrast");
 					if ( value != null )
 					{				
 						int con = int.Parse((string)value);
-						cl.setContrast((float)con/100.0f);
+						cl.setContrast(con/100.0f);
 					}
 					
 					value = key.GetValue("OrigGamma");
 					if ( value != null )
 					{				
 						int gam = int.Parse((string)value);
-						cl.setGamma((float)gam/100.0f);
+						cl.setGamma(gam/100.0f);
 					}
 			
 					// Here the settings are committed before the key is closed. The save step

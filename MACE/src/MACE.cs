@@ -56,7 +56,7 @@ namespace PRIRETIA.MACE
             m_ActiveController = ContList.NONE;
 
             //We want to catch our caste changes immediately
-            notifyCasteValueUpdated = new NotifyCaste(new CasteValueUpdated((IObserveCasteValueUpdated)this).NotifyCasteValueUpdated);
+            notifyCasteValueUpdated = new NotifyCaste(new CasteValueUpdated(this).NotifyCasteValueUpdated);
             // Subscribing in the constructor means this layer holds a handler on the caste until
             // Disconnect is called; the finalizer also calls Disconnect.
             m_SGraphicCaste.iCaste.CasteValueUpdated += notifyCasteValueUpdated;
@@ -455,8 +455,7 @@ namespace PRIRETIA.MACE
             // Any caste notification clears the dirty flag, even when the new caste is not newer.
             m_bIsDirty = false;
 
-            // The cast to SCCAAFP throws if the incoming caste is not of that type.
-            if (((SCCAAFP) newSCaste).isNewerThan(m_SGraphicCaste))
+            if (newSCaste.isNewerThan(m_SGraphicCaste))
             {
                 // The layer's data is replaced only by a newer caste, then recomputed by Refresh.
                 this.m_SGraphicCaste = newSCaste as SGraphicsCaste;
@@ -540,7 +539,7 @@ namespace PRIRETIA.MACE
                 //
                 //Now get the room & graphics caste
                 //
-                m_Runtime = Services.ConnectToObject("Runtime") as IComponent;;
+                m_Runtime = Services.ConnectToObject("Runtime") as IComponent;
 
                 //
                 //connection not obtained yet

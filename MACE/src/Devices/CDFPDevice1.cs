@@ -348,21 +348,21 @@ namespace PRIRETIA.MACE.Devices
                 //if optimized is false then reset back the the actual display mode
             else if (mode == ResolutionLayer.ResModes.MODE1080I)
             {
-                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
-                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
-                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i;
+                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080i;
+                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080i;
+                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080i;
             }
             else if(mode == ResolutionLayer.ResModes.MODE1080P)
             {
-                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_1080p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_1080p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_1080p;
             }
             else if(mode == ResolutionLayer.ResModes.MODE720P)
             {
-                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = (int)m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
-                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = (int)m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.XRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_WIDTH_720p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.YRes = m_sDeviceDFP.CustomFormats.VALID_BASE_MODE_HEIGHT_720p;
+                SGAdapt.displaysManagerInfo.mode.Control.L.RefreshRate = m_sDeviceDFP.CustomFormats.VALID_REFRESH_RATE_720p;
             }
             return true;
         }

@@ -28,9 +28,9 @@ namespace PRIRETIA.MACE.Devices
             // The delegate is kept in a field so the finalizer can unsubscribe the same instance;
             // a fresh delegate would not match and would not be removed.
             notifyAspectValueChanges = new NotifyAspect(
-              new AspectValueChanges( (IObserveAspectValueChanges) this ).NotifyAspectValueChanges);
+              new AspectValueChanges( this ).NotifyAspectValueChanges);
 
-            ((SAspect)m_sDeviceCV).iAspect.AspectValueChanges += notifyAspectValueChanges;
+            m_sDeviceCV.iAspect.AspectValueChanges += notifyAspectValueChanges;
         }
 
         /// <summary>
@@ -39,14 +39,14 @@ namespace PRIRETIA.MACE.Devices
         /// </summary>
         ~CVDevice2()
         {
-            ((SAspect)m_sDeviceCV).iAspect.AspectValueChanges -= notifyAspectValueChanges;
+            m_sDeviceCV.iAspect.AspectValueChanges -= notifyAspectValueChanges;
             notifyAspectValueChanges = null;
             
         }
 
         public bool isDeviceEnabled()
         {
-            return ((SDeviceProperty2)m_sDeviceCV).DeviceInfo.DisplayState == DeviceProperty2State.DeviceEnabled;
+            return m_sDeviceCV.DeviceInfo.DisplayState == DeviceProperty2State.DeviceEnabled;
         } 
         
         /// <summary>
@@ -208,7 +208,7 @@ namespace PRIRETIA.MACE.Devices
             // Now commit the change.
             //
             m_sDeviceCV.FormatSettings.CustomSettings.T = SFormats;
-            ((SAspect)m_sDeviceCV).iAspect.Put((SAspect)m_sDeviceCV);
+            m_sDeviceCV.iAspect.Put(m_sDeviceCV);
 
             return true;
         }
