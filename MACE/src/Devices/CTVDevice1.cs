@@ -32,8 +32,7 @@ namespace PRIRETIA.MACE.Devices
             int maxVal = m_sDeviceTV.ScreenAdjustment.Overscan.T.nOverscanMax;
             // The range is inclusive. For example, a minimum of -5 and a maximum of 5 gives 11
             // ticks.
-            int nTicks = maxVal - minVal + 1;
-            return nTicks;
+            return maxVal - minVal + 1;
         }
 
         public int getCurrentOverscan()

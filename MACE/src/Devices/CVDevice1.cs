@@ -115,15 +115,13 @@ namespace PRIRETIA.MACE.Devices
       if (!m_sDeviceCV.UseCustomSettings.Control.T)
       {
         SPropertySetting_bool setting = m_sDeviceCV.UseCustomSettings.Control;
-        bool temp = setting.T;
         // L is loaded from T first, and then the flag is forced to true.
-        setting.L = temp;
+        setting.L = setting.T;
         setting.L = true;
         setting.T = setting.L;
 
         SPropertySetting_FormatsInfo setting2 = m_sDeviceCV.FormatSettings.CustomSettings;
-        FormatsInfo formats2 = setting2.T;
-        setting2.L = formats2;
+        setting2.L = setting2.T;
         formats = setting2.L;
         formats.F_480p = m_sDeviceCV.FormatSettings.DongleSettings.F_480p;
         formats.F_720p = m_sDeviceCV.FormatSettings.DongleSettings.F_720p;
@@ -134,8 +132,7 @@ namespace PRIRETIA.MACE.Devices
         // Custom settings are already in use, so the requested format is added on top of the
         // user's existing choices.
         SPropertySetting_FormatsInfo setting = m_sDeviceCV.FormatSettings.CustomSettings;
-        FormatsInfo formats2 = setting.T;
-        setting.L = formats2;
+        setting.L = setting.T;
         formats = setting.L;
       }
 
