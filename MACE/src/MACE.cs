@@ -56,7 +56,7 @@ namespace PRIRETIA.MACE
             m_ActiveController = ContList.NONE;
 
             //We want to catch our caste changes immediately
-            notifyCasteValueUpdated = new NotifyCaste(new CasteValueUpdated((IObserveCasteValueUpdated)this).NotifyCasteValueUpdated);
+            notifyCasteValueUpdated = new NotifyCaste(new CasteValueUpdated(this).NotifyCasteValueUpdated);
             // Subscribing in the constructor means this layer holds a handler on the caste until
             // Disconnect is called; the finalizer also calls Disconnect.
             m_SGraphicCaste.iCaste.CasteValueUpdated += notifyCasteValueUpdated;
@@ -254,15 +254,15 @@ namespace PRIRETIA.MACE
                         if (DisplayType.Generic == dispinfo.displayShowType)
                             Ret |= 0x01;
                         else if (DisplayType.CRT == dispinfo.displayShowType)
-                            Ret |= 0x02;
+                            Ret |= CRT;
                         else if (DisplayType.TV == dispinfo.displayShowType)
-                            Ret |= 0x04;
+                            Ret |= TV;
                         else if (DisplayType.CV == dispinfo.displayShowType)
-                            Ret |= 0x08;
+                            Ret |= CV;
                         else if (DisplayType.DFP == dispinfo.displayShowType)
-                            Ret |= 0x10;
+                            Ret |= DFP;
                         else if (DisplayType.LCD == dispinfo.displayShowType)
-                            Ret |= 0x20;
+                            Ret |= LCD;
                     
                     }
                 }
@@ -302,15 +302,15 @@ namespace PRIRETIA.MACE
                     if (DisplayType.Generic == dispinfo.displayShowType)
                         Ret |= 0x01;
                     else if (DisplayType.CRT == dispinfo.displayShowType)
-                        Ret |= 0x02;
+                        Ret |= CRT;
                     else if (DisplayType.TV == dispinfo.displayShowType)
-                        Ret |= 0x04;
+                        Ret |= TV;
                     else if (DisplayType.CV == dispinfo.displayShowType)
-                        Ret |= 0x08;
+                        Ret |= CV;
                     else if (DisplayType.DFP == dispinfo.displayShowType)
-                        Ret |= 0x10;
+                        Ret |= DFP;
                     else if (DisplayType.LCD == dispinfo.displayShowType)
-                        Ret |= 0x20;
+                        Ret |= LCD;
                 }
             }
 
@@ -354,15 +354,15 @@ namespace PRIRETIA.MACE
                         if (DisplayType.Generic == dispinfo.displayShowType)
                             Ret |= 0x01;
                         else if (DisplayType.CRT == dispinfo.displayShowType)
-                            Ret |= 0x02;
+                            Ret |= CRT;
                         else if (DisplayType.TV == dispinfo.displayShowType)
-                            Ret |= 0x04;
+                            Ret |= TV;
                         else if (DisplayType.CV == dispinfo.displayShowType)
-                            Ret |= 0x08;
+                            Ret |= CV;
                         else if (DisplayType.DFP == dispinfo.displayShowType)
-                            Ret |= 0x10;
+                            Ret |= DFP;
                         else if (DisplayType.LCD == dispinfo.displayShowType)
-                            Ret |= 0x20;
+                            Ret |= LCD;
                     }
                 }
             }
@@ -455,8 +455,7 @@ namespace PRIRETIA.MACE
             // Any caste notification clears the dirty flag, even when the new caste is not newer.
             m_bIsDirty = false;
 
-            // The cast to SCCAAFP throws if the incoming caste is not of that type.
-            if (((SCCAAFP) newSCaste).isNewerThan(m_SGraphicCaste))
+            if (newSCaste.isNewerThan(m_SGraphicCaste))
             {
                 // The layer's data is replaced only by a newer caste, then recomputed by Refresh.
                 this.m_SGraphicCaste = newSCaste as SGraphicsCaste;
@@ -540,7 +539,7 @@ namespace PRIRETIA.MACE
                 //
                 //Now get the room & graphics caste
                 //
-                m_Runtime = Services.ConnectToObject("Runtime") as IComponent;;
+                m_Runtime = Services.ConnectToObject("Runtime") as IComponent;
 
                 //
                 //connection not obtained yet
