@@ -98,7 +98,7 @@ namespace PRIRETIA.ACE.LOG.Shared
 				// depth falls back to 0. If the frame index runs past the stack, the catch below
 				// leaves the "TBD" defaults in place.
 				StackFrame	current = myStackTrace.GetFrame(4 + extraDepth);
-				MethodBase	mb = current.GetMethod() as MethodBase;
+				MethodBase	mb = current.GetMethod();
 
 				methodName		= mb.Name;
 				assemblyName	= mb.ReflectedType.Assembly.FullName;
