@@ -202,9 +202,7 @@ namespace PRIRETIA.ACE.Skin
             // Skins must be set before the dialog opens, because the dialog fills its list from
             // this array.
             this.Skins = skins_;
-            bool ret_ = this.Initialize(initialSkinName_);
-
-            return ret_;
+            return this.Initialize(initialSkinName_);
         }
 
         /// <summary>
