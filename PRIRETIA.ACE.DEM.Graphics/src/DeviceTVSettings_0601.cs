@@ -50,22 +50,22 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     GetOneSingleItem(ref tvInfo_.MultimediaPassThru, displayInfo.MultimediaPass, displayConfig.lMultimediaPassThru, displayCaps.ulConfig & 0x00020000);
                     GetOneSingleItem(ref tvInfo_.VideoFormat, displayInfo.VideoFormat, displayConfig.lVideoFormat, displayCaps.ulConfig & 0x00002000);
                     GetOneSingleItem(ref tvInfo_.LumaFlickerRemoval, displayInfo.LumaFlickerRemoval, displayConfig.lLumaFlickerRemoval, displayCaps.ulConfig & 0x00001000);
-                    // The return code of the output-type query is ignored; if it fails, outputTPe
+                    // The return code of the output-type query is ignored; if it fails, outputType
                     // stays 0 and neither filter override applies.
-                    int outputTPe = 0;
-                    GetDisplayOutputTypeInfo(demAdapterIndex_, displayIndex_, ref outputTPe);
+                    int outputType = 0;
+                    GetDisplayOutputTypeInfo(demAdapterIndex_, displayIndex_, ref outputType);
                     GetOneSingleItem(ref tvInfo_.FilterControlSVideo, displayInfo.FilterControlSVideo, displayConfig.lFilterControlSVideo, displayCaps.ulConfig & 0x00000200);
                     // The S-Video filter is reported as not adjustable when the output type is
                     // S-Video, whatever its capability bit says. This must follow the
                     // GetOneSingleItem call above, which would otherwise overwrite the flag.
-                    if (outputTPe == (int)DemDisplayType.SVideoOut)
+                    if (outputType == (int)DemDisplayType.SVideoOut)
                     {
                         tvInfo_.FilterControlSVideo.Adjustable = false;
                     }
                     GetOneSingleItem(ref tvInfo_.FilterControlComp, displayInfo.FilterControlComp, displayConfig.lFilterControlComp, displayCaps.ulConfig & 0x00000400);
                     // Same rule for composite output: the override has to come after the item is
                     // filled.
-                    if (outputTPe == (int)DemDisplayType.CompositeOut)
+                    if (outputType == (int)DemDisplayType.CompositeOut)
                     {
                         tvInfo_.FilterControlComp.Adjustable = false;
                     }
