@@ -35,15 +35,15 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayInfo);
 				funcResult = DemDI.DIGetDisplayInfo(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayInfo);
 
-				Gdi32APIDI.DISPLAYCONFIG tempDisplayCofing;
-				tempDisplayCofing = new Gdi32APIDI.DISPLAYCONFIG();
-				tempDisplayCofing.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayCofing);
+				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
+				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
+				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayConfig);
 				// The display config is read only if the info read succeeded. The result arrays
 				// are filled only when both reads succeeded. Otherwise the out array holds three
 				// default entries.
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
-					funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayCofing);
+					funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayConfig);
 				} // if
 
 				if (funcResult == (int)DemRetVals.DEM_OK)
@@ -53,7 +53,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 					colourData_[0].DefaultValue = tempDisplayInfo.Brightness.lDefault;
 					colourData_[0].MinValue = tempDisplayInfo.Brightness.lMin;
 					colourData_[0].MaxValue = tempDisplayInfo.Brightness.lMax;
-					colourData_[0].CurrentValue = tempDisplayCofing.lBrightness;
+					colourData_[0].CurrentValue = tempDisplayConfig.lBrightness;
 					colourData_[0].Step = tempDisplayInfo.Brightness.lStep;
 
 					colourData_[1] = new ComponentVideoDisplayColourDataStruct();
@@ -61,7 +61,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 					colourData_[1].DefaultValue = tempDisplayInfo.Contrast.lDefault;
 					colourData_[1].MinValue = tempDisplayInfo.Contrast.lMin;
 					colourData_[1].MaxValue = tempDisplayInfo.Contrast.lMax;
-					colourData_[1].CurrentValue = tempDisplayCofing.lContrast;
+					colourData_[1].CurrentValue = tempDisplayConfig.lContrast;
 					colourData_[1].Step = tempDisplayInfo.Contrast.lStep;
 
 					colourData_[2] = new ComponentVideoDisplayColourDataStruct();
@@ -69,7 +69,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 					colourData_[2].DefaultValue = tempDisplayInfo.ColourControl.lDefault;
 					colourData_[2].MinValue = tempDisplayInfo.ColourControl.lMin;
 					colourData_[2].MaxValue = tempDisplayInfo.ColourControl.lMax;
-					colourData_[2].CurrentValue = tempDisplayCofing.lColourControl;
+					colourData_[2].CurrentValue = tempDisplayConfig.lColourControl;
 					colourData_[2].Step = tempDisplayInfo.ColourControl.lStep;
 
 					// Min and max both 0 means colour control is not offered, so saturation is
@@ -83,7 +83,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 						colourData_[2].DefaultValue = tempDisplayInfo.Saturation.lDefault;
 						colourData_[2].MinValue = tempDisplayInfo.Saturation.lMin;
 						colourData_[2].MaxValue = tempDisplayInfo.Saturation.lMax;
-						colourData_[2].CurrentValue = tempDisplayCofing.lSaturation;
+						colourData_[2].CurrentValue = tempDisplayConfig.lSaturation;
 						colourData_[2].Step = tempDisplayInfo.Saturation.lStep;
 					} // if
 				} // if
