@@ -49,7 +49,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             {
                 // A missing device context is reported as FAIL, so it goes through the same result
                 // mapping as a failed escape call.
-                result = (int)Gdi32APIVA.ERestult.FAIL;
+                result = (int)Gdi32APIVA.EResult.FAIL;
             }
             return this.GetVACallResult(result);
         }
@@ -89,7 +89,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             }
             else
             {
-                result = (int)Gdi32APIVA.ERestult.FAIL;
+                result = (int)Gdi32APIVA.EResult.FAIL;
             }
             return this.GetVACallResult(result);
         }
@@ -117,7 +117,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             }
             else
             {
-                result = (int)Gdi32APIVA.ERestult.FAIL;
+                result = (int)Gdi32APIVA.EResult.FAIL;
             }
             return this.GetVACallResult(result);
         }
@@ -150,7 +150,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             }
             else
             {
-                result = (int)Gdi32APIVA.ERestult.FAIL;
+                result = (int)Gdi32APIVA.EResult.FAIL;
             }
             return this.GetVACallResult(result);
         }
@@ -228,7 +228,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
         /// </summary>
         private int GetVACallResult(int returnValue_)
         {
-            if (returnValue_ == (int)Gdi32APIVA.ERestult.SUCCESSED)
+            if (returnValue_ == (int)Gdi32APIVA.EResult.SUCCESSED)
             {
                 return (int)EDemErrorCode.EDemErrorCodeNO_ERR;
             }

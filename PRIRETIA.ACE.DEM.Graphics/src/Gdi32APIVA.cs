@@ -21,7 +21,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             MMACESET = 0xA00005
         }
 
-        internal enum ERestult
+        internal enum EResult
         {
             SUCCESSED = 0xA00001,
             FAIL = 0xA00002
