@@ -482,11 +482,11 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
         public int GetEventPowerModeEverything(int demAdapterIndex_, out EventPowerModeEverythingStruct eventPowerModeEverythingOut_)
         {
-            int overlockFlag_ = 0;
-            return GetEventPowerModeEverything(demAdapterIndex_, ref overlockFlag_, out eventPowerModeEverythingOut_);
+            int overclockFlag_ = 0;
+            return GetEventPowerModeEverything(demAdapterIndex_, ref overclockFlag_, out eventPowerModeEverythingOut_);
         }
 
-        public int GetEventPowerModeEverything(int demAdapterIndex_, ref int overlockFlag_, out EventPowerModeEverythingStruct eventPowerModeEverythingOut_)
+        public int GetEventPowerModeEverything(int demAdapterIndex_, ref int overclockFlag_, out EventPowerModeEverythingStruct eventPowerModeEverythingOut_)
         {
             int demAPIReturnValue_ = (int)ReturnReason.RESULT_SUCCESS;
             int requestPowerSourceCount_ = 0;
@@ -494,7 +494,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
            
             // The overclock mask is read with its own capability query before the power-mode
             // query, so the two values come from separate driver calls.
-            overlockFlag_ = GetPowerplayOverlockFlag(demAdapterIndex_);
+            overclockFlag_ = GetPowerplayOverclockFlag(demAdapterIndex_);
 
             eventPowerModeEverythingOut_ = new EventPowerModeEverythingStruct();
             //AC/DC/PPSave/PPHighLoad/PPMidLoad/PPLowLoad
@@ -809,9 +809,9 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
         }
 
-        private int GetPowerplayOverlockFlag(int demAdapterIndex_)
+        private int GetPowerplayOverclockFlag(int demAdapterIndex_)
         {
-            int overlockFlag = 0;
+            int overclockFlag = 0;
             try
             {
                 int i;
@@ -833,7 +833,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                         // in the result: for example states 0 and 2 flagged give 0b101 = 5.
                         if (0 < (sPowerCaps.sPowerState[i * 8] & 512u))
                         {
-                            overlockFlag |= 1 << i;
+                            overclockFlag |= 1 << i;
                         }
                     }
                 }
@@ -843,7 +843,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                 throw new Exception(ex.Message);
             }
 
-            return overlockFlag;
+            return overclockFlag;
         }
 
         private int GetEventPowerModeCaps(int demAdapterIndex_, ref int powerPlayMode_)
