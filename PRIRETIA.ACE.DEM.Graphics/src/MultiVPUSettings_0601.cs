@@ -273,26 +273,26 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				// Slot i of this list holds the DEM index for driver path i. Its driver bit is 1
 				// << i, which GetMultiVPUEnableBit turns into the mask.
-				int[] guids = new int[multiVPUCaps.ulAdapterCount];
+				int[] demAdapterIndexes = new int[multiVPUCaps.ulAdapterCount];
 				for (uint i = 0; i < multiVPUCaps.ulAdapterCount; i ++)
 				{
 					switch (i)
 					{
 						case 0:
-							guids[0] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath0);
+							demAdapterIndexes[0] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath0);
 							break;
 						case 1:
-							guids[1] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath1);
+							demAdapterIndexes[1] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath1);
 							break;
 						case 2:
-							guids[2] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath2);
+							demAdapterIndexes[2] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath2);
 							break;
 						case 3:
-							guids[3] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath3);
+							demAdapterIndexes[3] = GetMultiVPUDEMAdapterIndex(multiVPUCaps.cAdapterPath3);
 							break;
 					}
 				}
-				enableBit = (int)GetMultiVPUEnableBit(guids, slaveIndex_);
+				enableBit = (int)GetMultiVPUEnableBit(demAdapterIndexes, slaveIndex_);
 			}
 			return enableBit;
 		}
