@@ -37,7 +37,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             inputCommand_.cmd = new Gdi32APIVA.CWDDECMD();
             inputCommand_.VAGetCommand = new Gdi32APIVA.GETMMACEINFO();
 
-            InitcmdStruct(ref inputCommand_.cmd, 0xA00004u, index_);
+            InitcmdStruct(ref inputCommand_.cmd, (uint)Gdi32APIVA.EscapeCode.MMACEGET, index_);
             InitEscapeVAGetCommandStruct(ref inputCommand_.VAGetCommand, (uint)vAGetCommandNumber_);
 
             // The size must be computed after both parts are initialised, because it covers the
@@ -54,7 +54,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
             // Set requests use a different escape code from get requests, so a packet built here
             // cannot be reused for a query.
-            InitcmdStruct(ref inputCommand_.cmd, 0xA00005u, index_);
+            InitcmdStruct(ref inputCommand_.cmd, (uint)Gdi32APIVA.EscapeCode.MMACESET, index_);
             InitEscapeVASetCommandStruct(ref inputCommand_.VASetCommand, (uint)vASetCommandNumber_, noOfItems_, letApplicationDecide_);
 
             // The size also reserves room for the payload that follows the command, for example a
@@ -96,7 +96,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
         {
             // A driver return of 0xA00001 is mapped to 0; every other value is passed through
             // unchanged.
-            if (returnValue_ == 0xA00001L)
+            if (returnValue_ == (int)Gdi32APIVA.EResult.SUCCESSED)
             {
                 return 0;
             }

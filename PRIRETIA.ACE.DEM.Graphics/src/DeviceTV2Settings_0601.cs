@@ -151,7 +151,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                 // With output type 1, the S-video filter is reported as read-only even when the
                 // driver says it is adjustable. This must come after GetOneItemFromDI, which
                 // resets the adjustable flag to the driver's value.
-                if (displayOutPutType == 1 )
+                if (displayOutPutType == (int)DemDisplayType.SVideoOut )
                 {
                     adjustable = false;
                 }
@@ -171,7 +171,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                                                     ref adjustable);
                 // With output type 2, the composite filter is locked in the same way, and for the
                 // same ordering reason.
-                if( displayOutPutType == 2 )
+                if( displayOutPutType == (int)DemDisplayType.CompositeOut )
                 {
                     adjustable = false;
                 }

@@ -41,10 +41,10 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     // changing a field's type changes how lMax is read.
                     GetOneSingleItem(ref tvInfo_.Saturation, displayInfo.ColourControl, displayConfig.lColourControl, displayCaps.ulConfig & 0x00000004);
                     GetOneSingleItem(ref tvInfo_.Contrast, displayInfo.Contrast, displayConfig.lContrast, displayCaps.ulConfig & 0x00000008);
-                    GetOneSingleItem(ref tvInfo_.ScreenSizeVertical, displayInfo.ScreenSizeVertical, displayConfig.lScreenSizeVertical, displayCaps.ulConfig & 0x00000040);
-                    GetOneSingleItem(ref tvInfo_.ScreenSizeHorizontal, displayInfo.ScreenSizeHorizontal, displayConfig.lScreenSizeHorizontal, displayCaps.ulConfig & 0x00000080);
-                    GetOneSingleItem(ref tvInfo_.ScreenPosVertical, displayInfo.ScreenPosVertical, displayConfig.lScreenPosVertical, displayCaps.ulConfig & 0x00000010);
-                    GetOneSingleItem(ref tvInfo_.ScreenPosHorizontal, displayInfo.ScreenPosHorizontal, displayConfig.lScreenPosHorizontal, displayCaps.ulConfig & 0x00000020);
+                    GetOneSingleItem(ref tvInfo_.ScreenSizeVertical, displayInfo.ScreenSizeVertical, displayConfig.lScreenSizeVertical, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_SIZE_V);
+                    GetOneSingleItem(ref tvInfo_.ScreenSizeHorizontal, displayInfo.ScreenSizeHorizontal, displayConfig.lScreenSizeHorizontal, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_SIZE_H);
+                    GetOneSingleItem(ref tvInfo_.ScreenPosVertical, displayInfo.ScreenPosVertical, displayConfig.lScreenPosVertical, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_POS_V);
+                    GetOneSingleItem(ref tvInfo_.ScreenPosHorizontal, displayInfo.ScreenPosHorizontal, displayConfig.lScreenPosHorizontal, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_POS_H);
                     GetOneSingleItem(ref tvInfo_.Overscan, displayInfo.Overscan, displayConfig.lOverscan, displayCaps.ulConfig & 0x00010000);
                     GetOneSingleItem(ref tvInfo_.SignalStandard, displayInfo.SignalStandard, displayConfig.lSignalStandard, displayCaps.ulConfig & 0x00004000);
                     GetOneSingleItem(ref tvInfo_.MultimediaPassThru, displayInfo.MultimediaPass, displayConfig.lMultimediaPassThru, displayCaps.ulConfig & 0x00020000);

@@ -322,7 +322,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             demShareLocal.GetOsAndBinaryType(ref osType, ref binaryType);
             // Only this OS and binary type combination goes through the helper program. Every
             // other combination reads the values directly through DI.
-            if ((osType == 1) && (binaryType == 0))
+            if ((osType == 1) && (binaryType == (int)BinaryType.Bits32))
             {
                 try
                 {

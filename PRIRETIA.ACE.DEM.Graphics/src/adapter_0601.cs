@@ -556,7 +556,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                         requestPowerSourceCount_ = 3;
                         break;
                     default:
-                        return -9;
+                        return POWERPLAY_MODE_ERROR;
                 }
  
                 // The native structure holds three per-source blocks; the size sent covers only
