@@ -265,7 +265,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     // digit: 0 gives '0' (0x30), 3 gives '3' (0x33). The digit form only holds for
                     // options 0 to 9.
                     registryCmd.InAndOut.usDevice = (ushort)driverPathOption_;
-                    registryCmd.InAndOut.usDeviceAsciiCode = (ushort)(driverPathOption_ + '0'); ;
+                    registryCmd.InAndOut.usDeviceAsciiCode = (ushort)(driverPathOption_ + '0');
                     // The output buffer is a copy of the sent payload. The driver's reply (pData,
                     // ulDataSize) comes back here, while registryCmd keeps what was sent.
                     Gdi32APICI.CIREGISTRYDATA registryValue = new Gdi32APICI.CIREGISTRYDATA();
@@ -366,7 +366,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     registryCmd.InAndOut.ulDataSize = (uint)binaryLength_;
                     registryCmd.InAndOut.ulType = (uint)registryKeyType_;
                     registryCmd.InAndOut.usDevice = (ushort)driverPathOption_;
-                    registryCmd.InAndOut.usDeviceAsciiCode = (ushort)(driverPathOption_ + '0'); ;
+                    registryCmd.InAndOut.usDeviceAsciiCode = (ushort)(driverPathOption_ + '0');
 
                     // The payload itself is the output buffer, so any reply the driver writes
                     // lands in registryCmd.InAndOut and is not read back.
@@ -1272,7 +1272,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
                 result = Gdi32APICI.ExtEscape(pHDC, Gdi32APICI.PRIRETIA_ESCAPE_ID, cmdSize, ref cmd, dataOutSize, ref dataOutValue);
 
-                if ((long)result == (long)Gdi32APICI.GddiApiStatus.CISTATUS_OK)
+                if (result == (int)Gdi32APICI.GddiApiStatus.CISTATUS_OK)
                     isInTheOneAdapter_ = dataOutValue.ulData > 0 ? false : true;
 
                 #endregion

@@ -241,7 +241,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             }
             else
             {
-                overrideData_ &= ~((uint)enabledBit_);
+                overrideData_ &= ~enabledBit_;
             }
         }
 

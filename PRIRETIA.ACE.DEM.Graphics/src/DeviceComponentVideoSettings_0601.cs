@@ -32,12 +32,12 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYINFO tempDisplayInfo;
 				tempDisplayInfo = new Gdi32APIDI.DISPLAYINFO();
-				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayInfo);
+				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf(tempDisplayInfo);
 				funcResult = DemDI.DIGetDisplayInfo(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayInfo);
 
 				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
 				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
-				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayConfig);
+				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf(tempDisplayConfig);
 				// The display config is read only if the info read succeeded. The result arrays
 				// are filled only when both reads succeeded. Otherwise the out array holds three
 				// default entries.
@@ -107,12 +107,12 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYINFO tempDisplayInfo;
 				tempDisplayInfo = new Gdi32APIDI.DISPLAYINFO();
-				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayInfo);
+				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf(tempDisplayInfo);
 				funcResult = DemDI.DIGetDisplayInfo(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayInfo);
 
 				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
 				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
-				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayConfig);
+				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf(tempDisplayConfig);
 				// The config is read only when the info read succeeded, whose ranges decide below.
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -176,12 +176,12 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYINFO tempDisplayInfo;
 				tempDisplayInfo = new Gdi32APIDI.DISPLAYINFO();
-				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayInfo);
+				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf(tempDisplayInfo);
 				funcResult = DemDI.DIGetDisplayInfo(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayInfo);
 
 				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
 				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
-				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayConfig);
+				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf(tempDisplayConfig);
 				funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayConfig);
 
 				if (funcResult == (int)DemRetVals.DEM_OK)
@@ -235,7 +235,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				Gdi32APIDI.DISPLAYCAPS displayCaps;
 				displayCaps = new Gdi32APIDI.DISPLAYCAPS();
 
-				displayCaps.ulSize = (UInt32)Marshal.SizeOf((object)displayCaps);
+				displayCaps.ulSize = (UInt32)Marshal.SizeOf(displayCaps);
 				funcResult = DemDI.DIGetDisplayCaps(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref displayCaps);
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -262,7 +262,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DI_DISPLAYOPTION displayOption;
 				displayOption = new Gdi32APIDI.DI_DISPLAYOPTION();
-				displayOption.ulSize = (UInt32)Marshal.SizeOf((object)displayOption);
+				displayOption.ulSize = (UInt32)Marshal.SizeOf(displayOption);
 				// Option 2 must match the value used in SetComponentVideoCentreTiming so that the
 				// get and set calls address the same setting.
 				displayOption.ulOption = 2u;
@@ -292,7 +292,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DI_DISPLAYOPTION displayOption;
 				displayOption = new Gdi32APIDI.DI_DISPLAYOPTION();
-				displayOption.ulSize = (UInt32)Marshal.SizeOf((object)displayOption);
+				displayOption.ulSize = (UInt32)Marshal.SizeOf(displayOption);
 
 				displayOption.ulOption = 2u;
 				displayOption.ulValue = (UInt32)(centreTimingEnabled_ ? 1 : 0);
@@ -324,7 +324,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				Gdi32APIDI.CONTROLLERTIMINGDATA controllerTimingData;
 				controllerTimingData = new Gdi32APIDI.CONTROLLERTIMINGDATA();
 
-				controllerTimingData.ulSize = (UInt32)Marshal.SizeOf((object)controllerTimingData);
+				controllerTimingData.ulSize = (UInt32)Marshal.SizeOf(controllerTimingData);
 				funcResult = DemDI.DIGetControllerTimingData(AdapterInformation.GetDeviceName(demAdapterIndex_), controllerIndex, ref controllerTimingData);
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -366,7 +366,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				Gdi32APIDI.DISPLAYGETDEVICECONFIG displayGetDeviceConfigTemp;
 				displayGetDeviceConfigTemp = new Gdi32APIDI.DISPLAYGETDEVICECONFIG();
 
-				displayGetDeviceConfigTemp.ulSize = (UInt32)Marshal.SizeOf((object)displayGetDeviceConfigTemp);
+				displayGetDeviceConfigTemp.ulSize = (UInt32)Marshal.SizeOf(displayGetDeviceConfigTemp);
 				funcResult = DemDI.DIGetDisplayDeviceConfig(AdapterInformation.GetDeviceName(demAdapterIndex_),
 															displayIndex_, ref displayGetDeviceConfigTemp);
 
@@ -476,7 +476,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYGETDEVICECONFIG deviceConfig;
 				deviceConfig = new Gdi32APIDI.DISPLAYGETDEVICECONFIG();
-				deviceConfig.ulSize = (UInt32)Marshal.SizeOf((object)deviceConfig);
+				deviceConfig.ulSize = (UInt32)Marshal.SizeOf(deviceConfig);
 				funcResult = DemDI.DIGetDisplayDeviceConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref deviceConfig);
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -531,7 +531,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYSETDEVICECONFIG displaySetCVOverrideSetting;
 				displaySetCVOverrideSetting = new Gdi32APIDI.DISPLAYSETDEVICECONFIG();
-				displaySetCVOverrideSetting.ulSize = (UInt32)Marshal.SizeOf((object)displaySetCVOverrideSetting);
+				displaySetCVOverrideSetting.ulSize = (UInt32)Marshal.SizeOf(displaySetCVOverrideSetting);
 				// The option and data are sent as given. Only the two public callers choose the
 				// values, 2 for dongle and 1 for override.
 				displaySetCVOverrideSetting.ulDeviceConfigOption = (uint)deviceConfigOption_;

@@ -159,7 +159,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
     Gdi32APIDI.ADAPTERCONFIG gdi32Config = new Gdi32APIDI.ADAPTERCONFIG();
 
     // ulSize must be the marshalled size of the struct, not the managed size.
-    gdi32Config.ulSize      = (uint)Marshal.SizeOf((object)gdi32Config);
+    gdi32Config.ulSize      = (uint)Marshal.SizeOf(gdi32Config);
     // All three black and white level methods use config id 20; keep them in step.
     gdi32Config.ulConfig    = 20u;
     result = DemDI.DIGetAdapterConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), ref gdi32Config);
@@ -192,7 +192,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
    {
     Gdi32APIDI.ADAPTERCONFIG gdi32Config  = new Gdi32APIDI.ADAPTERCONFIG();
 
-    gdi32Config.ulSize      = (uint)Marshal.SizeOf((object)gdi32Config);
+    gdi32Config.ulSize      = (uint)Marshal.SizeOf(gdi32Config);
     gdi32Config.ulConfig    = 20u;
 
     result = DemDI.DIGetAdapterConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), ref gdi32Config);
@@ -224,7 +224,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
    {
     Gdi32APIDI.ADAPTERCONFIG gdi32Config  = new Gdi32APIDI.ADAPTERCONFIG();
 
-    gdi32Config.ulSize      = (uint)Marshal.SizeOf((object)gdi32Config);
+    gdi32Config.ulSize      = (uint)Marshal.SizeOf(gdi32Config);
     gdi32Config.ulConfig    = 20u;
     // A negative level wraps to a large unsigned value; -1 becomes 4294967295.
     gdi32Config.ulValue     = (uint)balckAndWhiteLevel_;

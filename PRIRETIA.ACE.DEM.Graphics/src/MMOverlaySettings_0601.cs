@@ -64,7 +64,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 		//-----------------------------------------------------------------------
 		// Let application decide option.
 		//-----------------------------------------------------------------------
-		public new int EnableLetApplicationDecideForOverlayAdjust(int demAdapterIndex_)
+		public int EnableLetApplicationDecideForOverlayAdjust(int demAdapterIndex_)
 		{
 			// A one-element array of default values is enough here. Only the first input slot is
 			// filled, and the let-application-decide flag is what matters. Commit is forced to
@@ -163,7 +163,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			// measured size is what the driver receives in ulSize.
 			adjustInputOne_.ulReserved = new UInt32[4];
 			// The size is measured on the filled struct, so it must stay the last assignment.
-			adjustInputOne_.ulSize = (UInt32)Marshal.SizeOf((object)adjustInputOne_);
+			adjustInputOne_.ulSize = (UInt32)Marshal.SizeOf(adjustInputOne_);
 		}
 	} // MMOverlaySettings_0601
 } // namespace

@@ -456,7 +456,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				int position = -1;
 				// The first matching position wins, so a duplicate index later in the list is
 				// ignored.
-				for (int i = 0; i < (int)mvpuList_.Length; i ++)
+				for (int i = 0; i < mvpuList_.Length; i ++)
 				{
 					if (mvpuList_[i] == slaveDEMAdapterIndex_)
 					{

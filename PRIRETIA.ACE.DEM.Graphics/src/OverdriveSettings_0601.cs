@@ -44,7 +44,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                 // depends only on that version being 2; otherwise the fallback below decides.
                 if ((retVal == 0) && (((adapterPowerCaps.ulFlags & 0x40) > 0x00000000)))
                 {
-                    if ((int)2 == adapterPowerCaps.ucOverdriveVersion)
+                    if (2 == adapterPowerCaps.ucOverdriveVersion)
                     {
                         overdriveSupport_ = true;
                     }

@@ -346,10 +346,10 @@ namespace PRIRETIA.ACE.DEM.Graphics
                 sPowerStateOptions.ulSize = (uint)Marshal.SizeOf(sPowerStateOptions);
 
                 //Converting bool value to UINT required for DAL
-                sPowerStateOptions.ulFeature = (uint)((powerPlayEnabled_ == true) ?
+                sPowerStateOptions.ulFeature = ((powerPlayEnabled_ == true) ?
                    (uint)StateOptionPowerState.DI_POWERSTATE_ENABLED : (uint)ConstantsProtocol.ZERO);
                 //Converting bool value to UINT required for DAL
-                sPowerStateOptions.ulOptions = (uint)((colourDepthReduce_ == true) ?
+                sPowerStateOptions.ulOptions = ((colourDepthReduce_ == true) ?
                     (uint)StateOptionColorDepthReduce.DI_POWERSTATE_OPTIONS_BPPCHANGE : (uint)ConstantsProtocol.ZERO);
 
                 result = DemDI.DISetAdapterPowerStateOptions(AdapterInformation.GetDeviceName(demAdapterIndex_), sPowerStateOptions);
@@ -700,7 +700,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 
                         // The source ID sent is forced from the mode, overriding whatever
                         // PowerSourceID the caller copied into the block.
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)((int)PowerEventIndexValue.ACPOWER);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)PowerEventIndexValue.ACPOWER;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         // ulValidFields is set to 31 and ulEventFlag to 1 on the default path;
                         // these numbers are passed to the driver unchanged.
@@ -718,7 +718,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                         ConvertOneEventPowerModeInfoToDAL(0, eventPowerModeEverythingInput_.EventPowerMode[0], ref demdi_EventsPowerModeInfoEverything);
                         ConvertOneEventPowerModeInfoToDAL(1, eventPowerModeEverythingInput_.EventPowerMode[1], ref demdi_EventsPowerModeInfoEverything);
                         
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)((int)PowerEventIndexValue.DCPOWER);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)PowerEventIndexValue.DCPOWER;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulValidFields = 31;
                         if ( true == isDefaultSet_)
@@ -726,7 +726,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                             demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventFlag = 1;
                         }
 
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulEventID = (uint)((int)PowerEventIndexValue.ACPOWER);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulEventID = (uint)PowerEventIndexValue.ACPOWER;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulValidFields = 31;
                         if (true == isDefaultSet_)
@@ -739,7 +739,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                         ConvertOneEventPowerModeInfoToDAL(0, eventPowerModeEverythingInput_.EventPowerMode[0], ref demdi_EventsPowerModeInfoEverything);
                         ConvertOneEventPowerModeInfoToDAL(1, eventPowerModeEverythingInput_.EventPowerMode[1], ref demdi_EventsPowerModeInfoEverything);
 
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)((int)PowerEventIndexValue.ACPOWER);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)PowerEventIndexValue.ACPOWER;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulValidFields = 31;
                         if (true == isDefaultSet_)
@@ -747,7 +747,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                             demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventFlag = 1;
                         }
 
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulEventID = (uint)((int)PowerEventIndexValue.PPSAVE);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulEventID = (uint)PowerEventIndexValue.PPSAVE;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulValidFields = 31;
 
@@ -762,7 +762,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                         ConvertOneEventPowerModeInfoToDAL(1, eventPowerModeEverythingInput_.EventPowerMode[1], ref demdi_EventsPowerModeInfoEverything);
                         ConvertOneEventPowerModeInfoToDAL(2, eventPowerModeEverythingInput_.EventPowerMode[2], ref demdi_EventsPowerModeInfoEverything);
 
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)((int)PowerEventIndexValue.DCPOWER);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventID = (uint)PowerEventIndexValue.DCPOWER;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulValidFields = 31;
                         if (true == isDefaultSet_)
@@ -770,7 +770,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                             demdi_EventsPowerModeInfoEverything.sEventPowerMode0.ulEventFlag = 1;
                         }
 
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulEventID = (uint)((int)PowerEventIndexValue.ACPOWER);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulEventID = (uint)PowerEventIndexValue.ACPOWER;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulValidFields = 31;
 
@@ -779,7 +779,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                             demdi_EventsPowerModeInfoEverything.sEventPowerMode1.ulEventFlag = 1;
                         }
 
-                        demdi_EventsPowerModeInfoEverything.sEventPowerMode2.ulEventID = (uint)((int)PowerEventIndexValue.PPSAVE);
+                        demdi_EventsPowerModeInfoEverything.sEventPowerMode2.ulEventID = (uint)PowerEventIndexValue.PPSAVE;
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode2.ulSize = (uint)Marshal.SizeOf(demdi_EventPowerModeInfo);
                         demdi_EventsPowerModeInfoEverything.sEventPowerMode2.ulValidFields = 31;
 
