@@ -23,7 +23,7 @@ class Program
                 case "adapter":
                     adapter = int.Parse(value);
                     break;
-                case "theater":     // J15: theater mode, read back through both settings objects
+                case "theater":     // theater mode, read back through both settings objects
                 {
                     var theater = (IDEMVideoTheaterModeSettings_0601)dem.GetIDEMI("IDEMVideoTheaterModeSettings_0601");
                     var overlay = (IDEMVideoOverlaySettings_0600)dem.GetIDEMI("IDEMVideoOverlaySettings_0600");
@@ -35,7 +35,7 @@ class Program
                     Console.WriteLine("overlay theater mode: mode " + mode + ", saved settings " + saved);
                     break;
                 }
-                case "dword":       // J19: driver registry values
+                case "dword":       // driver registry values
                 case "string":
                 {
                     var driver = (IDEMDriverSettings_0601)dem.GetIDEMI("IDEMDriverSettings_0601");
@@ -48,7 +48,7 @@ class Program
                         Console.WriteLine("registry " + key + ": set " + driver.Set(adapter, key, text) + ", get " + driver.Get(adapter, key, ref read) + " = \"" + read + "\"");
                     break;
                 }
-                case "mvpu":        // J18: multi-VPU, slave adapter index or "off"
+                case "mvpu":        // multi-VPU, slave adapter index or "off"
                 {
                     var mvpu = (IDEMMultiVPUSettings_0601)dem.GetIDEMI("IDEMMultiVPUSettings_0601");
                     MultiVPUInfoStruct info = new MultiVPUInfoStruct();
@@ -59,7 +59,7 @@ class Program
                         + ", slave " + info.CurrentSlaveIndex + ", possible slaves [" + string.Join(",", info.PossibleSlaves ?? new int[0]) + "], state 0x" + info.State.ToString("X"));
                     break;
                 }
-                case "overlay":     // J20: multimedia overlay items <item>:<value>, or "app" to let the application decide
+                case "overlay":     // multimedia overlay items <item>:<value>, or "app" to let the application decide
                 {
                     var mm = (IDEMMMOverlaySettings_0601)dem.GetIDEMI("IDEMMMOverlaySettings_0601");
                     if (value == "app")
@@ -83,7 +83,7 @@ class Program
                             Console.WriteLine("  item " + a.OverlayItemIndex + ": " + a.CurrentValue + " (default " + a.DefaultValue + ", " + a.MinValue + ".." + a.MaxValue + ")");
                     break;
                 }
-                case "overlayadjust":   // J16: video overlay item <1..5>:<value>
+                case "overlayadjust":   // video overlay item <1..5>:<value>
                 {
                     var overlay = (IDEMVideoOverlaySettings_0600)dem.GetIDEMI("IDEMVideoOverlaySettings_0600");
                     OverlayDataStruct[] items;
@@ -93,14 +93,14 @@ class Program
                         Console.WriteLine("  item " + i.OverlayItemIndex + ": " + i.CurrentValue + " (" + i.MinValue + ".." + i.MaxValue + ")" + (i.OverlayAdjustable ? "" : " not adjustable"));
                     break;
                 }
-                case "restore":         // J19: restore the defaults, which flushes the driver's save records
+                case "restore":         // restore the defaults, which flushes the driver's save records
                 {
                     var driver = (IDEMDriverSettings_0601)dem.GetIDEMI("IDEMDriverSettings_0601");
                     int number = 0;
                     Console.WriteLine("restore defaults: " + driver.RestoreACEDefaults(adapter) + ", DALRestoreDefaults " + driver.Get(adapter, 0, "DALRestoreDefaults", ref number) + " = " + number);
                     break;
                 }
-                case "bwlevel":         // J21: black/white level, and the gamma of the controller the adapter owns
+                case "bwlevel":         // black/white level, and the gamma of the controller the adapter owns
                 {
                     var colour = (IDEMDisplaysColourSettings_0601)dem.GetIDEMI("IDEMDisplaysColourSettings_0601");
                     int level = 0;
@@ -109,7 +109,7 @@ class Program
                     Console.WriteLine("gamma: " + colour.GetGamma(adapter, ref gamma) + ", entry 128 red " + (gamma.TriGamma16 == null ? 0 : gamma.TriGamma16[128].RgbtRed));
                     break;
                 }
-                case "crtsize":         // J22: CRT vertical size on display 0, limits and controller 0's resolutions
+                case "crtsize":         // CRT vertical size on display 0, limits and controller 0's resolutions
                 {
                     var crt = (IDEMDeviceCRTSettings_0601)dem.GetIDEMI("IDEMDeviceCRTSettings_0601");
                     CRTInfoStruct info = new CRTInfoStruct();
@@ -124,7 +124,7 @@ class Program
                     Console.WriteLine("CRT limits " + limits.MaxResolutionX + "x" + limits.MaxResolutionY + "@" + limits.MaxRefreshRate + ", resolutions " + string.Join(" ", Array.ConvertAll(views ?? new CRTControllerResolutionInfoStruct[0], r => r.ResolutionX + "x" + r.ResolutionY + "@" + r.RefreshRate)));
                     break;
                 }
-                case "tvcontrast":      // J23: TV (display 1) contrast
+                case "tvcontrast":      // TV (display 1) contrast
                 {
                     var tv = (IDEMDeviceTVSettings_0601)dem.GetIDEMI("IDEMDeviceTVSettings_0601");
                     TVInfoStruct info = new TVInfoStruct();
@@ -134,7 +134,7 @@ class Program
                     Console.WriteLine("TV: " + tv.GetTVDisplayDataAndInfo(adapter, 1, ref info) + ", contrast " + info.Contrast.CurrentValue + ", S-video filter adjustable " + info.FilterControlSVideo.Adjustable);
                     break;
                 }
-                case "tv2contrast":     // J24: TV2 (display 2) contrast and size
+                case "tv2contrast":     // TV2 (display 2) contrast and size
                 {
                     var tv2 = (IDEMDeviceTV2Settings_0601)dem.GetIDEMI("IDEMDeviceTV2Settings_0601");
                     TV2InfoStruct info = new TV2InfoStruct();
@@ -146,7 +146,7 @@ class Program
                     Console.WriteLine("TV2: " + tv2.GetTV2DisplayDataAndInfo(adapter, 2, ref info) + ", contrast " + info.Contrast.CurrentValue + ", size " + size.ScreenSizeHorizontal.CurrentValue + "x" + size.ScreenSizeVertical.CurrentValue);
                     break;
                 }
-                case "force":           // J25: troubleshoot force modes on display 4, e.g. force=720p,1080p
+                case "force":           // troubleshoot force modes on display 4, e.g. force=720p,1080p
                 {
                     var common = (IDEMDeviceCommonSettings_0601)dem.GetIDEMI("IDEMDeviceCommonSettings_0601");
                     ForceModeInfoStruct force = new ForceModeInfoStruct();
@@ -159,7 +159,7 @@ class Program
                     Console.WriteLine("force 720p " + force.Force720p.Enabled + ", 1080i " + force.Force1080i.Enabled + ", 1080p " + force.Force1080p.Enabled);
                     break;
                 }
-                case "custommode":      // J25: customized mode WxH on a 1024x768 base, XDTV modes, audio
+                case "custommode":      // customized mode WxH on a 1024x768 base, XDTV modes, audio
                 {
                     var common = (IDEMDeviceCommonSettings_0601)dem.GetIDEMI("IDEMDeviceCommonSettings_0601");
                     DisplayCustomizedModeStruct mode = new DisplayCustomizedModeStruct { ModeWidth = uint.Parse(value.Split('x')[0]), ModeHeight = uint.Parse(value.Split('x')[1]), BaseModeWidth = 1024, BaseModeHeight = 768, RefreshRate = 60 };
@@ -173,7 +173,7 @@ class Program
                     Console.WriteLine("customized modes " + string.Join(" ", Array.ConvertAll(modes, m => m.ModeWidth + "x" + m.ModeHeight)) + ", XDTV modes " + string.Join(" ", Array.ConvertAll(xdtv ?? new DisplayXDTVModeDataStruct[0], m => m.XRes + "x" + m.YRes)) + ", audio " + audio);
                     break;
                 }
-                case "temperature":     // J26: colour temperature on display 5
+                case "temperature":     // colour temperature on display 5
                 {
                     var common2 = (IDEMDeviceCommon2Settings_0601)dem.GetIDEMI("IDEMDeviceCommon2Settings_0601");
                     DeviceCommon2InfoStruct info = new DeviceCommon2InfoStruct();
@@ -183,7 +183,7 @@ class Program
                     Console.WriteLine("saturation " + info.Saturation.CurrentValue + ", temperature " + (common2.GetDeviceCommon2DisplayDataAndInfo(adapter, 5, ref info) == 0 ? info.Temperature.CurrentValue : -1) + ", hue " + info.Hue.CurrentValue);
                     break;
                 }
-                case "cvbrightness":    // J27: component video (display 3) brightness and centre timing
+                case "cvbrightness":    // component video (display 3) brightness and centre timing
                 {
                     var cv = (IDEMDeviceComponentVideoSettings_0601)dem.GetIDEMI("IDEMDeviceComponentVideoSettings_0601");
                     ComponentVideoDisplayColourDataStruct[] colour;
@@ -194,7 +194,7 @@ class Program
                     Console.WriteLine("component video: " + string.Join(", ", Array.ConvertAll(colour, c => "item " + c.ColourItemIndex + " " + c.CurrentValue)) + ", centre timing " + centre);
                     break;
                 }
-                case "powerplay":       // J28: PowerPlay on or off, and the battery charge
+                case "powerplay":       // PowerPlay on or off, and the battery charge
                 {
                     var pp = (IDEMPowerPlaySettings_0601)dem.GetIDEMI("IDEMPowerPlaySettings_0601");
                     bool support = false, enabled = false, reduce = false, rrSupport = false, rrReduce = false;
@@ -205,7 +205,7 @@ class Program
                     Console.WriteLine("PowerPlay supported " + support + ", enabled " + enabled + ", battery " + (pp.GetCurrentDCPowerUsage(ref percent) == 0 ? percent + "%" : "none"));
                     break;
                 }
-                case "overdrive":       // J29: Overdrive on or off, clocks and temperature
+                case "overdrive":       // Overdrive on or off, clocks and temperature
                 {
                     var od = (IDEMOverdriveSettings_0601)dem.GetIDEMI("IDEMOverdriveSettings_0601");
                     bool support = false, on = false;
@@ -219,7 +219,7 @@ class Program
                     Console.WriteLine("Overdrive supported " + support + ", on " + on + ", core " + core.CurrentClock + " (" + core.MinClock + ".." + core.MaxClock + "), memory " + memory.CurrentClock + ", temperature " + temperature + " offset " + offset);
                     break;
                 }
-                case "odclock":         // J30: Overdrive 3 core,memory clocks on adapter 1
+                case "odclock":         // Overdrive 3 core,memory clocks on adapter 1
                 {
                     var od3 = (IDEMOverdrive3Settings_0601)dem.GetIDEMI("IDEMOverdrive3Settings_0601");
                     Overdrive3ClockInfo core = new Overdrive3ClockInfo(), memory = new Overdrive3ClockInfo();
@@ -233,7 +233,7 @@ class Program
                 }
             }
         }
-        // J17: workstation, FireMV and stereo facts of the adapter
+        // workstation, FireMV and stereo facts of the adapter
         var ws = (IDEMWorkstationSettings_0601)dem.GetIDEMI("IDEMWorkstationSettings_0601");
         bool workstation = false, fireMV = false;
         int stereo = 0;
