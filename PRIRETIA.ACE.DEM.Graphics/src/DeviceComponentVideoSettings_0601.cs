@@ -32,18 +32,18 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYINFO tempDisplayInfo;
 				tempDisplayInfo = new Gdi32APIDI.DISPLAYINFO();
-				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayInfo);
+				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf(tempDisplayInfo);
 				funcResult = DemDI.DIGetDisplayInfo(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayInfo);
 
-				Gdi32APIDI.DISPLAYCONFIG tempDisplayCofing;
-				tempDisplayCofing = new Gdi32APIDI.DISPLAYCONFIG();
-				tempDisplayCofing.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayCofing);
+				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
+				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
+				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf(tempDisplayConfig);
 				// The display config is read only if the info read succeeded. The result arrays
 				// are filled only when both reads succeeded. Otherwise the out array holds three
 				// default entries.
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
-					funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayCofing);
+					funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayConfig);
 				} // if
 
 				if (funcResult == (int)DemRetVals.DEM_OK)
@@ -53,7 +53,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 					colourData_[0].DefaultValue = tempDisplayInfo.Brightness.lDefault;
 					colourData_[0].MinValue = tempDisplayInfo.Brightness.lMin;
 					colourData_[0].MaxValue = tempDisplayInfo.Brightness.lMax;
-					colourData_[0].CurrentValue = tempDisplayCofing.lBrightness;
+					colourData_[0].CurrentValue = tempDisplayConfig.lBrightness;
 					colourData_[0].Step = tempDisplayInfo.Brightness.lStep;
 
 					colourData_[1] = new ComponentVideoDisplayColourDataStruct();
@@ -61,7 +61,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 					colourData_[1].DefaultValue = tempDisplayInfo.Contrast.lDefault;
 					colourData_[1].MinValue = tempDisplayInfo.Contrast.lMin;
 					colourData_[1].MaxValue = tempDisplayInfo.Contrast.lMax;
-					colourData_[1].CurrentValue = tempDisplayCofing.lContrast;
+					colourData_[1].CurrentValue = tempDisplayConfig.lContrast;
 					colourData_[1].Step = tempDisplayInfo.Contrast.lStep;
 
 					colourData_[2] = new ComponentVideoDisplayColourDataStruct();
@@ -69,7 +69,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 					colourData_[2].DefaultValue = tempDisplayInfo.ColourControl.lDefault;
 					colourData_[2].MinValue = tempDisplayInfo.ColourControl.lMin;
 					colourData_[2].MaxValue = tempDisplayInfo.ColourControl.lMax;
-					colourData_[2].CurrentValue = tempDisplayCofing.lColourControl;
+					colourData_[2].CurrentValue = tempDisplayConfig.lColourControl;
 					colourData_[2].Step = tempDisplayInfo.ColourControl.lStep;
 
 					// Min and max both 0 means colour control is not offered, so saturation is
@@ -83,7 +83,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 						colourData_[2].DefaultValue = tempDisplayInfo.Saturation.lDefault;
 						colourData_[2].MinValue = tempDisplayInfo.Saturation.lMin;
 						colourData_[2].MaxValue = tempDisplayInfo.Saturation.lMax;
-						colourData_[2].CurrentValue = tempDisplayCofing.lSaturation;
+						colourData_[2].CurrentValue = tempDisplayConfig.lSaturation;
 						colourData_[2].Step = tempDisplayInfo.Saturation.lStep;
 					} // if
 				} // if
@@ -107,12 +107,12 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYINFO tempDisplayInfo;
 				tempDisplayInfo = new Gdi32APIDI.DISPLAYINFO();
-				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayInfo);
+				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf(tempDisplayInfo);
 				funcResult = DemDI.DIGetDisplayInfo(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayInfo);
 
 				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
 				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
-				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayConfig);
+				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf(tempDisplayConfig);
 				// The config is read only when the info read succeeded, whose ranges decide below.
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -176,12 +176,12 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYINFO tempDisplayInfo;
 				tempDisplayInfo = new Gdi32APIDI.DISPLAYINFO();
-				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayInfo);
+				tempDisplayInfo.ulSize = (UInt32)Marshal.SizeOf(tempDisplayInfo);
 				funcResult = DemDI.DIGetDisplayInfo(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayInfo);
 
 				Gdi32APIDI.DISPLAYCONFIG tempDisplayConfig;
 				tempDisplayConfig = new Gdi32APIDI.DISPLAYCONFIG();
-				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf((object)tempDisplayConfig);
+				tempDisplayConfig.ulSize = (UInt32)Marshal.SizeOf(tempDisplayConfig);
 				funcResult = DemDI.DIGetDisplayConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref tempDisplayConfig);
 
 				if (funcResult == (int)DemRetVals.DEM_OK)
@@ -235,7 +235,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				Gdi32APIDI.DISPLAYCAPS displayCaps;
 				displayCaps = new Gdi32APIDI.DISPLAYCAPS();
 
-				displayCaps.ulSize = (UInt32)Marshal.SizeOf((object)displayCaps);
+				displayCaps.ulSize = (UInt32)Marshal.SizeOf(displayCaps);
 				funcResult = DemDI.DIGetDisplayCaps(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref displayCaps);
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -262,7 +262,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DI_DISPLAYOPTION displayOption;
 				displayOption = new Gdi32APIDI.DI_DISPLAYOPTION();
-				displayOption.ulSize = (UInt32)Marshal.SizeOf((object)displayOption);
+				displayOption.ulSize = (UInt32)Marshal.SizeOf(displayOption);
 				// Option 2 must match the value used in SetComponentVideoCentreTiming so that the
 				// get and set calls address the same setting.
 				displayOption.ulOption = 2u;
@@ -292,7 +292,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DI_DISPLAYOPTION displayOption;
 				displayOption = new Gdi32APIDI.DI_DISPLAYOPTION();
-				displayOption.ulSize = (UInt32)Marshal.SizeOf((object)displayOption);
+				displayOption.ulSize = (UInt32)Marshal.SizeOf(displayOption);
 
 				displayOption.ulOption = 2u;
 				displayOption.ulValue = (UInt32)(centreTimingEnabled_ ? 1 : 0);
@@ -324,7 +324,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				Gdi32APIDI.CONTROLLERTIMINGDATA controllerTimingData;
 				controllerTimingData = new Gdi32APIDI.CONTROLLERTIMINGDATA();
 
-				controllerTimingData.ulSize = (UInt32)Marshal.SizeOf((object)controllerTimingData);
+				controllerTimingData.ulSize = (UInt32)Marshal.SizeOf(controllerTimingData);
 				funcResult = DemDI.DIGetControllerTimingData(AdapterInformation.GetDeviceName(demAdapterIndex_), controllerIndex, ref controllerTimingData);
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -366,7 +366,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 				Gdi32APIDI.DISPLAYGETDEVICECONFIG displayGetDeviceConfigTemp;
 				displayGetDeviceConfigTemp = new Gdi32APIDI.DISPLAYGETDEVICECONFIG();
 
-				displayGetDeviceConfigTemp.ulSize = (UInt32)Marshal.SizeOf((object)displayGetDeviceConfigTemp);
+				displayGetDeviceConfigTemp.ulSize = (UInt32)Marshal.SizeOf(displayGetDeviceConfigTemp);
 				funcResult = DemDI.DIGetDisplayDeviceConfig(AdapterInformation.GetDeviceName(demAdapterIndex_),
 															displayIndex_, ref displayGetDeviceConfigTemp);
 
@@ -476,7 +476,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYGETDEVICECONFIG deviceConfig;
 				deviceConfig = new Gdi32APIDI.DISPLAYGETDEVICECONFIG();
-				deviceConfig.ulSize = (UInt32)Marshal.SizeOf((object)deviceConfig);
+				deviceConfig.ulSize = (UInt32)Marshal.SizeOf(deviceConfig);
 				funcResult = DemDI.DIGetDisplayDeviceConfig(AdapterInformation.GetDeviceName(demAdapterIndex_), displayIndex_, ref deviceConfig);
 				if (funcResult == (int)DemRetVals.DEM_OK)
 				{
@@ -531,7 +531,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			{
 				Gdi32APIDI.DISPLAYSETDEVICECONFIG displaySetCVOverrideSetting;
 				displaySetCVOverrideSetting = new Gdi32APIDI.DISPLAYSETDEVICECONFIG();
-				displaySetCVOverrideSetting.ulSize = (UInt32)Marshal.SizeOf((object)displaySetCVOverrideSetting);
+				displaySetCVOverrideSetting.ulSize = (UInt32)Marshal.SizeOf(displaySetCVOverrideSetting);
 				// The option and data are sent as given. Only the two public callers choose the
 				// values, 2 for dongle and 1 for override.
 				displaySetCVOverrideSetting.ulDeviceConfigOption = (uint)deviceConfigOption_;

@@ -41,31 +41,31 @@ namespace PRIRETIA.ACE.DEM.Graphics
                     // changing a field's type changes how lMax is read.
                     GetOneSingleItem(ref tvInfo_.Saturation, displayInfo.ColourControl, displayConfig.lColourControl, displayCaps.ulConfig & 0x00000004);
                     GetOneSingleItem(ref tvInfo_.Contrast, displayInfo.Contrast, displayConfig.lContrast, displayCaps.ulConfig & 0x00000008);
-                    GetOneSingleItem(ref tvInfo_.ScreenSizeVertical, displayInfo.ScreenSizeVertical, displayConfig.lScreenSizeVertical, displayCaps.ulConfig & 0x00000040);
-                    GetOneSingleItem(ref tvInfo_.ScreenSizeHorizontal, displayInfo.ScreenSizeHorizontal, displayConfig.lScreenSizeHorizontal, displayCaps.ulConfig & 0x00000080);
-                    GetOneSingleItem(ref tvInfo_.ScreenPosVertical, displayInfo.ScreenPosVertical, displayConfig.lScreenPosVertical, displayCaps.ulConfig & 0x00000010);
-                    GetOneSingleItem(ref tvInfo_.ScreenPosHorizontal, displayInfo.ScreenPosHorizontal, displayConfig.lScreenPosHorizontal, displayCaps.ulConfig & 0x00000020);
+                    GetOneSingleItem(ref tvInfo_.ScreenSizeVertical, displayInfo.ScreenSizeVertical, displayConfig.lScreenSizeVertical, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_SIZE_V);
+                    GetOneSingleItem(ref tvInfo_.ScreenSizeHorizontal, displayInfo.ScreenSizeHorizontal, displayConfig.lScreenSizeHorizontal, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_SIZE_H);
+                    GetOneSingleItem(ref tvInfo_.ScreenPosVertical, displayInfo.ScreenPosVertical, displayConfig.lScreenPosVertical, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_POS_V);
+                    GetOneSingleItem(ref tvInfo_.ScreenPosHorizontal, displayInfo.ScreenPosHorizontal, displayConfig.lScreenPosHorizontal, displayCaps.ulConfig & (uint)Gdi32API.DISPLAY_CAP.SCREEN_POS_H);
                     GetOneSingleItem(ref tvInfo_.Overscan, displayInfo.Overscan, displayConfig.lOverscan, displayCaps.ulConfig & 0x00010000);
                     GetOneSingleItem(ref tvInfo_.SignalStandard, displayInfo.SignalStandard, displayConfig.lSignalStandard, displayCaps.ulConfig & 0x00004000);
                     GetOneSingleItem(ref tvInfo_.MultimediaPassThru, displayInfo.MultimediaPass, displayConfig.lMultimediaPassThru, displayCaps.ulConfig & 0x00020000);
                     GetOneSingleItem(ref tvInfo_.VideoFormat, displayInfo.VideoFormat, displayConfig.lVideoFormat, displayCaps.ulConfig & 0x00002000);
                     GetOneSingleItem(ref tvInfo_.LumaFlickerRemoval, displayInfo.LumaFlickerRemoval, displayConfig.lLumaFlickerRemoval, displayCaps.ulConfig & 0x00001000);
-                    // The return code of the output-type query is ignored; if it fails, outputTPe
+                    // The return code of the output-type query is ignored; if it fails, outputType
                     // stays 0 and neither filter override applies.
-                    int outputTPe = 0;
-                    GetDisplayOutputTypeInfo(demAdapterIndex_, displayIndex_, ref outputTPe);
+                    int outputType = 0;
+                    GetDisplayOutputTypeInfo(demAdapterIndex_, displayIndex_, ref outputType);
                     GetOneSingleItem(ref tvInfo_.FilterControlSVideo, displayInfo.FilterControlSVideo, displayConfig.lFilterControlSVideo, displayCaps.ulConfig & 0x00000200);
                     // The S-Video filter is reported as not adjustable when the output type is
                     // S-Video, whatever its capability bit says. This must follow the
                     // GetOneSingleItem call above, which would otherwise overwrite the flag.
-                    if (outputTPe == (int)DemDisplayType.SVideoOut)
+                    if (outputType == (int)DemDisplayType.SVideoOut)
                     {
                         tvInfo_.FilterControlSVideo.Adjustable = false;
                     }
                     GetOneSingleItem(ref tvInfo_.FilterControlComp, displayInfo.FilterControlComp, displayConfig.lFilterControlComp, displayCaps.ulConfig & 0x00000400);
                     // Same rule for composite output: the override has to come after the item is
                     // filled.
-                    if (outputTPe == (int)DemDisplayType.CompositeOut)
+                    if (outputType == (int)DemDisplayType.CompositeOut)
                     {
                         tvInfo_.FilterControlComp.Adjustable = false;
                     }
