@@ -81,7 +81,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
     }
 
     /// <summary>
-    /// The GetEventPowerModeEverything overload with overlockFlag also passes a flag value by
+    /// The GetEventPowerModeEverything overload with overclockFlag_ also passes a flag value by
     /// reference.
     /// </summary>
     public interface IDEMPowerPlaySettings_0601 : IDEMI
@@ -187,7 +187,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
         //Output:	
         //     retCode: any failure codes.            
         //     eventPowerModeEverythingOut_: current values and default
-        int GetEventPowerModeEverything(int demAdapterIndex_, ref int overlockFlag, out EventPowerModeEverythingStruct eventPowerModeEverythingOut_);
+        int GetEventPowerModeEverything(int demAdapterIndex_, ref int overclockFlag_, out EventPowerModeEverythingStruct eventPowerModeEverythingOut_);
 
         //Function : Changes the PowerPlay values of "events mode" to the Current value parameter
         //Input:
