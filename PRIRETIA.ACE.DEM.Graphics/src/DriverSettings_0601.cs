@@ -536,7 +536,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
             // This initial value is never read, because keyValue is replaced before each GetOne3D
             // call.
             string keyValue = "          ";
-            int readOrOnly = -1;
+            int readOnlyOrWriteRead = -1;
             try
             {
                 aspectSize = GetNoOfAspects(aspectInfo_);
@@ -550,7 +550,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
                         {
                             // Reset for every property, so a property with neither name set is
                             // skipped rather than reusing the previous key.
-                            readOrOnly = -1;
+                            readOnlyOrWriteRead = -1;
                             // ReadOnly takes precedence over WriteRead. When both names are set,
                             // only the ReadOnly value is read, and the result goes back into the
                             // same half the name came from.
@@ -564,24 +564,24 @@ namespace PRIRETIA.ACE.DEM.Graphics
                                     // value stored in the previous property must not be
                                     // overwritten by the next read.
                                     keyValue = new string(DemConst.CHARZERO, DemConst.MAX_REGKEYVALUESIZE);
-                                    readOrOnly = 0;
+                                    readOnlyOrWriteRead = 0;
                                 }
                                 else if (null != aspectInfo_[aspectIndex].FeatureList[featureIndex].PropertyList[propertyIndex].WriteRead.PropertyName)
                                 {
                                     keyName = aspectInfo_[aspectIndex].FeatureList[featureIndex].PropertyList[propertyIndex].WriteRead.PropertyName;
                                     subKeyName = aspectInfo_[aspectIndex].FeatureList[featureIndex].PropertyList[propertyIndex].WriteRead.SubKeyName;
                                     keyValue = new string(DemConst.CHARZERO, DemConst.MAX_REGKEYVALUESIZE);
-                                    readOrOnly = 1;
+                                    readOnlyOrWriteRead = 1;
                                 }
-                                if ( -1 != readOrOnly)
+                                if ( -1 != readOnlyOrWriteRead)
                                 {
                                     GetOne3D(demAdapterIndex_, driverPathOption_, subKeyName, keyName, ref keyValue);
                                 }
-                                if (0 == readOrOnly)
+                                if (0 == readOnlyOrWriteRead)
                                 {
                                     aspectInfo_[aspectIndex].FeatureList[featureIndex].PropertyList[propertyIndex].ReadOnly.PropertyValue = keyValue;
                                 }
-                                else if (1 == readOrOnly)
+                                else if (1 == readOnlyOrWriteRead)
                                 {
                                     aspectInfo_[aspectIndex].FeatureList[featureIndex].PropertyList[propertyIndex].WriteRead.PropertyValue = keyValue;
                                 }

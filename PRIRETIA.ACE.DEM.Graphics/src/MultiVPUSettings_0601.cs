@@ -312,7 +312,7 @@ namespace PRIRETIA.ACE.DEM.Graphics
 			// below.
 			possiblesList_ = new int[4];
 			int adapter = -1;
-			bool isIntegratedAdapter=false;	
+			bool isSamePhysicalAdapter=false;	
 			// Slaves or masters come from the same caps, chosen by getSlaves_.
 			uint possibles = multiVPUCaps_.ulPossibleMVPUSlaves;
             if (!getSlaves_)
@@ -366,8 +366,8 @@ namespace PRIRETIA.ACE.DEM.Graphics
 						{
 							// Reset before each call so that a result from an earlier slot cannot
 							// carry over.
-							isIntegratedAdapter=false;
-                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isIntegratedAdapter)) && !isIntegratedAdapter)
+							isSamePhysicalAdapter=false;
+                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isSamePhysicalAdapter)) && !isSamePhysicalAdapter)
                             {
                                 possiblesList_[possiblesCount] = adapter;
                                 possiblesCount++;
@@ -379,8 +379,8 @@ namespace PRIRETIA.ACE.DEM.Graphics
 						adapter = this.GetMultiVPUDEMAdapterIndex(multiVPUCaps_.cAdapterPath1);
 						if ((-1 != adapter) && (demAdapterIndex_ != adapter))
 						{
-							isIntegratedAdapter=false;
-                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isIntegratedAdapter)) && !isIntegratedAdapter)
+							isSamePhysicalAdapter=false;
+                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isSamePhysicalAdapter)) && !isSamePhysicalAdapter)
                             {
                                 possiblesList_[possiblesCount] = adapter;
                                 possiblesCount++;
@@ -392,8 +392,8 @@ namespace PRIRETIA.ACE.DEM.Graphics
 						adapter = this.GetMultiVPUDEMAdapterIndex(multiVPUCaps_.cAdapterPath2);
 						if ((-1 != adapter) && (demAdapterIndex_ != adapter))
 						{
-							isIntegratedAdapter=false;
-                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isIntegratedAdapter)) && !isIntegratedAdapter)
+							isSamePhysicalAdapter=false;
+                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isSamePhysicalAdapter)) && !isSamePhysicalAdapter)
                             {
                                 possiblesList_[possiblesCount] = adapter;
                                 possiblesCount++;
@@ -405,8 +405,8 @@ namespace PRIRETIA.ACE.DEM.Graphics
 						adapter = this.GetMultiVPUDEMAdapterIndex(multiVPUCaps_.cAdapterPath3);
 						if ((-1 != adapter) && (demAdapterIndex_ != adapter))
 						{
-							isIntegratedAdapter=false;
-                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isIntegratedAdapter)) && !isIntegratedAdapter)
+							isSamePhysicalAdapter=false;
+                            if ((0==priretiaAdapterInfo.IsSamePhysicalAdapter(demAdapterIndex_, adapter, ref isSamePhysicalAdapter)) && !isSamePhysicalAdapter)
                             {
                                 possiblesList_[possiblesCount] = adapter;
                                 possiblesCount++;
